@@ -1,0 +1,215 @@
+using System;
+
+namespace SoldaVan
+{
+    public class InTouch_Command
+    {
+        public string cmd = "";
+        public byte msgID;
+        public string param = "";
+        public string ExpectedReply = "";
+        public bool FromUser = false;
+        public InTouchControler.ArrayInfos Reference = null;
+        public int RefValue = -1;
+        public int retry = 0;
+
+        public InTouch_Command(string CMD,byte MSGID,string PARAM,string EXPECTEDREPLY)
+        {
+            this.cmd = CMD;
+            this.msgID = MSGID;
+            this.param = PARAM;
+            this.ExpectedReply = EXPECTEDREPLY;
+        }
+
+        public override bool Equals(object obj)
+        {
+            InTouch_Command other = (InTouch_Command)obj;
+            return (this.cmd == other.cmd && this.param == other.param);
+        }
+    }
+
+    public class NetworkVisible
+    {
+        public string SSID = "";
+        public string ShownSSID
+        {
+            get
+            {
+                byte[] tabssid = Translators.BytesToString.ASC(SSID);
+                bool isHex = false;
+                for (int i = 0; i <= tabssid.GetUpperBound(0); i++)
+                {
+                    if (tabssid[i] < 32 || tabssid[i] > 165)
+                    {
+                        isHex = true;
+                        break;
+                    }
+                }
+                if (isHex)
+                {
+                    return Translators.BytesToString.HexStr(tabssid);
+                }
+                else
+                {
+                    return SSID;
+                }
+            }
+        }
+        public string WEPKEY = "";
+        public string WAPKEY = "";
+        public string WAP2KEY = "";
+        public DateTime lastseen = DateTime.UtcNow;
+        public int strength;
+    }
+
+    public class MemDriveObj
+    {
+        public int TimeZoneIndex = 71;
+        public string InTouchName = "";
+        public int FirmwareID = -1;
+        public int MajorRev = -1;
+        public int MinorRev = -1;
+        public string[] memcopy = new string[10];
+        public byte Registered = (byte)'w';
+
+        public MaintenanceSaving MaintenanceInfos = new MaintenanceSaving();
+
+        public MemDriveObj(int Timezone)
+        {
+            TimeZoneIndex = Timezone;
+        }
+
+        public string SendSettings_SFIRM(bool settimezone)
+        {
+            string VLaststr = "";
+
+            if (FirmwareID > 485 || (FirmwareID == 485 && MajorRev > 10) || (FirmwareID == 485 && MajorRev == 10 && MinorRev > 1))
+            {
+                VLaststr += Translators.BytesToString.CHR(0xbe);
+                VLaststr += Translators.BytesToString.CHR(Registered);
+                VLaststr += Translators.BytesToString.Integer2String(TimeZoneIndex, 2, false);
+                VLaststr += "    ";
+
+                for (int i = 0; i < 10; i++)
+                {
+                    switch (i)
+                    {
+                        case 0:
+                            VLaststr += Translators.BytesToString.CHR(01);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
+                            break;
+                        case 1:
+                            VLaststr += Translators.BytesToString.CHR(02);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
+                            break;
+                        case 2:
+                            VLaststr += Translators.BytesToString.CHR(03);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
+                            break;
+                        case 3:
+                            VLaststr += Translators.BytesToString.CHR(04);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
+                            break;
+                        case 4:
+                            VLaststr += Translators.BytesToString.CHR(05);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.ozonedelay, 2, true);
+                            break;
+                        case 5:
+                            VLaststr += Translators.BytesToString.CHR(06);
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Month));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Day));
+                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.visiondelay, 2, true);
+                            break;
+                        default:
+                            if (memcopy[i] == null || memcopy[i].Length == 0)
+                            {
+                                memcopy[i] = new string((char)0x00, 6);
+                            }
+                            VLaststr += memcopy[i];
+                            break;
+                    }
+                }
+
+                return VLaststr;
+            }
+
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
+
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
+
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
+
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
+
+            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
+            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
+            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
+            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
+
+            if (TimeZoneIndex >= 256)
+            {
+                if (TimeZoneIndex >= 10000) TimeZoneIndex -= 10000;
+                if (TimeZoneIndex >= 10000) TimeZoneIndex -= 10000;
+            }
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(TimeZoneIndex));
+
+            return VLaststr;
+        }
+    }
+
+    public class MaintenanceSaving
+    {
+        public DateTime rinse 
+        {
+            get
+            {
+                if (m_rinse < clean)
+                    return clean;
+                else
+                    return m_rinse; 
+            }
+            set
+            {
+                m_rinse = value;
+            }
+        }
+
+        private DateTime m_rinse = DateTime.MinValue;
+
+        public DateTime clean = DateTime.MinValue;
+        public DateTime change = DateTime.MinValue;
+        public DateTime check = DateTime.MinValue;
+        public DateTime ozone = DateTime.MinValue;
+        public DateTime vision = DateTime.MinValue;
+        public int rinsedelay = 30;
+        public int cleandelay = 60;
+        public int changedelay = 120;
+        public int checkdelay = 750;
+        public int ozonedelay = 750;
+        public int visiondelay = 750;
+    }
+}

@@ -1,0 +1,87 @@
+using System.Drawing;
+using Android.Graphics;
+using Android.Views;
+using MonoDroid;
+using Zaltatia.UIKit.Handlers;
+using Zaltatia.UIKit.Controls.Buttons;
+
+namespace Zaltatia.UIKit.MessageBoxes
+{
+    public class PTBaseMessage : PTView
+    {
+        protected PTContext Parent;
+        protected RectangleF Frame;
+
+        public enum MessageReturns
+        {
+            Undefined = -1000,
+            Cancel = 0,
+            Accept = 1,
+            Secondary =2
+        }
+
+        protected RectangleF TitleRect;
+
+        protected Resizer Resizer;
+        protected PTImage Overlay;
+
+        protected float LeftMargin;
+        protected float TopMargin;
+        protected float WorkingWidth;
+
+        private PTViewEventLinker.OnBackFromBackground OnBack;
+        private PTViewEventLinker.OnGone OnGone;
+        private PTViewEventLinker.OnBackKey OnBackKey;
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            cd.Linker.OnBackFromBackgroundEvent -= OnBack;
+            cd.Linker.OnGoneEvent -= OnGone;
+            cd.Linker.OnBackKeyPressedEvent -= OnBackKey;
+
+            OnBack = null;
+            OnGone = null;
+        }
+
+        public PTBaseMessage(PTContext parent, RectangleF frame)
+            : base(parent, frame)
+        {
+            Parent = parent;
+            Frame = frame;
+
+            OnBack = () =>
+            {
+            };
+            cd.Linker.OnBackFromBackgroundEvent += OnBack;
+
+            OnGone = () =>
+            {
+                Dispose();
+            };
+            cd.Linker.OnGoneEvent += OnGone;
+
+            OnBackKey = () =>
+            {
+                Dispose();
+            };
+            cd.Linker.OnBackKeyPressedEvent += OnBackKey;
+
+            Resizer = new Resizer(320, 480, (int)Frame.Width, (int)Frame.Height);
+            Overlay = new PTImage(Parent, new RectangleF(0, 0, Frame.Width, Frame.Height), true, false, false);
+            Overlay.BackgroundColor = new ARGB(90, 0, 0, 0);
+            AddObj(Overlay);
+            Overlay.AddToView(parent);
+
+            LeftMargin = (float)(Resizer.WRatio * 50);
+            TopMargin = (float)(Resizer.HRatio * 100);
+            WorkingWidth = (float)(Frame.Width - (LeftMargin * 2));
+            TitleRect = new RectangleF(System.Convert.ToSingle(LeftMargin),
+                                System.Convert.ToSingle(TopMargin),
+                                System.Convert.ToSingle(WorkingWidth),
+                                (float)(Resizer.HRatio * 25));
+            parent.EndEditing(true);
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Drawing;
+using Android.OS;
+using Android.App;
+using Android.Runtime;
+using Android.Views;
+using Android.Views.InputMethods;
+using Android.Widget;
+using Android.Animation;
+using Android.Graphics;
+using Android.Database;
+using Android.Content;
+using Android.Database.Sqlite;
+using Android.Support.V4.View;
+using Android.Support.V4.App;
+using Android.Support.V4.Content;
+using Android.Support.V4.Widget;
+
+using View = Android.Views.View;
+
+using Android.Provider;
+using Android.Media;
+
+namespace Zaltatia.UIKit
+{
+    public class PTContext : FragmentActivity
+    {
+        public RectangleF Frame;
+        public bool IgnoreOnResume;
+        public bool IgnoreOnPause;
+        public void EndEditing(bool force)
+        {
+            var inputMethodManager = GetSystemService(InputMethodService) as InputMethodManager;
+            if (inputMethodManager != null && CurrentFocus != null)
+                inputMethodManager.HideSoftInputFromWindow(CurrentFocus.WindowToken, 0);
+        }
+
+        public void EndEditing(string force)
+        {
+            DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back));
+            DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back));
+        }
+        public PTViewEventLinker Linker=new PTViewEventLinker();
+    }
+}
