@@ -9,7 +9,6 @@ using Android.Content.Res;
 using Android.App;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
@@ -84,7 +83,7 @@ namespace Zaltatia.UIKit {
                 }
             }
         }
-        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback) {
+        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null) {
             Animation a = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
             Animation orgimation = m_mainobj.Animation;
             m_mainobj.ClearAnimation();
@@ -120,7 +119,7 @@ namespace Zaltatia.UIKit {
         }
         public DateTime lastEvent = DateTime.MinValue;
         private string FileNam = "";
-        public PTImage(PTContext Parent, RectangleF Frame, bool Clickable, bool DoubleClick = false, bool Gesture = false)
+        public PTImage(PTContext Parent, RectangleF Frame, bool Clickable = false, bool DoubleClick = false, bool Gesture = false)
             : base(Parent, Frame) {
             cd = Parent;
             lp = new FrameLayout.LayoutParams((int)Frame.Width, (int)Frame.Height);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Android.Widget;
-using Android.Support.V4.View;
 using Android.Support.V4.App;
 using Android.Graphics;
 using Android.OS;

@@ -4,7 +4,6 @@ using Android.Widget;
 using Android.Content;
 using Android.Graphics;
 using Android.Support.V4.App;
-using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;

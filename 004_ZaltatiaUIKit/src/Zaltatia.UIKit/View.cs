@@ -16,6 +16,7 @@ namespace Zaltatia.UIKit
     {
         public PTView BackView = null;
         protected List<PTObj> m_child = new List<PTObj>();
+        protected PTContext m_parent { get { return cd; } }
 
         /// <summary>
         /// Constructor of the View
@@ -104,7 +105,7 @@ namespace Zaltatia.UIKit
             }
         }
 
-        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback)
+        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null)
         {
             bool attached = false;
             m_child.ForEach(delegate(PTObj d)

@@ -29,7 +29,7 @@ namespace Zaltatia.UIKit
         public event OnURLChange OnURLChangeEvent;
 
 
-        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback)
+        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null)
         {
             // Get animation to work on
             Animation Anim = PTObj.Transition.FadeIN(toAlpha, Duration_Sec, Callback);

@@ -5,20 +5,13 @@ using Android.Runtime;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Android.Animation;
 using Android.Graphics;
-using Android.Database;
 using Android.Content;
-using Android.Database.Sqlite;
-using Android.Support.V4.View;
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
-using Android.Support.V4.Widget;
 
 using View = Android.Views.View;
 
 using Android.Provider;
-using Android.Media;
 
 namespace Zaltatia.UIKit
 {

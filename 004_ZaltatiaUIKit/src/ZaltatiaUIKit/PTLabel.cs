@@ -21,7 +21,7 @@ namespace Zaltatia.UIKit
         protected PTContext m_parent;
         public int maxlinecount=1;
         bool usecontext;
-        public PTLabel(PTContext Parent, RectangleF Frame, bool Clickable):base(Parent,Frame)
+        public PTLabel(PTContext Parent, RectangleF Frame, bool Clickable = false):base(Parent,Frame)
         {
             m_parent = Parent;
             lp = new Android.Widget.FrameLayout.LayoutParams((int)Frame.Width, (int)Frame.Height);
@@ -69,7 +69,7 @@ namespace Zaltatia.UIKit
             }
         }
 
-        public SizeF GetAutosize(bool useold)
+        public SizeF GetAutosize(bool useold = false)
         {
 
             if (useold == false)
@@ -128,7 +128,7 @@ namespace Zaltatia.UIKit
             }
         }
 
-        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback)
+        public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null)
         {
             var animation = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
             m_textview.StartAnimation(animation);
@@ -202,7 +202,10 @@ namespace Zaltatia.UIKit
         {
             left = 0,
             right = 1,
-            center = 2
+            center = 2,
+            Center = center, CENTER = center, ALIGN_CENTER = center,
+            ALIGN_LEFT = left, LEFT = left, LEFTCTR = left, JUSTIFIED = left,
+            RIGHT = right
         }
 
         public void SetTextAlignement(TextAlignement value)

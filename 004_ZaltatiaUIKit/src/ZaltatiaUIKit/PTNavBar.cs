@@ -87,7 +87,7 @@ namespace Zaltatia.UIKit
 
 
         public bool allowedclick=true;
-        public void SetItems(Item[] items)
+        public void SetItems(params Item[] items)
         {
             bool redraw = false;
             if (ItemsIMG != null)

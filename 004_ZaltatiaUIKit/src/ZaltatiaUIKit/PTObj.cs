@@ -142,7 +142,7 @@ namespace Zaltatia.UIKit
         //also used as tag for on click event
         public string Description = "";
         #region "Animation"
-        public virtual void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback)
+        public virtual void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null)
         {
             if (Callback == null)
                 return;

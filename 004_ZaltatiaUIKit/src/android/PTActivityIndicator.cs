@@ -9,7 +9,8 @@ namespace Zaltatia.UIKit
 		public enum IndicatorColor{
 
 			White,
-			Black
+			Black,
+			Blue = White, iPhoneLightGray = White
 
 		}
 

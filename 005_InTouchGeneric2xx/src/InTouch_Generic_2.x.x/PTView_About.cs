@@ -5,6 +5,7 @@ using System.Drawing;
 
 using Zaltatia;
 using Zaltatia.UIKit;
+using static Zaltatia.UIKit.PTTableView;
 
 using Dictionary;
 using InTouch;

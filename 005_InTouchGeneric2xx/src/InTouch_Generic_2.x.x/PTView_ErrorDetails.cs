@@ -29,7 +29,7 @@ namespace InTouch_Generic_2.x.x
 		// be sure to clear these events in the destructor...
 		//==================
 
-		public PTView_ErrorDetails(PTContext Parent, string CommonID, SpaPack_Controler.CError Error, RectangleF Frame) : base(Parent, Frame) {
+		public PTView_ErrorDetails(PTContext Parent, string CommonID, InTouchControler.SpaPack_Controler.CError Error, RectangleF Frame) : base(Parent, Frame) {
 			OnBack = delegate {
 
 			};

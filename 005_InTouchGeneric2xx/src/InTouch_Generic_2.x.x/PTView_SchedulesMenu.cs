@@ -3,6 +3,7 @@ using System.Drawing;
 
 using Zaltatia;
 using Zaltatia.UIKit;
+using static Zaltatia.UIKit.PTTableView;
 using Zaltatia.UIKit.MessageBoxes;
 
 using Dictionary;

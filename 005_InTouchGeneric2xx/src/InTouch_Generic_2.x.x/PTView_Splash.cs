@@ -7,16 +7,11 @@ using System.Timers;
 using Jaltenix;
 using JaltenixSockets;
 using DradaLix;
-using Jaltenix.Translators;
-using Jaltenix.Stubs;
 using Zaltatia.HardwareKit;
 using Zaltatia.UIKit;
 using Zaltatia.UIKit.MessageBoxes;
-using Zaltatia.Models;
 using SoldaVan;
 using Dictionary;
-using DradaLix.Transactions;
-using EmioProtocol_Intouch;
 
 namespace InTouch_Generic_2.x.x
 {
@@ -203,7 +198,7 @@ namespace InTouch_Generic_2.x.x
                 {
                     if (DeviceAdded.CommonID.Length > 3 && DeviceAdded.CommonID.Substring(0, 3) == "SPA")
                     {
-                        Device D = new InTouch(DeviceAdded.Fclient, DeviceAdded.CommonID, PTHardwareInfos.TimeZoneIndex(), (Const.VersionType == "d_one") ? 1 : 0);
+                        Device D = new SoldaVan.InTouch(DeviceAdded.Fclient, DeviceAdded.CommonID, PTHardwareInfos.TimeZoneIndex(), (Const.VersionType == "d_one") ? 1 : 0);
                         Devices.PermutateDevice(DeviceAdded, D);
                     }
                     else if (DeviceAdded.CommonID.Length > 3)
@@ -265,7 +260,7 @@ namespace InTouch_Generic_2.x.x
                         {
                             if (DeviceAdded.CommonID.Substring(0, 3) == "SPA")
                             {
-                                Device D = new InTouch(DeviceAdded.Fclient, DeviceAdded.CommonID, PTHardwareInfos.TimeZoneIndex(), (Const.VersionType == "d_one") ? 1 : 0);
+                                Device D = new SoldaVan.InTouch(DeviceAdded.Fclient, DeviceAdded.CommonID, PTHardwareInfos.TimeZoneIndex(), (Const.VersionType == "d_one") ? 1 : 0);
                                 Devices.PermutateDevice(DeviceAdded, D);
                             }
                             else if (DeviceAdded.CommonID.Substring(0, 3) == "AND" || DeviceAdded.CommonID.Substring(0, 3) == "IOS")

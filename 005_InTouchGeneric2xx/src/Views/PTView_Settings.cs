@@ -7,15 +7,13 @@ using Dictionary;
 using InTouch;
 using Zaltatia;
 using Zaltatia.UIKit;
+using static Zaltatia.UIKit.PTTableView;
 using Zaltatia.UIKit.MessageBoxes;
 using Android.Widget;
 using Android.Net;
 using Android.Net.Wifi;
-using Android.Net.Wifi.P2p;
-using Org.Xml.Sax.Helpers;
 using agis = Android.Graphics.ColorFilter;
 using Exception = System.Exception;
-using File = Java.IO.File;
 
 
 namespace InTouch_Generic_2.x.x

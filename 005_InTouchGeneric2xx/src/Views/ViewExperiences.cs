@@ -6,6 +6,7 @@ using Dictionary;
 using InTouch;
 using Zaltatia;
 using Zaltatia.UIKit;
+using static Zaltatia.UIKit.PTTableView;
 using Zaltatia.UIKit.MessageBoxes;
 using agis = Android.Graphics.ColorFilter;
 

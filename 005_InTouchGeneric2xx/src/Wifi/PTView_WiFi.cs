@@ -4,7 +4,6 @@ using Zaltatia.UIKit.MessageBoxes;
 using System.Collections.Generic;
 using SoldaVan;
 using InTouch;
-using Device_BaseLib;
 using System.Drawing;
 using System.Threading;
 using Dictionary;

@@ -53,6 +53,7 @@ namespace DradaLix
 
             t_ls.Client.Bind(new IPEndPoint(IPAddress.Any, 10020));
             t_ls.BeginReceive(DataIncommingListener, null);
+            t_lc.Client.Bind(new IPEndPoint(IPAddress.Any, 0));
             t_lc.BeginReceive(DataIncommingClient, null);
             t_ls.EnableBroadcast = true;
             t_timer = new System.Timers.Timer(1 * 1000);

@@ -604,7 +604,7 @@ namespace InTouchControler
 
 
 		//function used associated to descendant class GeckoTranslate.SpaPack_Controler.Device to send datas from Spa control method
-		public bool SetArrayValue (ArrayInfos Mem, string value, bool from_experience)
+		public bool SetArrayValue (ArrayInfos Mem, string value, bool from_experience = false)
 		{
 			string[] items = Mem.items.Split ('|');
 			for (int i = 0; i <= items.GetUpperBound(0); i++) {

@@ -16,7 +16,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 		public event OnClick OnClickEvent;
 
-		public PTAlertView (PTContext Parent, RectangleF Frame, String Title, String Message, string CancelText, string[] Buttons):base(Parent,Frame) {
+		public PTAlertView (PTContext Parent, RectangleF Frame, String Title, String Message, string CancelText, string[] Buttons = null):base(Parent,Frame) {
 
 			PTImage ResultButton0 = null;
 			PTImage ResultButton1 = null;

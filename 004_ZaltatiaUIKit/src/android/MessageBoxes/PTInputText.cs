@@ -26,7 +26,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 
 
-		public PTInputText(PTContext Parent,RectangleF Frame,String Title,String Message,string CancelText,string[] Buttons,bool password):base(Parent,Frame)
+		public PTInputText(PTContext Parent,RectangleF Frame,String Title,String Message,string CancelText,string[] Buttons,bool password = false):base(Parent,Frame)
 		{			
 
 

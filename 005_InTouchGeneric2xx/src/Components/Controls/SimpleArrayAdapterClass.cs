@@ -7,9 +7,7 @@ using System.Drawing;
 using Android.Widget;
 using Android.Text;
 using Android.Content;
-using Android.Text.Method;
 using Android.OS;
-using Android.Content.PM;
 
 namespace InTouch_Generic_2.x.x
 {

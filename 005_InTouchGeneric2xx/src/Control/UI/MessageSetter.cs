@@ -439,7 +439,7 @@ namespace InTouch
                         bool suspendedbyerr = CurrentControler.PackControler.XML.AttributesList.ContainsKey("FILTSUSPENDEDBYERR") && CurrentControler.PackControler.XML.AttributesList["FILTSUSPENDEDBYERR"].GetBoolFromArray(CurrentControler.PackControler.CurrentStatusArray);
                         if (CurrentControler.Scheduling.Index >= 5) CurrentControler.Scheduling.Index = 4;
                         SoldaVan.Schedules sch = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index];
-                        SoldaVan.Schedules.SchedulesUnits tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextFiltration(purge,ref day);
+                        SoldaVan.Schedules.SchedulesUnits tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextFiltration(purge,out day);
 
                         if (tmp != null)
                         {
@@ -495,11 +495,11 @@ namespace InTouch
                             CurrentlyShown.RemoveAll(obj => obj == null || obj.Kind == MessageKind.Filtration);
                         }
 
-                        tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextEconomy(ref day);
+                        tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextEconomy(out day);
                         if (tmp == null)
                         {
                             day = DateTime.Now.DayOfWeek;
-                            tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextEconomy(ref day);
+                            tmp = CurrentControler.Scheduling.SchedulesInMemory[CurrentControler.Scheduling.Index].FindNextEconomy(out day);
                         }
 
                         if (tmp != null)

@@ -5,10 +5,9 @@ using Dictionary;
 using Zaltatia.APIKit;
 using Zaltatia.HardwareKit;
 using Zaltatia.UIKit;
-using Zaltatia.UIKit.CameraAction;
 using Zaltatia.UIKit.MessageBoxes;
-using Zaltatia.UIKit.PhotoAlbum;
 using ZaltatiaUIKit.CalendarPicker;
+using InTouch;
 
 namespace InTouch_Generic_2.x.x
 {

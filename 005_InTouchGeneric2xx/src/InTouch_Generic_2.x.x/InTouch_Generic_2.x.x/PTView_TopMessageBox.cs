@@ -3,7 +3,6 @@ using Zaltatia;
 using Zaltatia.UIKit;
 using InTouch;
 using Zaltatia.HardwareKit;
-using Api;
 
 namespace InTouch_Generic_2.x.x
 {

@@ -8,7 +8,6 @@ using System.Threading;
 using Zaltatia;
 using Zaltatia.UIKit;
 using Zaltatia.HardwareKit;
-using Zaltatia.UIKit.Helpers;
 using Zaltatia.UIKit.MessageBoxes;
 using Zaltatia.HardwareKit;
 using Zaltatia.CulturalKit;

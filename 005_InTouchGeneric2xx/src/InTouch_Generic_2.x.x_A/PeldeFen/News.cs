@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using System.Threading;
 using PeldeFen;
-using System.Web.Services;
 
 using System.Timers;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.IO;
 using System.Reflection;
 using PeldeFen;
-using System.Web.Services;
 
 using System.Timers;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Dictionary;
 using Zaltatia.UIKit;
 using InTouch;
-using Api;
 
 namespace InTouch_Generic_2.x.x
 {

@@ -1,9 +1,6 @@
 using System.Drawing;
 using Android.Graphics;
 using Android.Views;
-using MonoDroid;
-using Zaltatia.UIKit.Handlers;
-using Zaltatia.UIKit.Controls.Buttons;
 
 namespace Zaltatia.UIKit.MessageBoxes
 {

@@ -496,7 +496,7 @@ namespace InTouch_Generic_2.x.x
                 }
                 else
                 {
-                    PTView_WaterFalls waterfall = new PTView_WaterFalls(m_parent, m_CommonID, i - lights + blowers + 1, CurrentInterface, new RectangleF(minX, (float)(actionarea.Y + pumpareaheight + (otherareaheight - btnheight)), btnwidth, btnheight));
+                    PTView_WaterFalls waterfall = new PTView_WaterFalls(m_parent, m_CommonID, i - lights - blowers + 1, CurrentInterface, new RectangleF(minX, (float)(actionarea.Y + pumpareaheight + (otherareaheight - btnheight)), btnwidth, btnheight));
                     AddObj(waterfall);
                 }
             }
@@ -522,7 +522,7 @@ namespace InTouch_Generic_2.x.x
                         currenttheme = "";
                         PTInvokeOnUIThread(delegate
                         {
-                            subBackGround.SetImage(null);
+                            subBackGround.SetImage((string)null);
                         });
                     }
                 }

@@ -902,7 +902,7 @@ namespace InTouch_Generic_2.x.x
                     position[2] = lists[2].IndexOf(endstr);
                 }
 
-                PTListViewChooser temp = new PTListViewChooser(Parent, new RectangleF(0, Frame.Height - PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI) - Resizer.WRatio * 162, (float)(Resizer.WRatio * 320), (float)(Resizer.WRatio * 162)), 3, widths, lists, position);
+                PTListViewChooser temp = new PTListViewChooser(Parent, new RectangleF(0, (float)(Frame.Height - PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI) - Resizer.WRatio * 162), (float)(Resizer.WRatio * 320), (float)(Resizer.WRatio * 162)), 3, widths, lists, position);
                 temp.AddToView(Parent);
                  AddObj(temp);
 

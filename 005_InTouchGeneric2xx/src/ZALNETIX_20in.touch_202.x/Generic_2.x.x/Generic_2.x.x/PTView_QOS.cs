@@ -4,21 +4,17 @@ using Android.Content;
 using Android.OS;
 using Zaltatia;
 using Zaltatia.UIKit;
-using Android.Media;
-using Android.Hardware;
 using System.Threading;
 using Android.Graphics;
 using System.Xml.Linq;
 using System.Drawing;
 using Android.Views;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using String = System.String;
 using Math = System.Math;
 
 using Android.Net;
 using System.Net.NetworkInformation;
-using Android.Bluetooth;
 using System.Timers;
 using Dictionary;
 namespace InTouch_Generic_2.x.x

@@ -9,27 +9,19 @@ using Android.Views;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Preferences;
-using Android.Graphics.Drawables.Shapes;
-using Android.Content.PM;
-using Android.Media;
-using Android.Hardware;
 using Zaltatia.UIKit;
-using Zaltatia.UIKit.PTIAPService;
 using Zaltatia;
 using System.Net.NetworkInformation;
 using Android.Net;
-using Android.Bluetooth;
 using SoldaVan;
 using Dictionary;
 
-using Zaltatia.UIKit.PTTableView;
+using static Zaltatia.UIKit.PTTableView;
 
 
 
 
 
-using Java.Util.Concurrent;
 
 
 namespace InTouch_Generic_2.x.x

@@ -11,7 +11,6 @@ using Android.Content;
 #if (__MonoCS__)
 using System.Xml.Schema;
 #else
-using Java.Interop;
 using Android.Content.Res;
 #endif
 

@@ -8,9 +8,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using HardwareKit2.Speech;
-using UIKit2.Views;
-using System.Web.Services.Description;
 
 using DradaLix;
 using InTouchControler;
@@ -1378,7 +1375,7 @@ namespace InTouch
 				bool tempbool = tempctrl.PackControler.XML.AttributesList["FILTINTERFACE"].GetEnumValueFromArray(tempctrl.PackControler.CurrentStatusArray).ToUpper() == "PURGEONLY";
 
 				int gg = 0;
-				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", tempbool, ref gg, typeindex)[index];
+				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", tempbool, out gg, typeindex)[index];
 				tempctrl.Scheduling.SchedulesInMemory[index].Economy.Clear();
 				tempctrl.Scheduling.SchedulesInMemory[index].Filtration.Clear();
 				temp.Filtration.ForEach(delegate(SoldaVan.Schedules.SchedulesUnits t) {

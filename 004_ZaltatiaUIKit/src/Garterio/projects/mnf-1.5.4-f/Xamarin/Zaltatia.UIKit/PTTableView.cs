@@ -7,11 +7,9 @@ using Android.Widget;
 using Android.Content;
 using Android.OS;
 using Android.Util;
-using Java.Interop;
-using Android.Renderscripts;
-using Android.Graphics.Drawables.Shapes;
 using Android.Graphics.Drawables;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 
 namespace Zaltatia.UIKit
 {
@@ -29,7 +27,7 @@ namespace Zaltatia.UIKit
 		public event OnSelect OnSelectEvent;
 		public event OnSelect OnAccessorySelectEvent;
 		private bool Rolodex = false;
-		public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback)
+		public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null)
 		{
 			var s = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
 			m_mainobj.StartAnimation(s);
@@ -425,7 +423,10 @@ namespace Zaltatia.UIKit
 			{
 				None,
 				Details,
-				Close
+				Close,
+				Detail = Details, DisclosureIndicator = Details, EDIT = Details, blue_arrow = Details,
+				Delete = Close,
+				NONE = None, none = None
 			}
 			public delegate void OnAccessoryClick (int Section, int Row);
 			public delegate void OnClick (int Section, int Row);

@@ -1,0 +1,57 @@
+// Stand-in for an in.touch Wi-Fi module on a spa pack: the console program around SpaStandIn.
+using System;
+using System.Threading;
+
+namespace InTouchSpa
+{
+	public static class Program
+	{
+		const string Usage = "InTouchSpa [--id SPA…] [--phone IP:PORT | --relay IP:PORT] [--bind IP:PORT] [--pack TYPE] [--conf N] [--log N]\n"
+			+ "           [--firmware 485.14.00] [--inmix] [--xml SpaPackStruct.xml] [--wifi SSID:open|wep|wpa|wpa2:STRENGTH]... [--set KEY=VALUE]...";
+
+		public static int Main(string[] args)
+		{
+			SpaSettings s = new SpaSettings();
+			bool wifi = false;
+			for (int i = 0; i < args.Length; i++)
+			{
+				string a = args[i];
+				if (a == "--inmix")
+				{
+					s.InMix = true;
+					continue;
+				}
+				if (i + 1 >= args.Length)
+				{
+					Console.Error.WriteLine(Usage);
+					return 2;
+				}
+				string v = args[++i];
+				switch (a)
+				{
+				case "--id": s.Id = v; break;
+				case "--phone": case "--relay": s.Announce = v; break;
+				case "--bind": s.Bind = v; break;
+				case "--pack": s.PackType = v; break;
+				case "--conf": s.ConfRev = int.Parse(v); break;
+				case "--log": s.LogRev = int.Parse(v); break;
+				case "--firmware": s.Firmware = v; break;
+				case "--xml": s.Xml = v; break;
+				case "--wifi":
+					if (!wifi)
+						s.Networks.Clear();
+					wifi = true;
+					s.Networks.Add(v);
+					break;
+				case "--set": s.Values.Add(v); break;
+				default:
+					Console.Error.WriteLine(Usage);
+					return 2;
+				}
+			}
+			new SpaStandIn(s).Start();
+			Thread.Sleep(Timeout.Infinite);
+			return 0;
+		}
+	}
+}

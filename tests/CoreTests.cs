@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using SoldaVan;
+using Translators;
+using Xunit;
+using Zaltatia.HardwareKit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public class CoreTests
+	{
+		[Fact]
+		public void UnitConverterGoesThroughTenthsOfFahrenheitBothWays()
+		{
+			Assert.Equal(104, UnitConverter.Converter(40, "C", "F"));
+			Assert.Equal(40, UnitConverter.Converter(104, "F", "C"));
+			Assert.Equal(38, UnitConverter.Converter(685, "G", "C"));
+			Assert.Equal(100, UnitConverter.Converter(684, "G", "F"));
+			Assert.Equal(37.5, UnitConverter.Converter(99.5, "F", "C"));
+		}
+
+		[Fact]
+		public void ScheduleSurvivesTheBinaryAndXmlForms()
+		{
+			int index;
+			List<Schedules> defaults = Schedules.GetSchedulesDefault("", false, out index, 0);
+			Schedules schedule = defaults[1];
+			schedule.Economy = new List<Schedules.SchedulesUnits> { new Schedules.SchedulesUnits(DayOfWeek.Monday, DayOfWeek.Friday, new TimeSpan(8, 0, 0), new TimeSpan(10, 30, 0), "") };
+			schedule.Filtration = new List<Schedules.SchedulesUnits> { new Schedules.SchedulesUnits(DayOfWeek.Sunday, DayOfWeek.Saturday, new TimeSpan(22, 15, 0), new TimeSpan(23, 45, 0), "") };
+
+			string binary = schedule.ToBinary();
+			Assert.Equal(32 * 6 + 3, binary.Length);
+			Schedules fromBinary = Schedules.FromBinary(binary, false, 0, 0);
+			string xml = Schedules.ListSchedulesToXML(defaults);
+			Schedules fromXml = Schedules.ListFromXML(ref xml).Find(s => s.Index == schedule.Index);
+
+			foreach (Schedules back in new[] { fromBinary, fromXml })
+			{
+				Assert.Equal(schedule.Index, back.Index);
+				Assert.Equal(schedule.Economy[0].ToBinary(), back.Economy[0].ToBinary());
+				Assert.Equal(schedule.Filtration[0].ToBinary(), back.Filtration[0].ToBinary());
+				Assert.Single(back.Economy);
+				Assert.Single(back.Filtration);
+			}
+			Assert.Null(Schedules.FromBinary(BytesToString.CHR((byte)schedule.Index) + BytesToString.CHR(20) + BytesToString.CHR(20) + binary.Substring(3), false, 0, 0));
+		}
+
+		[Fact]
+		public void TimeZoneIndexIsTheFirstOneOfTheOffset()
+		{
+			Assert.Equal(2, TimeZoneAnd.translate(TimeZoneInfo.CreateCustomTimeZone("plus3", TimeSpan.FromHours(3), "plus3", "plus3")));
+		}
+	}
+}
