@@ -52,8 +52,8 @@ namespace DradaLix
             t_ls.ExclusiveAddressUse = false;
 
             t_ls.Client.Bind(new IPEndPoint(IPAddress.Any, 10020));
-            t_ls.BeginReceive(DataIncommingListener, null);
             t_lc.Client.Bind(new IPEndPoint(IPAddress.Any, 0));
+            t_ls.BeginReceive(DataIncommingListener, null);
             t_lc.BeginReceive(DataIncommingClient, null);
             t_ls.EnableBroadcast = true;
             t_timer = new System.Timers.Timer(1 * 1000);

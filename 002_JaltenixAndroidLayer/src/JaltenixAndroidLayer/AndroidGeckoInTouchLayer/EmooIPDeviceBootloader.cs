@@ -132,7 +132,7 @@ namespace SoldaVan
                 if (MyFileStream == null) return;
                 tl_device = new TcpListener(port);
                 tl_device.Start(30);
-                tl_device.BeginAcceptSocket(new AsyncCallback(AssociateDevice), null);
+                tl_device.BeginAcceptTcpClient(new AsyncCallback(AssociateDevice), null);
 
                 BinaryReader bin = new BinaryReader(MyFileStream);
                 firmware = bin.ReadBytes(Convert.ToInt32(bin.BaseStream.Length));
@@ -369,7 +369,7 @@ namespace SoldaVan
 
             try
             {
-                tl_device.BeginAcceptSocket(new AsyncCallback(AssociateDevice), null);
+                tl_device.BeginAcceptTcpClient(new AsyncCallback(AssociateDevice), null);
             }
             catch (Exception) { }
             System.Timers.Timer t = new System.Timers.Timer(2000);

@@ -500,7 +500,7 @@ namespace SoldaVan
         }
         public bool Treat_SCHLO(string t_node)
         {
-            if (t_node.Substring(0, 5) == "SCHLO")
+            if (t_node.Substring(0, 5) == "SCHLO" && PackControler != null)
             {
                 l_SCHLO = DateTime.UtcNow;
                 SCHSVSENT = false;
