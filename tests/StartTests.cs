@@ -1,0 +1,35 @@
+// Issue 6: the start, from the launcher activity on the phone stand-in, with the spa stand-in on the network.
+using Xunit;
+
+namespace Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void StartShowsMySpasThenLeadsAFirstUserToTheVisibleSpas()
+		{
+			using (Session session = new Session())
+			{
+				session.Phone.WaitFor("\"My Spas\"", 30);
+				session.Phone.WaitFor("You need to add a spa", 10);
+				session.Phone.Tap("Ok");
+				session.Phone.WaitFor("Visible spas", 10);
+			}
+		}
+
+		[Fact]
+		public void PickingAVisibleSpaOpensItsControls()
+		{
+			using (Session session = new Session())
+			{
+				session.OpenSpa();
+				session.Phone.WaitFor("37.0ºC", 30);
+				string screen = string.Join("\n", session.Phone.Screen());
+				foreach (string control in new[] { "Pump 1", "Pump 2", "Blower", "Light", "Waterfall", "38" })
+					Assert.Contains(control, screen);
+				Assert.DoesNotContain("incompatible", screen);
+				Assert.DoesNotContain("connection", screen);
+			}
+		}
+	}
+}
