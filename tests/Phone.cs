@@ -26,6 +26,7 @@ namespace Tests
 			string dir = AppContext.BaseDirectory;
 			home = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(home, "config"));
+			Directory.CreateDirectory(Path.Combine(home, "Documents"));
 			ProcessStartInfo start = new ProcessStartInfo("dotnet")
 			{
 				WorkingDirectory = dir,

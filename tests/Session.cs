@@ -25,9 +25,11 @@ namespace Tests
 		{
 			Phone.WaitFor("You need to add a spa", 30);
 			Phone.Tap("Ok");
-			Phone.WaitFor("Visible spas", 10);
+			Phone.WaitFor("You're connected to", 10);
+			Phone.Send("wait 1");
 			Phone.Tap("Ok");
 			Phone.WaitFor(Settings.Id, 30);
+			Phone.Send("wait 1");
 			Phone.Tap(Settings.Id);
 			Phone.WaitFor("What name should be given to it?", 30);
 			Phone.Send("type " + name);
