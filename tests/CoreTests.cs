@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using InTouchControler;
 using SoldaVan;
 using Translators;
 using Xunit;
@@ -19,6 +20,20 @@ namespace Tests
 			Assert.Equal(38, UnitConverter.Converter(685, "G", "C"));
 			Assert.Equal(100, UnitConverter.Converter(684, "G", "F"));
 			Assert.Equal(37.5, UnitConverter.Converter(99.5, "F", "C"));
+		}
+
+		[Fact]
+		public void SpackPayloadHoldsAddressCountAndDataLowByteFirst()
+		{
+			SpaPack pack = new SpaPack("inXM", 9, 21);
+			pack.ConstructionArray = new string('\0', 100) + "\x00\x01" + new string('\0', 922);
+			string newcon = "\x15\x00\x01\x09\x15";
+			Assert.Equal("\x6E\x00\x02\x00\xAC\x02" + newcon, pack.SetArrayValueToString(pack.XML.AttributesList["SETPOINTG"], 684));
+			Assert.Equal("\x64\x00\x02\x00\x09\x00" + newcon, pack.SetArrayValueToString(pack.XML.AttributesList["UDP2"], "HI"));
+			Assert.Equal("\x00\x09", pack.ConstructionArray.Substring(100, 2));
+			Assert.Equal("", pack.SetArrayValueToString(pack.XML.AttributesList["DISPLAYEDTEMPG"], 684));
+			SpaPack inmix = new SpaPack("InMix", 2, 2);
+			Assert.Equal("\x84\x02\x01\x00\x05 \x02\x00\x02\x02\x02", inmix.SetArrayValueToString(inmix.XML.AttributesList["SPEED1"], 5));
 		}
 
 		[Fact]
