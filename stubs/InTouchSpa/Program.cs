@@ -7,7 +7,7 @@ namespace InTouchSpa
 	public static class Program
 	{
 		const string Usage = "InTouchSpa [--id SPA…] [--phone IP:PORT | --relay IP:PORT] [--bind IP:PORT] [--pack TYPE] [--conf N] [--log N]\n"
-			+ "           [--firmware 485.14.00] [--inmix] [--xml SpaPackStruct.xml] [--wifi SSID:open|wep|wpa|wpa2:STRENGTH]... [--set KEY=VALUE]...";
+			+ "           [--firmware 485.14.00] [--inmix] [--old] [--xml SpaPackStruct.xml] [--wifi SSID:open|wep|wpa|wpa2:STRENGTH]... [--set KEY=VALUE]...";
 
 		public static int Main(string[] args)
 		{
@@ -19,6 +19,11 @@ namespace InTouchSpa
 				if (a == "--inmix")
 				{
 					s.InMix = true;
+					continue;
+				}
+				if (a == "--old")
+				{
+					s.Old = true;
 					continue;
 				}
 				if (i + 1 >= args.Length)

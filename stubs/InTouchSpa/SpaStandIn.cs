@@ -20,6 +20,7 @@ namespace InTouchSpa
 		public int LogRev = 21;
 		public string Firmware = "485.14.00";	// reported in FIRMV; below Const.CurrentFirmware the app offers an update
 		public bool InMix;
+		public bool Old;	// an old in.touch: no announcing; answers the probe to 224.0.0.251:53 and takes its firmware over HTTP on port 80
 		public string Xml = Path.Combine(AppContext.BaseDirectory, "SpaPackStruct.xml");
 		public List<string> Networks = new List<string> { "HomeNetwork:wpa2:150", "CoffeeShop:open:120", "Neighbour:wep:175" };	// SSID:open|wep|wpa|wpa2:strength
 		public List<string> Values = new List<string>();	// KEY=VALUE, initial array values over the defaults below
@@ -38,6 +39,9 @@ namespace InTouchSpa
 		readonly string firmware;	// FirmwareID (big-endian), major, minor as FIRMV carries them
 		Socket socket;
 		Timer announcer;
+		Socket probe;
+		HttpListener http;
+		MemoryStream upload;
 		volatile bool stopped;
 
 		// What the phone sent, kept so that the next answer reflects it.
@@ -82,15 +86,20 @@ namespace InTouchSpa
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			socket.Bind(IPEndPoint.Parse(settings.Bind));
 			new Thread(Receive) { IsBackground = true }.Start();
-			announcer = new Timer(_ => Send("<BONJR>" + settings.Id + "</BONJR>", IPEndPoint.Parse(settings.Announce)), null, 0, 3000);
-			Print("in.touch " + settings.Id + " on " + settings.Bind + ", announcing to " + settings.Announce);
+			if (settings.Old)
+				StartOld();
+			else
+				announcer = new Timer(_ => Send("<BONJR>" + settings.Id + "</BONJR>", IPEndPoint.Parse(settings.Announce)), null, 0, 3000);
+			Print("in.touch " + settings.Id + " on " + settings.Bind + (settings.Old ? ", an old one" : ", announcing to " + settings.Announce));
 		}
 
 		public void Stop()
 		{
 			stopped = true;
-			announcer.Dispose();
+			announcer?.Dispose();
 			socket.Close();
+			probe?.Close();
+			http?.Close();
 		}
 
 		public int Get(string key)
@@ -326,6 +335,83 @@ namespace InTouchSpa
 			catch (Exception e)
 			{
 				Print("firmware update failed: " + e.Message);
+			}
+		}
+
+		// Old in.touch: any datagram to 224.0.0.251:53 gets an answer from this module's address, where its web server runs.
+		void StartOld()
+		{
+			probe = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+			probe.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+			probe.Bind(new IPEndPoint(IPAddress.Any, 53));
+			probe.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(IPAddress.Parse("224.0.0.251"), IPAddress.Loopback));
+			http = new HttpListener();
+			http.Prefixes.Add("http://" + IPEndPoint.Parse(settings.Bind).Address + ":80/");
+			http.Start();
+			new Thread(() =>
+			{
+				byte[] b = new byte[512];
+				while (!stopped)
+				{
+					EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+					try
+					{
+						probe.ReceiveFrom(b, ref from);
+					}
+					catch (Exception)
+					{
+						continue;
+					}
+					Print("probe from " + from);
+					Send("in.touch", (IPEndPoint)from);
+				}
+			}) { IsBackground = true }.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		// The old module's web server: its home page, then format, PutFile.xml blocks (Offset, Filesize headers), reset.
+		void Serve()
+		{
+			while (!stopped)
+			{
+				HttpListenerContext c;
+				try
+				{
+					c = http.GetContext();
+				}
+				catch (Exception)
+				{
+					continue;
+				}
+				string path = c.Request.Url.PathAndQuery, answer = "<Result>Add_Task_Command_is_success</Result>";
+				Print(c.Request.HttpMethod + " " + path);
+				try
+				{
+					lock (this)
+					{
+						if (path == "/WriteValue.xml?format")
+							upload = new MemoryStream();
+						else if (path == "/PutFile.xml")
+						{
+							upload.SetLength(long.Parse(c.Request.Headers["Filesize"]));
+							upload.Position = long.Parse(c.Request.Headers["Offset"]);
+							c.Request.InputStream.CopyTo(upload);
+						}
+						else if (path == "/WriteValue.xml?reset")
+						{
+							FirmwareReceived = upload.ToArray();
+							Print("firmware received: " + FirmwareReceived.Length + " bytes");
+						}
+						else
+							answer = "<html><body><img src=\"gecko.gif\"> in.touch</body></html>";
+					}
+				}
+				catch (Exception e)
+				{
+					answer = "<Result>failure: " + e.Message + "</Result>";
+				}
+				c.Response.OutputStream.Write(Latin1.GetBytes(answer));
+				c.Response.Close();
 			}
 		}
 
