@@ -13,9 +13,13 @@ namespace Tests
 {
 	public sealed class Phone : IDisposable
 	{
-		readonly Process process;
+		readonly IDictionary<string, string> environment;
 		readonly string home;
-		readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+		Process process;
+		BlockingCollection<string> lines;
+
+		// The phone's HOME: its Documents folder holds the app's settings.xml.
+		public string Home { get { return home; } }
 
 		// Every line the phone printed so far: the app's own output, the intents it started, the calendar events it added.
 		public readonly List<string> Output = new List<string>();
@@ -23,10 +27,17 @@ namespace Tests
 		// environment: phone settings (ANDROID_NETWORK, ANDROID_WIFI_SSID, ANDROID_LANGUAGE... see stubs/Android).
 		public Phone(IDictionary<string, string> environment = null)
 		{
-			string dir = AppContext.BaseDirectory;
 			home = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(home, "config"));
 			Directory.CreateDirectory(Path.Combine(home, "Documents"));
+			this.environment = environment;
+			Start();
+		}
+
+		void Start()
+		{
+			string dir = AppContext.BaseDirectory;
+			BlockingCollection<string> lines = this.lines = new BlockingCollection<string>();
 			ProcessStartInfo start = new ProcessStartInfo("dotnet")
 			{
 				WorkingDirectory = dir,
@@ -107,7 +118,20 @@ namespace Tests
 			throw new TimeoutException("phone: no \"" + text + "\" on screen after " + seconds + " s:\n" + string.Join("\n", screen));
 		}
 
+		// Quits the app and starts it again on the same folders: the program's next start.
+		public void Restart()
+		{
+			Quit();
+			Start();
+		}
+
 		public void Dispose()
+		{
+			Quit();
+			Directory.Delete(home, true);
+		}
+
+		void Quit()
 		{
 			try
 			{
@@ -120,7 +144,6 @@ namespace Tests
 			if (!process.WaitForExit(10000))
 				process.Kill(true);
 			process.Dispose();
-			Directory.Delete(home, true);
 		}
 	}
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using InTouchSpa;
+using Relay;
 
 namespace Tests
 {
@@ -11,9 +12,12 @@ namespace Tests
 		public readonly Phone Phone;
 		public readonly SpaStandIn Spa;
 		public readonly SpaSettings Settings;
+		// as in stubs/start; without it the phone's own ISTHR to Const.ServerHost's loopback address comes back to it
+		readonly RelayServer relay = new RelayServer();
 
 		public Session(SpaSettings spa = null, IDictionary<string, string> phone = null)
 		{
+			relay.Start();
 			Phone = new Phone(phone);
 			Settings = spa ?? new SpaSettings();
 			Spa = new SpaStandIn(Settings);
@@ -40,6 +44,7 @@ namespace Tests
 		{
 			Phone.Dispose();
 			Spa.Stop();
+			relay.Stop();
 		}
 	}
 }

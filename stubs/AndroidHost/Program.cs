@@ -197,8 +197,9 @@ static class Program
 			case "type":
 				OnUi(() =>
 				{
-					EditText field = activity.CurrentFocus as EditText;
-					foreach (View v in Views())
+					List<View> views = Views();
+					EditText field = views.Contains(activity.CurrentFocus) ? activity.CurrentFocus as EditText : null;
+					foreach (View v in views)
 						field = field ?? v as EditText;
 					if (field == null)
 						throw new CommandError("no text field");
