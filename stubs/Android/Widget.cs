@@ -321,7 +321,8 @@ namespace Android.Widget
 
 	public enum ScrollState
 	{
-		Idle = 0
+		Idle = 0,
+		TouchScroll = 1
 	}
 
 	public abstract class AdapterView : ViewGroup
@@ -365,6 +366,12 @@ namespace Android.Widget
 				Scroll(this, new ScrollEventArgs(firstVisibleItem, visibleItemCount, totalItemCount));
 		}
 
+		protected void OnScrollStateChanged(ScrollState scrollState)
+		{
+			if (ScrollStateChanged != null)
+				ScrollStateChanged(this, new ScrollStateChangedEventArgs(scrollState));
+		}
+
 		public class ScrollEventArgs : EventArgs
 		{
 			public ScrollEventArgs(int firstVisibleItem, int visibleItemCount, int totalItemCount)
@@ -391,12 +398,16 @@ namespace Android.Widget
 	}
 
 	// Asks its adapter for every row when given it or told its data changed (at the next turn of the UI thread, as a
-	// layout pass would), stacks the rows from the first visible one, and tells its scroll listeners.
+	// layout pass would), stacks the rows from the first visible one, and tells its scroll listeners. A press that moves
+	// drags the rows with the finger, pixel by pixel, instead of reaching the row it began on.
 	public class ListView : AbsListView
 	{
 		IListAdapter adapter;
 		int first;
+		int offset;	// pixels of the first visible row above the top
 		bool pending;
+		bool dragging;
+		float lastY;
 
 		public ListView(Context context) : base(context)
 		{
@@ -445,7 +456,46 @@ namespace Android.Widget
 		public void SetSelection(int position)
 		{
 			first = Math.Max(0, Math.Min(position, Count - 1));
+			offset = 0;
 			OnScroll(first, LastVisiblePosition - first + 1, Count);
+		}
+
+		// Moves the rows up by dy pixels (down if negative), no further than the ends of the list.
+		void ScrollBy(int dy)
+		{
+			int y = offset, total = 0;
+			for (int i = 0; i < ChildCount; i++)
+			{
+				total += GetChildAt(i).Height;
+				if (i < first)
+					y += GetChildAt(i).Height;
+			}
+			y = Math.Max(0, Math.Min(y + dy, total - Height));
+			for (first = 0; first < ChildCount - 1 && y >= GetChildAt(first).Height; first++)
+				y -= GetChildAt(first).Height;
+			offset = y;
+			OnScroll(first, LastVisiblePosition - first + 1, Count);
+		}
+
+		public override bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (e.Action == MotionEventActions.Move)
+			{
+				if (!dragging)
+					OnScrollStateChanged(ScrollState.TouchScroll);
+				dragging = true;
+				ScrollBy((int)Math.Round(lastY - e.GetY()));
+				lastY = e.GetY();
+				return true;
+			}
+			if (e.Action == MotionEventActions.Up && dragging)
+			{
+				dragging = false;
+				OnScrollStateChanged(ScrollState.Idle);
+				return true;
+			}
+			lastY = e.GetY();
+			return base.DispatchTouchEvent(e);
 		}
 
 		void RequestLayout()
@@ -482,7 +532,7 @@ namespace Android.Widget
 				top += GetChildAt(i).Height;
 			for (int i = row; i < first; i++)
 				top -= GetChildAt(i).Height;
-			return top;
+			return top - offset;
 		}
 	}
 }

@@ -3,6 +3,8 @@
 //   screen                   each attached visible view: number, type, "text", x,y on screen, widthxheight
 //   tap N|TEXT [X Y]         touch down and up at X,Y of the view (its centre by default), as a finger would
 //   hold N|TEXT SECONDS [X Y]  the same, up only after SECONDS
+//   scroll N|TEXT DY         press the view's centre, move the finger DY pixels down (up if negative) in small steps,
+//                            then lift: a list drags its rows along (up, to later rows, when DY is negative)
 //   type TEXT                added to the text of the focused EditText, else of the first visible one
 //   back                     the Back key
 //   wait SECONDS             let the app run
@@ -194,6 +196,12 @@ static class Program
 					throw new CommandError("hold N|TEXT SECONDS [X Y]");
 				Press(m.Groups[1].Value, m.Groups[3], m.Groups[4], Number(m.Groups[2].Value));
 				break;
+			case "scroll":
+				m = Regex.Match(rest, @"^(.+?)\s+(-?\d+)$");
+				if (!m.Success)
+					throw new CommandError("scroll N|TEXT DY");
+				Drag(m.Groups[1].Value, int.Parse(m.Groups[2].Value));
+				break;
 			case "type":
 				OnUi(() =>
 				{
@@ -294,5 +302,28 @@ static class Program
 		});
 		Thread.Sleep(TimeSpan.FromSeconds(seconds));
 		OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Up, px, py, 0)));
+	}
+
+	// A finger pressed at the view's centre, moved in steps of 10 pixels as touch moves arrive, then lifted there.
+	static void Drag(string target, int dy)
+	{
+		float px = 0, py = 0;
+		long down = Environment.TickCount64;
+		OnUi(() =>
+		{
+			View v = Find(target);
+			int[] at = new int[2];
+			v.GetLocationOnScreen(at);
+			px = at[0] + v.Width / 2f;
+			py = at[1] + v.Height / 2f;
+			activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, down, MotionEventActions.Down, px, py, 0));
+		});
+		for (int moved = 0; moved != dy; )
+		{
+			moved += Math.Sign(dy) * Math.Min(10, Math.Abs(dy - moved));
+			float y = py + moved;
+			OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Move, px, y, 0)));
+		}
+		OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Up, px, py + dy, 0)));
 	}
 }
