@@ -354,13 +354,14 @@ namespace InTouch_Generic_2.x.x
                 }
                 if (Editing == false)
                 {
-                    if (Interface.Connected_Favorites.Count > Row)
+                    var connected = Interface.Connected_Favorites;
+                    if (connected.Count > Row)
                     {
 
                         CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.None;
                         float height = (float)(cellHeight / 6.0 * 1.7);
                         PTLabel tmp = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (2 * speed)), (float)(cellHeight / 6.0 * 3)), false);
-                        tmp.Text = (Interface.Connected_Favorites[Row].Value);
+                        tmp.Text = (connected[Row].Value);
                         tmp.Bold = true;
                         tmp.SetTextColor(new ARGB(255, 0, 0, 0));
                         tmp.FontSize = (float)(cellHeight / 6.0 * 2);
