@@ -399,7 +399,8 @@ namespace Android.Views
 	public enum MotionEventActions
 	{
 		Down = 0,
-		Up = 1
+		Up = 1,
+		Move = 2
 	}
 
 	public class MotionEvent : Java.Lang.Object

@@ -365,6 +365,12 @@ namespace Android.Widget
 				Scroll(this, new ScrollEventArgs(firstVisibleItem, visibleItemCount, totalItemCount));
 		}
 
+		protected void OnScrollStateChanged(ScrollState scrollState)
+		{
+			if (ScrollStateChanged != null)
+				ScrollStateChanged(this, new ScrollStateChangedEventArgs(scrollState));
+		}
+
 		public class ScrollEventArgs : EventArgs
 		{
 			public ScrollEventArgs(int firstVisibleItem, int visibleItemCount, int totalItemCount)
@@ -395,8 +401,9 @@ namespace Android.Widget
 	public class ListView : AbsListView
 	{
 		IListAdapter adapter;
-		int first;
-		bool pending;
+		int first, downFirst;
+		bool pending, dragging;
+		float downY;
 
 		public ListView(Context context) : base(context)
 		{
@@ -446,6 +453,34 @@ namespace Android.Widget
 		{
 			first = Math.Max(0, Math.Min(position, Count - 1));
 			OnScroll(first, LastVisiblePosition - first + 1, Count);
+		}
+
+		// A press goes to the row under it. Once the finger moves further than the touch slop the list takes the
+		// gesture: it follows the finger row by row (the first visible row is the one the top edge crosses) and, when the
+		// finger lifts, tells its listeners it is idle again (a drag with no fling).
+		public override bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (e.Action == MotionEventActions.Down)
+			{
+				downY = e.GetY();
+				downFirst = first;
+				dragging = false;
+				return base.DispatchTouchEvent(e);
+			}
+			dragging |= e.Action == MotionEventActions.Move && Math.Abs(e.GetY() - downY) > 8;
+			if (!dragging)
+				return base.DispatchTouchEvent(e);
+			int row = downFirst;
+			float dy = downY - e.GetY();
+			while (dy > 0 && row + 1 < ChildCount && GetChildAt(row).Height <= dy)
+				dy -= GetChildAt(row++).Height;
+			while (dy < 0 && row > 0)
+				dy += GetChildAt(--row).Height;
+			if (row != first)
+				SetSelection(row);
+			if (e.Action == MotionEventActions.Up)
+				OnScrollStateChanged(ScrollState.Idle);
+			return true;
 		}
 
 		void RequestLayout()

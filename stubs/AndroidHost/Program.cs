@@ -3,6 +3,7 @@
 //   screen                   each attached visible view: number, type, "text", x,y on screen, widthxheight
 //   tap N|TEXT [X Y]         touch down and up at X,Y of the view (its centre by default), as a finger would
 //   hold N|TEXT SECONDS [X Y]  the same, up only after SECONDS
+//   scroll N|TEXT DY [X Y]   the same, the finger moving DY pixels down (up when negative) in moves of 10 before it lifts
 //   type TEXT                added to the text of the focused EditText, else of the first visible one
 //   back                     the Back key
 //   wait SECONDS             let the app run
@@ -194,6 +195,12 @@ static class Program
 					throw new CommandError("hold N|TEXT SECONDS [X Y]");
 				Press(m.Groups[1].Value, m.Groups[3], m.Groups[4], Number(m.Groups[2].Value));
 				break;
+			case "scroll":
+				m = Regex.Match(rest, @"^(.+?)\s+(-?[\d.]+)(?:\s+(-?[\d.]+)\s+(-?[\d.]+))?$");
+				if (!m.Success)
+					throw new CommandError("scroll N|TEXT DY [X Y]");
+				Press(m.Groups[1].Value, m.Groups[3], m.Groups[4], 0, Number(m.Groups[2].Value));
+				break;
 			case "type":
 				OnUi(() =>
 				{
@@ -273,7 +280,7 @@ static class Program
 
 	// Presses the view at a point (its centre by default) through the screen, so the topmost view there takes the touch;
 	// a list row out of its list's sight is scrolled to first.
-	static void Press(string target, Group x, Group y, double seconds)
+	static void Press(string target, Group x, Group y, double seconds, double dy = 0)
 	{
 		float px = 0, py = 0;
 		long down = Environment.TickCount64;
@@ -293,6 +300,12 @@ static class Program
 			activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, down, MotionEventActions.Down, px, py, 0));
 		});
 		Thread.Sleep(TimeSpan.FromSeconds(seconds));
-		OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Up, px, py, 0)));
+		for (double moved = 0; moved != dy; )
+		{
+			moved = dy > 0 ? Math.Min(dy, moved + 10) : Math.Max(dy, moved - 10);
+			float my = py + (float)moved;
+			OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Move, px, my, 0)));
+		}
+		OnUi(() => activity.Window.DecorView.DispatchTouchEvent(MotionEvent.Obtain(down, Environment.TickCount64, MotionEventActions.Up, px, py + (float)dy, 0)));
 	}
 }
