@@ -217,6 +217,8 @@ namespace InTouchSpa
 							pack.Bytes[pos + i] = (byte)p[count == 2 ? 6 - i : 5 + i];
 					});
 				Reply("PACKS" + p[0], phone, from);
+				// the new status a moment later, as the pack reports it: sent at once, the phone may take it before the PACKS and send the write again
+				Thread.Sleep(100);
 				Reply("STATA:" + Latin1.GetString(pack.Bytes), phone, from);
 				break;
 			case "AFIRM":
