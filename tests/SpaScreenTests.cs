@@ -59,6 +59,8 @@ namespace Tests
 				session.Phone.WaitFor("\"Set temperature\"", 2);
 				SpaPrints(session, "SETPOINTG 684 -> 720");
 				session.Phone.WaitFor("\"37.0ºC\"", 10);
+				lock (session.Spa.Lines)
+					Assert.Single(session.Spa.Lines, "SPACK");	// the PACKS answered it: no resend
 				session.Spa.Set("TEMPNOTVALID", "1");
 				session.Phone.WaitFor("\"----\"", 20);
 				session.Phone.WaitFor("\"Temp. Unavailable\"", 2);
