@@ -30,7 +30,7 @@ namespace Tests
 		static void Press(Session session, string text, int dx, int dy, double seconds = 0)
 		{
 			string number = session.Phone.WaitFor(text, 20).Split(' ')[0];
-			session.Phone.Send(seconds > 0 ? "hold " + number + " " + seconds + " " + dx + " " + dy : "tap " + number + " " + dx + " " + dy);
+			session.Phone.Send("hold " + number + " " + seconds + " " + dx + " " + dy);
 		}
 
 		// Waits for the line the spa stand-in prints when a value changes.
