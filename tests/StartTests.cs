@@ -1,4 +1,5 @@
 // Issue 6: the start, from the launcher activity on the phone stand-in, with the spa stand-in on the network.
+using InTouchSpa;
 using Xunit;
 
 namespace Tests
@@ -20,12 +21,14 @@ namespace Tests
 		[Fact]
 		public void PickingAVisibleSpaOpensItsControls()
 		{
-			using (Session session = new Session())
+			SpaSettings heating = new SpaSettings();
+			heating.Values.Add("HEATING=1");
+			using (Session session = new Session(heating))
 			{
 				session.OpenSpa();
 				session.Phone.WaitFor("37.0ºC", 30);
 				string screen = string.Join("\n", session.Phone.Screen());
-				foreach (string control in new[] { "Pump 1", "Pump 2", "Blower", "Light", "Waterfall", "38" })
+				foreach (string control in new[] { "Pump 1", "Pump 2", "Blower", "Light", "Waterfall", "Heating to 38ºC" })
 					Assert.Contains(control, screen);
 				Assert.DoesNotContain("incompatible", screen);
 				Assert.DoesNotContain("connection", screen);
