@@ -55,6 +55,7 @@ namespace Tests
 			{
 				session.Phone.Tap("Settings");
 				session.Phone.WaitFor("Set your Water Care profile", 10);
+				session.Phone.Send("wait 1");
 			}
 			session.Phone.Tap(fromMessageBar ? "No water care selected" : "Water Care");
 			session.Phone.WaitFor("Super Energy Savings", 10);
@@ -130,6 +131,7 @@ namespace Tests
 				WaitFor(() => Profile(session, 1) == "\u0001\u0001\u0003\u0006\0\u0001\0\u0003\0" + "\0\0\u0009\0\u000B\0"
 					+ "\u0001\u0005\u0014\0\0\0" + "\u0006\0\u0008\0\u000D\0", 20);
 				WaitFor(() => session.Spa.ScheduleIndex == 1, 10);
+				phone.Send("wait 1");
 				phone.Tap("Water Care");
 				OpenProfile(session, "Beginner");
 				string screen = string.Join("\n", phone.Screen());

@@ -129,16 +129,27 @@ namespace InTouchSpa
 			Printed?.Invoke(line);
 		}
 
+		DateTime lastSend;
+
+		// One datagram at a time, a few milliseconds apart, as the module answers over its serial link to the pack:
+		// sent back to back, the phone's receive threads may take them at once and out of order.
 		void Send(string text, IPEndPoint to)
 		{
-			try
+			lock (socket)
 			{
-				socket.SendTo(Latin1.GetBytes(text), to);
-			}
-			catch (Exception e)
-			{
-				if (!stopped)
-					Print("send to " + to + " failed: " + e.Message);
+				int wait = 20 - (int)(DateTime.UtcNow - lastSend).TotalMilliseconds;
+				if (wait > 0)
+					Thread.Sleep(wait);
+				lastSend = DateTime.UtcNow;
+				try
+				{
+					socket.SendTo(Latin1.GetBytes(text), to);
+				}
+				catch (Exception e)
+				{
+					if (!stopped)
+						Print("send to " + to + " failed: " + e.Message);
+				}
 			}
 		}
 
