@@ -58,6 +58,7 @@ namespace InTouch
 				)
 			);
 			trd.Start();
+			trd.Join();
 
 			return true;
 		}
