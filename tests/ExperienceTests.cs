@@ -10,7 +10,7 @@ namespace Tests
 	public class ExperienceTests
 	{
 		// Waits until the spa's array holds every KEY=VALUE.
-		static void Expect(SpaStandIn spa, params string[] values)
+		internal static void Expect(SpaStandIn spa, params string[] values)
 		{
 			Func<string, string> now = v => v.Split('=')[0] + "=" + spa.GetText(v.Split('=')[0]);
 			for (DateTime end = DateTime.UtcNow.AddSeconds(30); values.Any(v => now(v) != v); Thread.Sleep(200))
