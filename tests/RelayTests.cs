@@ -4,7 +4,6 @@
 // network namespace whose hosts file maps it to a loopback address (stubs/hosts).
 using System;
 using System.Net;
-using System.Threading;
 using DradaLix;
 using InTouch;
 using InTouchSpa;
@@ -15,22 +14,6 @@ namespace Tests
 {
 	public class RelayTests
 	{
-		static bool WaitFor(Func<bool> condition, int seconds)
-		{
-			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(100))
-			{
-				try
-				{
-					if (condition())
-						return true;
-				}
-				catch (Exception)
-				{
-				}
-			}
-			return false;
-		}
-
 		[Fact]
 		public void FavouriteIsDrivenThroughTheRelay()
 		{
@@ -41,31 +24,26 @@ namespace Tests
 			// an older firmware than Const.CurrentFirmware: a local spa would be offered the update
 			SpaStandIn spa = new SpaStandIn(new SpaSettings { Id = id, Bind = "127.0.0.6:10020", Announce = server + ":10020", Firmware = "485.12.0" });
 			spa.Start();
-			Devices.DeviceAdded join = d =>
-			{
-				if (d.CommonID.Length > 3 && d.CommonID.Substring(0, 3) == "SPA")
-					Devices.PermutateDevice(d, new SoldaVan.InTouch(d.Fclient, d.CommonID, 71, 0));
-			};
-			Devices.DeviceAddedEvent += join;
+			Devices.DeviceAdded join = SpaTests.Join();
 			Connector connector = Connector.GetConnectorSingleton();
 			connector.CommonID = "ANDtests";
 			connector.ServerList = new[] { server };	// PTView_Splash: the addresses of Const.ServerHost
 			connector.DeviceList = new[] { id };	// Interface.SetInterface: the favourites
 			try
 			{
-				Assert.True(WaitFor(() => Interface.DeviceIsReady(id), 40));
+				Assert.True(SpaTests.WaitFor(() => Interface.DeviceIsReady(id), 40));
 				Assert.True(Interface.ConnectedToServer);
 				Assert.True(Interface.DeviceIsFromServer(id));
 				Assert.Equal(spa.Get("DISPLAYEDTEMPG") / 18.0, Interface.GetCurrentTemp(id));
 
 				Assert.Equal("off", Interface.GetPumpState(id, 1));
 				Interface.TogglePump(id, 1);
-				Assert.True(WaitFor(() => spa.GetText("UDP1") != "OFF", 10));
-				Assert.True(WaitFor(() => Interface.GetPumpState(id, 1) != "off", 10));
+				Assert.True(SpaTests.WaitFor(() => spa.GetText("UDP1") != "OFF", 10));
+				Assert.True(SpaTests.WaitFor(() => Interface.GetPumpState(id, 1) != "off", 10));
 
 				// the limits on a server route: no clock push, no firmware offer
 				SoldaVan.InTouch device = (SoldaVan.InTouch)Devices.GetDevice(id);
-				Assert.True(WaitFor(() => device.MemDrive.FirmwareID == 485, 10));
+				Assert.True(SpaTests.WaitFor(() => device.MemDrive.FirmwareID == 485, 10));
 				bool offered = false;
 				device.FirmwareUpdateNeededEvent += () => offered = true;
 				device.BootLoaderAsked = false;

@@ -11,7 +11,7 @@ namespace Tests
 {
 	public class SpaTests
 	{
-		static bool WaitFor(Func<bool> condition, int seconds)
+		internal static bool WaitFor(Func<bool> condition, int seconds)
 		{
 			for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; Thread.Sleep(100))
 			{
@@ -27,17 +27,23 @@ namespace Tests
 			return false;
 		}
 
-		[Fact]
-		public void AppReadsThePackAndWritesTheSetPoint()
+		// PTView_Splash's DeviceAdded handler: an SPA… device becomes a SoldaVan.InTouch
+		internal static Devices.DeviceAdded Join()
 		{
-			const string id = "SPA0005TEST";
-			// PTView_Splash's DeviceAdded handler: an SPA… device becomes a SoldaVan.InTouch
 			Devices.DeviceAdded join = d =>
 			{
 				if (d.CommonID.Length > 3 && d.CommonID.Substring(0, 3) == "SPA")
 					Devices.PermutateDevice(d, new SoldaVan.InTouch(d.Fclient, d.CommonID, 71, 0));
 			};
 			Devices.DeviceAddedEvent += join;
+			return join;
+		}
+
+		[Fact]
+		public void AppReadsThePackAndWritesTheSetPoint()
+		{
+			const string id = "SPA0005TEST";
+			Devices.DeviceAdded join = Join();
 			Connector.GetConnectorSingleton().CommonID = "ANDtests";
 			SpaStandIn spa = new SpaStandIn(new SpaSettings { Id = id, Bind = "127.0.0.5:10020" });
 			spa.Start();
