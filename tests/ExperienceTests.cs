@@ -50,6 +50,9 @@ namespace Tests
 				Expect(s.Spa, BeachParty);
 				Assert.StartsWith("beachparty|", s.Spa.Experience);
 				s.Phone.WaitFor("\"Experience : Beach Party\"", 30);
+				// issue 20: Gentle Movement turns the waterfall off as its constant says
+				Apply(s, "Gentle Movement");
+				Expect(s.Spa, "UDP2=OFF", "UDWATERFALL=OFF");
 			}
 		}
 
