@@ -61,8 +61,11 @@ namespace Tests
 		{
 			using (Session s = InMixSpa())
 			{
-				OpenDial(s);
-				ExperienceTests.Expect(s.Spa, "UDLI=HI", "MODE1=SLOW_FADE", "MODE2=SLOW_FADE");
+				int zone3 = OpenDial(s) + 8;	// the stand-in's spa has three zones
+				ExperienceTests.Expect(s.Spa, "UDLI=HI", "MODE1=SLOW_FADE", "MODE2=SLOW_FADE", "MODE3=SLOW_FADE");
+				Tap(s, zone3);	// zone 3 becomes the primary zone
+				Tap(s, zone3);
+				ExperienceTests.Expect(s.Spa, "MODE3=STATIC");
 			}
 		}
 

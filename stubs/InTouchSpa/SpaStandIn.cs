@@ -61,6 +61,7 @@ namespace InTouchSpa
 		{
 			this.settings = settings;
 			pack.AddPlatform(settings.Xml, settings.PackType, settings.ConfRev, settings.LogRev);
+			PackKey packZones = pack.Keys.GetValueOrDefault("NUMBEROFZONES");	// the main pack's, before the InMix key of that name
 			if (settings.InMix)
 			{
 				pack.AddPlatform(settings.Xml, "InMix", InMixRev, InMixRev);
@@ -74,6 +75,8 @@ namespace InTouchSpa
 				if (pack.Keys.ContainsKey(p[0].ToUpper()))
 					pack.Set(p[0], p[1]);
 			}
+			if (settings.InMix && packZones != null)
+				pack.Bytes[packZones.Pos] = (byte)pack.Get("NUMBEROFZONES");
 			string[] fw = settings.Firmware.Split('.');
 			int id = int.Parse(fw[0]);
 			firmware = "" + (char)(id >> 8) + (char)(id & 255) + (char)int.Parse(fw[1]) + (char)int.Parse(fw[2]);
