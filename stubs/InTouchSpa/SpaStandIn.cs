@@ -24,6 +24,13 @@ namespace InTouchSpa
 		public string Xml = Path.Combine(AppContext.BaseDirectory, "SpaPackStruct.xml");
 		public List<string> Networks = new List<string> { "HomeNetwork:wpa2:150", "CoffeeShop:open:120", "Neighbour:wep:175" };	// SSID:open|wep|wpa|wpa2:strength
 		public List<string> Values = new List<string>();	// KEY=VALUE, initial array values over the defaults below
+		public List<string> Done = new List<string>();	// KIND=DAYS[:DELAY]: the maintenance memory's record of a reminder done DAYS days ago
+		public string Prefix = "";	// before each line it prints, when several spas share one start
+
+		public SpaSettings Copy()
+		{
+			return (SpaSettings)MemberwiseClone();
+		}
 	}
 
 	public class SpaStandIn
@@ -77,7 +84,7 @@ namespace InTouchSpa
 			string[] fw = settings.Firmware.Split('.');
 			int id = int.Parse(fw[0]);
 			firmware = "" + (char)(id >> 8) + (char)(id & 255) + (char)int.Parse(fw[1]) + (char)int.Parse(fw[2]);
-			Maintenance = "\xBE\x77\x00\x47" + firmware + new string('\0', 60);
+			Maintenance = "\xBE\x77\x00\x47" + firmware + Memory(settings.Done);
 		}
 
 		public void Start()
@@ -125,7 +132,7 @@ namespace InTouchSpa
 		{
 			lock (Lines)
 				Lines.Add(line);
-			Console.WriteLine(line);
+			Console.WriteLine(settings.Prefix + line);
 			Printed?.Invoke(line);
 		}
 
@@ -305,6 +312,21 @@ namespace InTouchSpa
 		}
 
 		static readonly string[] Records = { "", "rinse", "clean", "change", "check", "ozone", "vision" };
+		static readonly int[] Delays = { 0, 30, 60, 120, 750, 750, 750 };	// the app's defaults (MaintenanceSaving in InTouchControler.cs)
+
+		// The 10 records of the memory: for each KIND=DAYS[:DELAY], kind, year-2000, month, day, delay (LE); the others blank.
+		static string Memory(List<string> done)
+		{
+			char[] m = new char[60];
+			foreach (string d in done)
+			{
+				string[] p = d.Split('=', ':');
+				int kind = Array.IndexOf(Records, p[0]), delay = p.Length > 2 ? int.Parse(p[2]) : Delays[kind];
+				DateTime day = DateTime.Today.AddDays(-int.Parse(p[1]));
+				("" + (char)kind + (char)(day.Year - 2000) + (char)day.Month + (char)day.Day + (char)(delay & 255) + (char)(delay >> 8)).CopyTo(0, m, 6 * kind - 6, 6);
+			}
+			return new string(m);
+		}
 
 		string MaintenanceText()
 		{
