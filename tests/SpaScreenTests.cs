@@ -147,7 +147,7 @@ namespace Tests
 				session.Phone.WaitFor("\"Spa troubleshooting\"", 10);
 				session.Phone.Tap("No Flow condition");
 				session.Phone.WaitFor("\"Error\"", 10);
-				session.Phone.WaitFor("WebView", 2);
+				session.Phone.WaitFor("WebView \"No Flow condition", 2);
 			}
 		}
 	}

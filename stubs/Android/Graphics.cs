@@ -1,5 +1,5 @@
 // Stand-in for the Xamarin.Android API (Mono.Android): colours, bitmaps and drawables. Drawing does nothing;
-// a bitmap keeps its size, read from the image's PNG or JPEG header when decoded.
+// a bitmap keeps its size, read from the image's PNG or JPEG header when decoded, and the asset it came from.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,6 +113,8 @@ namespace Android.Graphics
 
 		public int Width { get; private set; }
 		public int Height { get; private set; }
+		// The asset it was decoded from (the host shows it), else null.
+		public string Asset { get; internal set; }
 
 		public static Bitmap CreateBitmap(int width, int height, Config config)
 		{
@@ -138,8 +140,10 @@ namespace Android.Graphics
 			BinaryReader r = new BinaryReader(stream);
 			byte[] head = r.ReadBytes(24);
 			int sample = opts == null ? 1 : Math.Max(1, opts.InSampleSize);
+			FileStream file = stream as FileStream;
+			string asset = file == null ? null : Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Assets"), file.Name);
 			if (head.Length == 24 && head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
-				return new Bitmap(BigEndian(head, 16, 4) / sample, BigEndian(head, 20, 4) / sample);
+				return new Bitmap(BigEndian(head, 16, 4) / sample, BigEndian(head, 20, 4) / sample) { Asset = asset };
 			if (head.Length < 4 || head[0] != 0xFF || head[1] != 0xD8)
 				return null;
 			stream.Position = 2;
@@ -152,7 +156,7 @@ namespace Android.Graphics
 				if (marker[1] >= 0xC0 && marker[1] <= 0xCF && marker[1] != 0xC4 && marker[1] != 0xC8 && marker[1] != 0xCC)
 				{
 					byte[] frame = r.ReadBytes(5);
-					return new Bitmap(BigEndian(frame, 3, 2) / sample, BigEndian(frame, 1, 2) / sample);
+					return new Bitmap(BigEndian(frame, 3, 2) / sample, BigEndian(frame, 1, 2) / sample) { Asset = asset };
 				}
 				stream.Position += length - 2;
 			}

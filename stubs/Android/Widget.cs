@@ -627,6 +627,8 @@ namespace Android.Webkit
 
 		public WebSettings Settings { get; } = new WebSettings();
 		public string Url { get; private set; }
+		// The page it was given: its data, or its URL.
+		public string Page { get; private set; }
 
 		public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName)
 		{
@@ -644,22 +646,23 @@ namespace Android.Webkit
 		public void LoadUrl(string url)
 		{
 			if (!url.StartsWith("javascript:"))
-				Load(url);
+				Load(url, url);
 		}
 
 		public void LoadData(string data, string mimeType, string encoding)
 		{
-			Load("data:" + mimeType + "," + data);
+			Load("data:" + mimeType + "," + data, data);
 		}
 
 		public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
 		{
-			Load(historyUrl ?? "about:blank");
+			Load(historyUrl ?? "about:blank", data);
 		}
 
-		void Load(string url)
+		void Load(string url, string page)
 		{
 			Url = url;
+			Page = page;
 			UiThread.Post(() =>
 			{
 				if (client == null)

@@ -1,6 +1,7 @@
 // Stand-in for the phone: runs an Android app's main activity on the Xamarin.Android stand-in (stubs/Android) and
 // drives its screen from commands on standard input, one a line; after each it prints a line ">".
-//   screen                   each attached visible view: number, type, "text", x,y on screen, widthxheight
+//   screen                   each attached visible view: number, type, "text", x,y on screen, widthxheight; the text
+//                            of an image view is its picture's asset path, of a web view its page without markup
 //   tap N|TEXT [X Y]         touch down and up at X,Y of the view (its centre by default), as a finger would
 //   hold N|TEXT SECONDS [X Y]  the same, up only after SECONDS
 //   scroll N|TEXT DY         press the view's centre, move the finger DY pixels down (up if negative) in small steps,
@@ -23,6 +24,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.Content;
+using Android.Graphics.Drawables;
 using Android.Provider;
 using Android.Views;
 using Android.Webkit;
@@ -258,8 +260,12 @@ static class Program
 		TextView t = v as TextView;
 		if (t != null)
 			return t.Text;
+		ImageView image = v as ImageView;
+		BitmapDrawable picture = image == null ? null : image.Drawable as BitmapDrawable;
+		if (picture != null && picture.Bitmap != null)
+			return picture.Bitmap.Asset;
 		WebView w = v as WebView;
-		return w == null ? null : w.Url ?? "";
+		return w == null ? null : System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(w.Page ?? "", "<br[^>]*>", "\n"), "<[^>]*>", ""));
 	}
 
 	static View Find(string target)
