@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using DradaLix;
 using InTouchControler;
+using Jaltenix.Sockets;
 using SoldaVan;
 using Translators;
 using Xunit;
@@ -66,6 +71,73 @@ namespace Tests
 		public void TimeZoneIndexIsTheFirstOneOfTheOffset()
 		{
 			Assert.Equal(2, TimeZoneAnd.translate(TimeZoneInfo.CreateCustomTimeZone("plus3", TimeSpan.FromHours(3), "plus3", "plus3")));
+		}
+
+		[Fact]
+		public void FloatingDaylightTransitionFallsOnTheLastSundayOfItsMonth()
+		{
+			// week 5 is the last one: in February, in a March with five Sundays and in an October with four
+			foreach (DateTime last in new[] { new DateTime(2015, 2, 22), new DateTime(2024, 3, 31), new DateTime(2015, 10, 25) })
+				Assert.Equal(last, new TimeZoneAnd.DaylightTransition { DayOfWeek = 0, Month = last.Month, WeekOfMonth = 5 }.GetDateForYear(last.Year));
+		}
+
+		[Fact]
+		public void DeviceListKeepsTheLiveDeviceOfAnId()
+		{
+			const string id = "TEST0001";
+			Client client = new Client(null, "127.0.0.9", 10020, Client.SocketType.UDP, false);
+			List<string> removed = new List<string>();
+			Devices.DeviceRemoved report = r => removed.Add(r);
+			Devices.DeviceRemovedEvent += report;
+			try
+			{
+				// a broadcast packet adds its source (the list takes none for 15 s after an app's stop cleared it)
+				Assert.True(SpaTests.WaitFor(() => { client.AddData("<BCSTP><SRCCN>" + id + "</SRCCN><DATAB>1</DATAB></BCSTP>"); return Devices.GetDevice(id) != null; }, 20));
+				Device old = Devices.GetDevice(id), fresh = new Device(client, id);
+				Devices.AddDevice(fresh);
+				old.Dispose();
+				Assert.Same(fresh, Devices.GetDevice(id));
+				Assert.DoesNotContain(id, removed);
+				fresh.Dispose();
+				Assert.Null(Devices.GetDevice(id));
+				Assert.Contains(id, removed);
+			}
+			finally
+			{
+				Devices.DeviceRemovedEvent -= report;
+			}
+		}
+
+		[Fact]
+		public void DeviceKeepsItsLiveRouteWhenAnEarlierOneFallsSilent()
+		{
+			Client local = new Client(null, "127.0.0.9", 10020, Client.SocketType.UDP, false);
+			Client relay = new Client(null, "127.0.0.10", 10020, Client.SocketType.TCP, true);
+			Device device = new Device(local, "TEST0002");
+			device.Add_Datas("", relay);
+			Thread.Sleep(21000);	// a route is dead after 20 s without data
+			relay.AddData("");
+			Assert.Same(relay, device.Fclient);
+		}
+
+		[Fact]
+		public void SocketsEndedBeforeTheyCarryDataCloseQuietly()
+		{
+			new Socket_Timeout(0).Dispose();	// a listening socket closed before any client came
+			TcpListener server = new TcpListener(IPAddress.Loopback, 9908);
+			server.Start();
+			try
+			{
+				bool closed = false;
+				Socket_Timeout secured = new Socket_Timeout("127.0.0.1", 9908);
+				secured.DisconnectedEvent += () => closed = true;
+				server.AcceptTcpClient().Close();	// the peer drops the connection before the secured handshake ends
+				Assert.True(SpaTests.WaitFor(() => closed, 10));
+			}
+			finally
+			{
+				server.Stop();
+			}
 		}
 	}
 }

@@ -122,7 +122,7 @@ namespace DradaLix
                     }
                     else
                     {
-                        Device t_dev = Devices.GetList().Find(d => { return d != null && d.CommonID == t_node; });
+                        Device t_dev = Devices.GetDevice(t_node);
                         if (t_dev == null)
                         {
                             Devices.AddDevice(new DradaLix.Device(this, t_node));
@@ -139,7 +139,7 @@ namespace DradaLix
                 if (t_node.Length > 0 && t_node.Length > 5 && t_node.Substring(0, 5) != "ERRCI")
                 {
                     t_repeat = true;
-                    Device t_dev = Devices.GetList().Find(d => { return d.CommonID == t_node; });
+                    Device t_dev = Devices.GetDevice(t_node);
                     if (t_dev == null)
                         Devices.AddDevice(new DradaLix.Device(this, t_node));
                     else
@@ -189,7 +189,7 @@ namespace DradaLix
                 {
                     t_repeat = true;
                     string id = Translators.Xml_Parser.grab_node("SRCCN", ref t_node);
-                    Device t_dev = Devices.GetList().Find(d => { return d.CommonID == id; });
+                    Device t_dev = Devices.GetDevice(id);
                     if (t_dev == null)
                         Devices.AddDevice(new DradaLix.Device(this, id));
                     else
@@ -205,12 +205,12 @@ namespace DradaLix
                 }
                 #endregion
                 #region BCSTP
-                t_node = Translators.Xml_Parser.grab_node("BRDCS", ref m_Buffer);
+                t_node = Translators.Xml_Parser.grab_node("BCSTP", ref m_Buffer);
                 if (t_node.Length > 0)
                 {
                     t_repeat = true;
                     string id = Translators.Xml_Parser.grab_node("SRCCN", ref t_node);
-                    Device t_dev = Devices.GetList().Find(d => { return d.CommonID == id; });
+                    Device t_dev = Devices.GetDevice(id);
                     
                     if (t_dev == null)
                         Devices.AddDevice(new DradaLix.Device(this, id));

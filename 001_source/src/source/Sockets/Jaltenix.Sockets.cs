@@ -166,7 +166,15 @@ namespace Jaltenix.Sockets
                     if (m_port == 9908)
                     {
                         m_stream = new SslStream(m_client.GetStream(), false, CertificateValidationCallback);
-                        ((SslStream)m_stream).AuthenticateAsClient("*.hub.example");
+                        try
+                        {
+                            ((SslStream)m_stream).AuthenticateAsClient("*.hub.example");
+                        }
+                        catch
+                        {
+                            Dispose();
+                            return;
+                        }
                     }
                     else
                     {
@@ -218,7 +226,7 @@ namespace Jaltenix.Sockets
                     m_stream = new SslStream(m_client.GetStream());
                     try
                     {
-                        ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.Ssl3, false);
+                        ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.None, false);
                     }
                     catch
                     {
@@ -271,7 +279,7 @@ namespace Jaltenix.Sockets
                 m_stream = new SslStream(m_client.GetStream());
                 try
                 {
-                    ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.Ssl3, false);
+                    ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.None, false);
 
                 }
                 catch
@@ -306,6 +314,8 @@ namespace Jaltenix.Sockets
 
         private void SocketIncomming(IAsyncResult ar)
         {
+            if (m_isDisposed)
+                return;
             l_receive = DateTime.UtcNow;
             l_send = DateTime.UtcNow;
             if (m_clock == null)
@@ -324,7 +334,7 @@ namespace Jaltenix.Sockets
                 m_stream = new SslStream(m_client.GetStream());
                 try
                 {
-                    ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.Ssl3, false);
+                    ((SslStream)m_stream).AuthenticateAsServer(getServerCert(), false, System.Security.Authentication.SslProtocols.None, false);
 
                 }
                 catch

@@ -24,20 +24,23 @@ namespace DradaLix
             }
             toadd.DisposingEvent += (Device DeviceRemoved) =>
                                     { 
-                                        m_list.RemoveAll(r => r.CommonID == DeviceRemoved.CommonID);
-                                        if (DeviceRemovedEvent != null) { DeviceRemovedEvent(DeviceRemoved.CommonID); }
+                                        lock (m_list) { m_list.Remove(DeviceRemoved); }
+                                        if (DeviceRemovedEvent != null && GetDevice(DeviceRemoved.CommonID) == null) { DeviceRemovedEvent(DeviceRemoved.CommonID); }
                                     };
             if (DeviceAddedEvent != null) { DeviceAddedEvent(toadd); }
         }
 
         public static void PermutateDevice(Device Source, Device Permutation)
         {
-            m_list.RemoveAll(r => r == null || r.CommonID == Source.CommonID);
-            m_list.Add(Permutation);
+            lock (m_list)
+            {
+                m_list.RemoveAll(r => r == null || r.CommonID == Source.CommonID);
+                m_list.Add(Permutation);
+            }
             Permutation.DisposingEvent += (Device DeviceRemoved) =>
                                     { 
-                                        m_list.Remove(DeviceRemoved); 
-                                        if (DeviceRemovedEvent != null) { DeviceRemovedEvent(DeviceRemoved.CommonID); }
+                                        lock (m_list) { m_list.Remove(DeviceRemoved); }
+                                        if (DeviceRemovedEvent != null && GetDevice(DeviceRemoved.CommonID) == null) { DeviceRemovedEvent(DeviceRemoved.CommonID); }
                                     };
         }
 
@@ -46,12 +49,12 @@ namespace DradaLix
         public static void ClearList() 
         {
             lastclear = DateTime.UtcNow;
-            m_list.Clear();
+            lock (m_list) { m_list.Clear(); }
         }
 
         public static Device GetDevice(string CommonID)
         {
-            return m_list.Find(d => d.CommonID == CommonID);
+            lock (m_list) { return m_list.Find(d => d.CommonID == CommonID); }
         }
     }
 
@@ -81,7 +84,7 @@ namespace DradaLix
         {
             get
             {
-                m_clients.RemoveAll(da => da == null || !da.isAlive());
+                new List<Client>(m_clients).ForEach(da => { if (da == null || !da.isAlive()) { m_clients.Remove(da); } });
                 if (m_clients.Exists(da => !da.isFromServer && da.isAlive())) { return m_clients.Find(da => !da.isFromServer && da.isAlive()); }
                 else if (m_clients.Exists(da => da.isAlive())) { return m_clients.Find(da => da.isAlive()); }
                 Dispose();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -57,12 +58,12 @@ namespace Zaltatia.HardwareKit
 			return GetIPs(context, "wlan0", IPAddressType.IPv4);
 		}
 
-		// The phone's own addresses, those of its network first and loopback last.
+		// The phone's own addresses, those of interface ifName first, then those of its other networks, and loopback last.
 		public static IPAddress[] GetIPs(Context context, string ifName, IPAddressType type)
 		{
 			AddressFamily family = type == IPAddressType.IPv4 ? AddressFamily.InterNetwork : AddressFamily.InterNetworkV6;
 			List<IPAddress> ips = new List<IPAddress>();
-			foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+			foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces().OrderBy(n => n.Name == ifName))
 			{
 				foreach (UnicastIPAddressInformation address in nic.GetIPProperties().UnicastAddresses)
 				{

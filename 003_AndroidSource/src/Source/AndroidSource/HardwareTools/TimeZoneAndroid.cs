@@ -461,7 +461,7 @@ namespace Zaltatia.HardwareKit
 				else
 				{
 					int weeksLeft = WeekOfMonth;
-					for (int d = 1; d < 31; d++) {
+					for (int d = 1; d <= DateTime.DaysInMonth (Year, Month); d++) {
 						date = new DateTime (Year, Month, d);
 						if ((int)date.DayOfWeek == DayOfWeek) {
 							weeksLeft--;
@@ -470,6 +470,7 @@ namespace Zaltatia.HardwareKit
 							}
 						}
 					}
+					date = date.AddDays (-(((int)date.DayOfWeek - DayOfWeek + 7) % 7));
 				}
 				return date;
 			}
