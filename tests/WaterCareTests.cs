@@ -142,6 +142,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DaysDraggedPastTheLastComeBackToIt()
+		{
+			using (Session session = OpenWaterCare())
+			{
+				Phone phone = session.Phone;
+				OpenProfile(session, "Beginner");
+				phone.Tap("Add Economy");
+				// the blank row after Saturday in the selection row: the column settles on Saturday
+				Entry(phone, " ", "1h00", "3h00");
+				phone.WaitFor("\"Saturday\" 51,242", 10);
+			}
+		}
+
+		[Fact]
 		public void AFullProfileTakesNoMoreEntriesAndFactorySettingsRestoreIt()
 		{
 			using (Session session = OpenWaterCare(Stored(new[] { 1, 1, 1, 1, 16 }, new[] { 1, 1, 1, 1, 16 })))

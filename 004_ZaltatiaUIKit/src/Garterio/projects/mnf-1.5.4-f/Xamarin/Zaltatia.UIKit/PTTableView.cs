@@ -120,7 +120,7 @@ namespace Zaltatia.UIKit
 						if(lastVisible<0)
 							return;
 						Console.WriteLine(cVis);
-						if(cVis>(m_mainobj.Count-extraPadding))
+						if(cVis>=(m_mainobj.Count-extraPadding))
 						{
 							cVis=(m_mainobj.Count-extraPadding)-1;
 						}
@@ -149,7 +149,7 @@ namespace Zaltatia.UIKit
 			{
 
 
-				if (this.m_mainobj == null)
+				if (this.m_mainobj == null || m_mainobj.Adapter == null)
 				{
 				  return;
 				}
@@ -198,7 +198,7 @@ namespace Zaltatia.UIKit
 			if (!Rolodex) {
 				source.OnClickEvent += delegate(int Section, int Row) {
 
-					if (source.Clickable (Section, Row)) {
+					if (m_mainobj.Adapter == temp && source.Clickable (Section, Row)) {
 						if (OnSelectEvent != null)
 							OnSelectEvent (Section, Row);
 					}
@@ -206,14 +206,14 @@ namespace Zaltatia.UIKit
 			}
 			source.OnAccessoryClickEvent += delegate(int Section, int Row) {
 
-				if (source.Clickable (Section, Row)) {
+				if (m_mainobj.Adapter == temp && source.Clickable (Section, Row)) {
 					if (OnAccessorySelectEvent != null)
 						OnAccessorySelectEvent (Section,Row);
 				}
 			};
 			m_mainobj.ItemSelected += delegate(object sender, AdapterView.ItemSelectedEventArgs e) {
 				var path = temp.IndexPathCalculator (e.Position);
-				if (OnSelectEvent != null)
+				if (m_mainobj.Adapter == temp && OnSelectEvent != null)
 					OnSelectEvent (path.Section, path.Row);
 			};
 		}
@@ -270,7 +270,7 @@ namespace Zaltatia.UIKit
 			{
 				int ret = 0;
 				if (this.m_source.SectionCount () == 0) {
-					ret = value.Row + 1;
+					ret = value.Row;
 				} else {
 					for (int i = 0; i < value.Section; i++) {
 						ret = ret + this.m_source.RowInSection (i) + 2;
@@ -286,6 +286,8 @@ namespace Zaltatia.UIKit
 				int Index = 0;
 
 				if (this.m_source.SectionCount () == 0) {
+					if (position >= this.m_source.RowInSection (0))
+						return null;
 					res.isfooter = false;
 					res.isheader = false;
 					res.Row = position;
@@ -381,7 +383,10 @@ namespace Zaltatia.UIKit
 				lp.SetMargins ((int)(value.X), (int)(value.Y), 0, 0);
 				lp.Height = (int)(value.Height);
 				lp.Width = (int)(value.Width);
-				m_mainobj.LayoutParameters = lp;
+				lp2.SetMargins ((int)(value.X), (int)(value.Y), 0, 0);
+				lp2.Height = (int)(value.Height);
+				lp2.Width = (int)(value.Width);
+				m_mainobj.LayoutParameters = (m_mainobj.LayoutParameters == lp2) ? (ViewGroup.LayoutParams)lp2 : lp;
 			}
 		}
 		public override ARGB BackgroundColor {
