@@ -58,14 +58,16 @@ namespace Zaltatia.UIKit
             {
                 PTTableView tmp =new PTTableView(Parent,new RectangleF(initialOffset,Frame.Y,ColumnsWidth[i],Frame.Height),false,true);
                 tmp.Description = i.ToString();
-                tmp.SetDataSource(new SimpleArrayAdapter(this, i, Items[i], new RectangleF(0, 0, ColumnsWidth[i], priorHeight)),SelectedItem[i]-1,0);
+                List<String> column = new List<String>(Items[i]);
+                tmp.SetDataSource(new SimpleArrayAdapter(this, i, column, new RectangleF(0, 0, ColumnsWidth[i], priorHeight)),SelectedItem[i]-1,0);
                 initialOffset += ColumnsWidth[i];
                 for (int a = 0; a < extraCount; a++)
-                    Items[i].Add(" ");
+                    column.Add(" ");
                 tmp.extraPadding=extraCount+1;
                 tmp.OnSelectEvent+=delegate(int Section,int Row)
                 {
                     aSelectedList[Convert.ToInt32(tmp.Description)] = Row;
+                    Selected(Convert.ToInt32(tmp.Description), column[Row]);
                     tmp.Refresh(Parent);
                 };
                 tmp.AddToView(Parent);
