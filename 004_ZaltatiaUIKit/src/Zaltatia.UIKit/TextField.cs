@@ -55,6 +55,7 @@ namespace Zaltatia.UIKit
         public override void AnimFadeOut(double toAlpha, double Duration_Sec, System.Action Callback)
         {
             m_mainobj.Visibility = Android.Views.ViewStates.Gone;
+            base.AnimFadeOut(toAlpha, Duration_Sec, Callback);
         }
 
         /// <summary>
@@ -187,7 +188,7 @@ namespace Zaltatia.UIKit
             get
             {
                 // return the frame
-                return new RectangleF(lp.LeftMargin, lp.TopMargin, lp.Width, lp.Height);
+                return usecontext ? new RectangleF(lp.LeftMargin, lp.TopMargin, lp.Width, lp.Height) : new RectangleF(lp2.LeftMargin, lp2.TopMargin, lp2.Width, lp2.Height);
             }
             set
             {
