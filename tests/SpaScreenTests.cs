@@ -145,9 +145,15 @@ namespace Tests
 				session.Phone.WaitFor("\"An error condition is present\"", 30);
 				session.Phone.Tap("An error condition is present");
 				session.Phone.WaitFor("\"Spa troubleshooting\"", 10);
+				DateTime tapped = DateTime.UtcNow;
 				session.Phone.Tap("No Flow condition");
 				session.Phone.WaitFor("\"Error\"", 10);
 				session.Phone.WaitFor("WebView \"No Flow condition", 2);
+				// the loaded page leaves the phone free: Close answers at once
+				session.Phone.Send("wait 1");
+				session.Phone.Tap("Close");
+				session.Phone.WaitFor("\"Spa troubleshooting\"", 2);
+				Assert.True(DateTime.UtcNow - tapped < TimeSpan.FromSeconds(10), "the details page held the phone");
 			}
 		}
 	}

@@ -86,7 +86,7 @@ namespace Zaltatia.UIKit
             m_mainobj = new WebView(Parent);
             PTJavascriptListener JSInterface = new PTJavascriptListener();
             tempcl = new PTWebCLient(JSInterface);
-            m_mainobj.Settings.JavaScriptEnabled = true;
+            m_mainobj.Settings.JavaScriptEnabled = false;
             m_mainobj.AddJavascriptInterface(JSInterface, "HTMLOUT");
             if (scale != 0)
                 m_mainobj.SetInitialScale(scale);
@@ -143,7 +143,7 @@ namespace Zaltatia.UIKit
                     PTInvokeOnUIThread(delegate()
                         {
                             if (m_mainobj != null)
-                                m_mainobj.LoadData(html, "text/html", null);
+                                m_mainobj.LoadDataWithBaseURL(URL, html, "text/html", null, URL);
                         });
                 }
                 return true;
@@ -305,9 +305,12 @@ namespace Zaltatia.UIKit
             }
             view.LoadUrl(
                     "javascript:window.HTMLOUT.processHTML('<html>'+document.getElementsByTagName('html')[0].innerHTML+'</html>');");
-            html = jsInterface.getHTML();
-            if (OnURLChangeEvent != null)
-                OnURLChangeEvent(url);
+            new Thread(() =>
+            {
+                html = jsInterface.getHTML();
+                if (OnURLChangeEvent != null)
+                    OnURLChangeEvent(url);
+            }).Start();
         }
     }
 
