@@ -29,8 +29,7 @@ namespace Zaltatia.UIKit
 
         public void EndEditing(string force)
         {
-            DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back));
-            DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back));
+            EndEditing(true);
         }
         public PTViewEventLinker Linker=new PTViewEventLinker();
     }
