@@ -44,6 +44,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OnlyTheSettingsNavBarShowsOverTheScreensUnderIt()
+		{
+			using (Session session = OpenSettings())
+			{
+				session.Phone.Send("wait 1");	// the screen under it hides once Settings has faded in
+				List<string> screen = session.Phone.Screen();
+				string bar = screen[screen.FindIndex(l => l.Contains("\"Close\"")) - 2];	// the bar's background, before its item
+				Assert.Single(screen, l => l.Substring(l.IndexOf(' ')) == bar.Substring(bar.IndexOf(' ')));
+			}
+		}
+
+		[Fact]
 		public void TemperatureUnitRowSwitchesTheSpaToFahrenheit()
 		{
 			using (Session session = OpenSettings())

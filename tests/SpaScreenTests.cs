@@ -84,6 +84,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ALabelKeepsTheHeightItsTextSizeGaveItBeforeItWasShown()
+		{
+			using (Session session = Start())
+			{
+				Open(session);
+				session.Phone.WaitFor("\"Pump 1\" 72,497 288x38", 10);	// its text size, 0.7 times its height, grew it to 1.5 times that size
+			}
+		}
+
+		[Fact]
 		public void TappingBlowerAndWaterfallTurnsThemOnAndOff()
 		{
 			using (Session session = Start())

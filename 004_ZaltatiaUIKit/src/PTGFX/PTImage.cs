@@ -85,10 +85,8 @@ namespace Zaltatia.UIKit {
         }
         public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null) {
             Animation a = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
-            Animation orgimation = m_mainobj.Animation;
             m_mainobj.ClearAnimation();
             m_mainobj.StartAnimation(a);
-            m_mainobj.Animation = orgimation;
             a.AnimationEnd += (a0, b0) => { if (Callback != null) { Callback(); }; };
         }
         public override void AnimFadeOut(double toAlpha, double Duration_Sec, Action Callback) {
@@ -132,6 +130,7 @@ namespace Zaltatia.UIKit {
             m_mainobj.SetScaleType(Android.Widget.ImageView.ScaleType.FitXy);
             if (Gesture == true) {
                 GestureContainer = new PTGestureRecognizer(Parent);
+                hasFlingEvent = true;
                 GestureContainer.LayoutParameters = lp2;
                 m_mainobj.LayoutParameters = new Android.Views.ViewGroup.LayoutParams(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.MatchParent);
                 GestureContainer.AddView(m_mainobj);
@@ -248,7 +247,7 @@ namespace Zaltatia.UIKit {
         public void SetImageURL(string URL) {
             WebClient qd = new WebClient();
             qd.DownloadDataCompleted += (sender, e) => {
-                SetImage(e.Result); //在回调方法中对UI控件进行赋值操作
+                if (e.Error == null) SetImage(e.Result); //在回调方法中对UI控件进行赋值操作
             };
             qd.DownloadDataAsync(new Uri(URL));
         }
@@ -325,6 +324,7 @@ namespace Zaltatia.UIKit {
         public void StartAnimation(bool loop, double TotalDuration_inSec) {
 
             cd.RunOnUiThread(() => {
+                if (anim == null) SetImages(FileNames, t_duration);
                 if (loop) {
                     anim.OneShot = false;
                 } else {
@@ -350,7 +350,11 @@ namespace Zaltatia.UIKit {
                 lp.SetMargins((int)value.X, (int)value.Y, 0, 0);
                 lp.Height = (int)value.Height;
                 lp.Width = (int)value.Width;
-                m_mainobj.LayoutParameters = lp;
+                lp2.SetMargins((int)value.X, (int)value.Y, 0, 0);
+                lp2.Height = (int)value.Height;
+                lp2.Width = (int)value.Width;
+                View outer = GestureContainer != null ? (View)GestureContainer : m_mainobj;
+                outer.LayoutParameters = outer.Parent is RelativeLayout ? lp2 : lp;
             }
         }
         public override ARGB BackgroundColor {
@@ -366,7 +370,7 @@ namespace Zaltatia.UIKit {
             try {
                 if (m_mainobj != null) {
                     m_mainobj.SetImageDrawable(null);
-                    var vg = m_mainobj.Parent as ViewGroup;
+                    var vg = (GestureContainer != null ? GestureContainer.Parent : m_mainobj.Parent) as ViewGroup;
                     if (vg != null) {
                         vg.Post(() => {
                             vg.RemoveView(m_mainobj);

@@ -285,6 +285,9 @@ namespace Zaltatia.UIKit
                 else
                 {
                     base.Frame = value;
+                    lp.SetMargins((int)value.X, (int)value.Y, 0, 0);
+                    lp.Height = (int)value.Height;
+                    lp.Width = (int)value.Width;
                     lp2.SetMargins((int)value.X, (int)value.Y, 0, 0);
 
 

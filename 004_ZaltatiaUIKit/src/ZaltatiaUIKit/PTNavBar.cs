@@ -48,7 +48,9 @@ namespace Zaltatia.UIKit
             }
             set
             {
+                base.Visible = value;
                 m_mainobj.Visible = value;
+                m_BackGround.Visible = value;
             }
         }
         public override double AlphaPerc
@@ -69,6 +71,7 @@ namespace Zaltatia.UIKit
         #region "Methods"
         public override void AddToView(PTContext Parent)
         {
+            added = true;
             m_BackGround.AddToView(Parent);
             if (ItemsIMG != null)
             {
@@ -87,6 +90,7 @@ namespace Zaltatia.UIKit
 
 
         public bool allowedclick=true;
+        bool added = false;
         public void SetItems(params Item[] items)
         {
             bool redraw = false;
@@ -161,7 +165,7 @@ namespace Zaltatia.UIKit
             }
             
             
-            if (ItemsIMG != null & redraw)
+            if (ItemsIMG != null & added)
             {
                 for (int a = 0; a <= ItemsIMG.GetUpperBound(0); a++)
                 {
@@ -200,7 +204,11 @@ namespace Zaltatia.UIKit
             }
             set
             {
-                m_BackGround.Frame = Frame;
+                base.Frame = value;
+                lp.SetMargins((int)value.X, (int)value.Y, 0, 0);
+                lp.Height = (int)value.Height;
+                lp.Width = (int)value.Width;
+                m_BackGround.Frame = value;
             }
         }
         public override ARGB BackgroundColor

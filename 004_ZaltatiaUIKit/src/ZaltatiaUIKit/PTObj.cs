@@ -72,7 +72,7 @@ namespace Zaltatia.UIKit
             }
             public static Animation FadeOUT(double toAlpha, double Duration_Sec, Action Callback)
             {
-                AlphaAnimation animation = new AlphaAnimation(1.0f, (float)toAlpha);
+                AlphaAnimation animation = new AlphaAnimation(1.0f, (float)(toAlpha / 100.0f));
                 animation.Duration = (long)(Duration_Sec * 1000);
                 animation.RepeatCount = 0;
                 return animation;

@@ -183,7 +183,7 @@ public class PTColorpicker:PTSlider {
 
 				if(OnColorChangedEvent!=null){
 
-				var colortemp= ColorFromHSV((361-value)/360.0f,1f,1f,255);
+				var colortemp= ColorFromHSV((361-value)/361.0f,1f,1f,255);
 
 					OnColorChangedEvent(new ARGB(colortemp.A,colortemp.R,colortemp.G,colortemp.B));
 				}

@@ -141,7 +141,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 
 				ResultLabel = new PTLabel (Parent, new RectangleF ((float)(ResultButton.Frame.X + SmallWidth / 20), (float)(ResultButton.Frame.Y + height / 20), (float)(SmallWidth - SmallWidth / 20 * 2), (float)(height - height / 20 * 2)), false);
-				ResultLabel.Text = Buttons [0];
+				ResultLabel.Text = Buttons != null && Buttons.Length > 0 ? Buttons [0] : "";
 				ResultLabel.Bold = true;
 				ResultLabel.SetTextAlignement (PTLabel.TextAlignement.center);
 				ResultLabel.SetTextColor (new ARGB (255, 255, 255, 255));
