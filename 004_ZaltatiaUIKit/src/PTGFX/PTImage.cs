@@ -85,8 +85,10 @@ namespace Zaltatia.UIKit {
         }
         public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null) {
             Animation a = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
+            Animation orgimation = m_mainobj.Animation;
             m_mainobj.ClearAnimation();
             m_mainobj.StartAnimation(a);
+            m_mainobj.Animation = orgimation;
             a.AnimationEnd += (a0, b0) => { if (Callback != null) { Callback(); }; };
         }
         public override void AnimFadeOut(double toAlpha, double Duration_Sec, Action Callback) {
