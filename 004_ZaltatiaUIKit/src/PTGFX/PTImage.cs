@@ -88,7 +88,7 @@ namespace Zaltatia.UIKit {
             Animation orgimation = m_mainobj.Animation;
             m_mainobj.ClearAnimation();
             m_mainobj.StartAnimation(a);
-            m_mainobj.Animation = orgimation;
+            m_mainobj.Animation = a;
             a.AnimationEnd += (a0, b0) => { if (Callback != null) { Callback(); }; };
         }
         public override void AnimFadeOut(double toAlpha, double Duration_Sec, Action Callback) {
