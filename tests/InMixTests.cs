@@ -91,17 +91,43 @@ namespace Tests
 		[Fact]
 		public void TheColourWheelSetsTheZonesColourOrFade()
 		{
-			using (Session s = InMixSpa())
+			using (Session s = new Session(new SpaSettings { InMix = true, Values = { "COLOR1=COLOR" } }))
 			{
 				int wheel = OpenDial(s);
 				TapWheel(s, wheel, 0);
-				ExperienceTests.Expect(s.Spa, "MODE1=RGB", "RGBLEVEL1=#8080FF");
+				ExperienceTests.Expect(s.Spa, "MODE1=RGB", "RGBLEVEL1=#8080FF", "COLOR1=NO_COLOR");
 				TapWheel(s, wheel, 60);
 				ExperienceTests.Expect(s.Spa, "MODE1=RGB", "RGBLEVEL1=#FF0068");
 				TapWheel(s, wheel, 180);
 				ExperienceTests.Expect(s.Spa, "MODE1=SLOW_FADE");
 				TapWheel(s, wheel, 200);
 				ExperienceTests.Expect(s.Spa, "MODE1=VERY_SLOW_FADE", "MODE2=SLOW_FADE");
+			}
+		}
+
+		[Fact]
+		public void AZoneTheSpaTurnsOffShowsOff()
+		{
+			using (Session s = InMixSpa())
+			{
+				string zone2 = s.Phone.WaitFor((OpenDial(s) + 5) + " ImageView \"inmix/inmix_circlefast.png\" ", 2);
+				s.Spa.Set("MODE2", "STATIC");
+				s.Phone.WaitFor(zone2.Replace("\"inmix/inmix_circlefast.png\" ", ""), 20);
+			}
+		}
+
+		[Fact]
+		public void HoldingASecondLightTogglesItWithoutTheDial()
+		{
+			using (Session s = new Session(new SpaSettings { InMix = true, Values = { "OUT7=L120" } }))
+			{
+				s.OpenSpa();
+				s.Phone.WaitFor("37.0ºC", 30);
+				s.Phone.Send("wait 1");
+				s.Phone.Send("hold " + (View(s.Phone, "\"Light 2\"") - 1) + " 2");
+				ExperienceTests.Expect(s.Spa, "UDL120=ON");
+				s.Phone.Send("wait 1");
+				Assert.Equal(-1, View(s.Phone, "PTGestureRecognizer"));
 			}
 		}
 

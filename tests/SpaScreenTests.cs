@@ -117,6 +117,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASpaWithoutLightsShowsItsPumps()
+		{
+			using (Session session = Start("OUT6=NA"))
+			{
+				Open(session);
+				Press(session, "\"Pump 1\"", 144, -60);
+				SpaPrints(session, "UDP1 OFF -> LO");
+			}
+		}
+
+		[Fact]
 		public void MessageBarShowsSmartWinterMaintenanceAndWaterCareAndOpensWhatTheyName()
 		{
 			using (Session session = Start("SWMACTIVE=1", "SWMRISK=HI"))

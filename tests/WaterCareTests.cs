@@ -142,6 +142,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnEntryFromHalfPastShowsItsDurationWhenEditedAgain()
+		{
+			using (Session session = OpenWaterCare())
+			{
+				Phone phone = session.Phone;
+				OpenProfile(session, "Beginner");
+				phone.Tap("Add Filtration");
+				Entry(phone, "Sunday", "8h30", "1.5h");
+				phone.Tap("Sunday");
+				phone.WaitFor("Please select days", 10);
+				List<string> screen = phone.Screen();
+				List<string> columns = screen.FindAll(l => l.Contains(" ListView "));
+				int[] list = View(columns[columns.Count - 1]);
+				int[] row = View(screen.Find(l => l.Contains(" \"1.5h\" " + list[1] + ",")));
+				Assert.Equal(list[2], row[2] - row[3]);	// in the selection row
+			}
+		}
+
+		[Fact]
 		public void AFullProfileTakesNoMoreEntriesAndFactorySettingsRestoreIt()
 		{
 			using (Session session = OpenWaterCare(Stored(new[] { 1, 1, 1, 1, 16 }, new[] { 1, 1, 1, 1, 16 })))

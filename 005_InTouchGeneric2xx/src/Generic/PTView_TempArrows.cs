@@ -130,8 +130,11 @@ namespace InTouch_Generic_2.x.x
 
             progress_timer.Elapsed += delegate(object d, ElapsedEventArgs e)
                                           {
-                                              if (up) GoingUp();
-                                              if (down) GoingDown();
+                                              this.PTInvokeOnUIThread(() =>
+                                                                          {
+                                                                              if (up) GoingUp();
+                                                                              if (down) GoingDown();
+                                                                          } );
                                           };
 
             send_timer.Elapsed += delegate(object d, ElapsedEventArgs e)
@@ -314,6 +317,9 @@ namespace InTouch_Generic_2.x.x
             progress_timer.Stop();
             progress_timer.Dispose();
             }
+            if (send_timer.Enabled)
+                Interface.SetSetPoint(m_CommonID, currentd);
+            send_timer.Dispose();
 
             base.Dispose();
         }

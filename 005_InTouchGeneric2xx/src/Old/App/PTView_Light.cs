@@ -85,7 +85,7 @@ namespace InTouch_Generic_2.x.x
 				this.PTInvokeOnUIThread(() =>
 				{
 					var templightstate3 = InTouch.Interface.GetLightState(CommonID, LightNumber);
-					if ((templightstate3 == "off" && Interface.InMix_NumberOf(CommonID) >=  1) || ((DateTime.UtcNow.Subtract(startdown).TotalSeconds >= 1d && Interface.InMix_NumberOf(CommonID) >=  1)) )
+					if (LightNumber==1 && ((templightstate3 == "off" && Interface.InMix_NumberOf(CommonID) >=  1) || ((DateTime.UtcNow.Subtract(startdown).TotalSeconds >= 1d && Interface.InMix_NumberOf(CommonID) >=  1))) )
 					{
 						if(Const.AllowInMix == true){
 							var testview5 = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, window, m_parent.Frame);
@@ -102,10 +102,10 @@ namespace InTouch_Generic_2.x.x
 
 					if (DateTime.UtcNow.Subtract(startdown).TotalSeconds < 0.8 || templightstate3 == "off")
 					{
-						//Turn off all zone that are open in all round if user turn off white light
-						if(Interface.InMix_NumberOf(CommonID) >=  1){
+						//Turn on all zones if user turns on white light
+						if(LightNumber==1 && Interface.InMix_NumberOf(CommonID) >=  1){
 							for(int i = 1; i < Interface.InMix_NumberOfZone(CommonID)+1;i++){
-								Interface.InMix_CloseZone(CommonID,i,false,true);
+								Interface.InMix_OpenZone(CommonID,i,false);
 							}
 						}
 						InTouch.Interface.ToggleLight(CommonID, LightNumber);

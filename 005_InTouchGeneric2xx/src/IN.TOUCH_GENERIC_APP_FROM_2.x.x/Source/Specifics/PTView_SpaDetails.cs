@@ -395,7 +395,7 @@ namespace InTouch_Generic_2.x.x
                 return;
             AlreadyPopulated = true;
 
-            if (InTouch.Interface.NumberOfLights(m_CommonID) <= 0)
+            if (InTouch.Interface.NumberOfLights(m_CommonID) + InTouch.Interface.NumberOfPumps(m_CommonID) <= 0)
                 return;
 
             AlreadyPopulated = true;
@@ -517,7 +517,7 @@ namespace InTouch_Generic_2.x.x
                             subBackGround.SetImage("themes/img_mood_" + theme + ".jpg");
                         });
                     }
-                    else
+                    else if (theme == "")
                     {
                         currenttheme = "";
                         PTInvokeOnUIThread(delegate

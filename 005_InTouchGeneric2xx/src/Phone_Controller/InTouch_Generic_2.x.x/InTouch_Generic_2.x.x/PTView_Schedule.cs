@@ -421,7 +421,7 @@ namespace InTouch_Generic_2.x.x
                         to.Text = ((Dictionary.Extension.Translate("End"))).PadRight(7, ' ');
                         to2.Text = ((Dictionary.Extension.Translate("End"))).PadRight(7, ' ');
 
-                        if (Convert.ToInt16(Zaltatia.HardwareKit.PTHardwareInfos.OSVersion().Substring(0, 1)) >= 7)
+                        if (Convert.ToInt16(Zaltatia.HardwareKit.PTHardwareInfos.OSVersion().Split('.')[0]) >= 7)
                         {
                             to.Frame = new RectangleF(toFrame.X + toFrame.Width - cellHeight * 0.4f, titledim, timedim * 5, cellHeight * 0.4f);
                             to2.Frame = new RectangleF(toFrame.X + toFrame.Width - cellHeight * 0.4f, titledim, timedim * 5, cellHeight * 0.4f);
@@ -448,7 +448,7 @@ namespace InTouch_Generic_2.x.x
                         to.Text = (Dictionary.Extension.Translate("Duration")).PadRight(7, ' ');
                         to2.Text = (Dictionary.Extension.Translate("Duration")).PadRight(7, ' ');
 
-                        if (Convert.ToInt16(Zaltatia.HardwareKit.PTHardwareInfos.OSVersion().Substring(0, 1)) >= 7)
+                        if (Convert.ToInt16(Zaltatia.HardwareKit.PTHardwareInfos.OSVersion().Split('.')[0]) >= 7)
                         {
                             to.Frame = new RectangleF(toFrame.X + toFrame.Width - cellHeight * 0.4f, titledim, timedim * 5, cellHeight * 0.4f);
                             to2.Frame = new RectangleF(toFrame.X + toFrame.Width - cellHeight * 0.4f, titledim, timedim * 5, cellHeight * 0.4f);
@@ -797,6 +797,11 @@ namespace InTouch_Generic_2.x.x
 
                 int hr = Convert.ToInt32(schedule.EndHour.Hours - schedule.StartHour.Hours);
                 int min = Convert.ToInt32(schedule.EndHour.Minutes - schedule.StartHour.Minutes);
+                if (min < 0)
+                {
+                    hr--;
+                    min = 60 + min;
+                }
                 if (hr == 0 && min == 0)
                 {
                     hr = 24;

@@ -193,7 +193,7 @@ namespace InTouch
 				SoldaVan.InTouch device = (SoldaVan.InTouch)DradaLix.Devices.GetDevice (CommonID);
 				if (device == null)
 					return false;
-				return (NumberOfLights(CommonID) > 0 && device.Ready ) ||
+				return (NumberOfLights(CommonID) + NumberOfPumps(CommonID) > 0 && device.Ready ) ||
 					DeviceIsCompatible(CommonID) == IncompatibilitiesType.PackIncompatible ||
 					DeviceIsCompatible(CommonID) == IncompatibilitiesType.InTouchLibraryNotFound;
 			} catch {
@@ -1966,7 +1966,7 @@ namespace InTouch
 				return;
 			if (tempctrl.InMix == null)
 				return;
-			tempctrl.InMix.SetArrayValue (tempctrl.InMix.XML.AttributesList ["MODE" + ZoneID.ToString ()], State, fromExperience);
+			tempctrl.InMix.SetArrayValue (tempctrl.InMix.XML.AttributesList ["COLOR" + ZoneID.ToString ()], State, fromExperience);
 		}
 		
 		public static string InMix_GetZoneState(string CommonID, int ZoneID){
@@ -1983,6 +1983,8 @@ namespace InTouch
 			InMix_SetZoneState(CommonID, ZoneID, "NO_COLOR", fromExperience);
 			
 			ARGB tempcolor = InMix_GetColor(CommonID, ZoneID);
+			if (tempcolor == null)
+				return;
 			
 			if (tempcolor.R == 0 && tempcolor.G == 0 && tempcolor.B == 0)
 				InMix_SetEffectMode(CommonID, ZoneID, InMixEffectType.Slow, fromExperience);
@@ -2049,7 +2051,7 @@ namespace InTouch
 		{
 			SoldaVan.InTouch device = (SoldaVan.InTouch)DradaLix.Devices.GetDevice (CommonID);
 
-			if (device.InClear == null)
+			if (device == null || device.InClear == null)
 				return false;
 			return true;
 		}
@@ -2061,7 +2063,7 @@ namespace InTouch
 			if (!InTouch_Generic_2.x.x.Const.AllowInClear) return ToReturn;
 
 			SoldaVan.InTouch device = (SoldaVan.InTouch)DradaLix.Devices.GetDevice (CommonID);
-			if (device.InClear == null)
+			if (device == null || device.InClear == null)
 				return ToReturn;
 
 			/*
@@ -2097,7 +2099,7 @@ namespace InTouch
 				InTouchControler.SpaPack_Controler.CError cerror = new InTouchControler.SpaPack_Controler.CError();
 				cerror.ErrorTag = "in.clear : Bromicharge Level too low".Translate();
 				cerror.ErrorTitle = "in.clear : Bromicharge Level too low".Translate();
-				cerror.ErrorType = "LoSaltError";
+				cerror.ErrorType = "LoSaltWarning";
 				cerror.ErrorDescription = "Bromicharge level too low.".Translate();
 				cerror.ErrorWhatToDo = "Add Bromicharge to spa water.".Translate();
 				
@@ -2109,7 +2111,7 @@ namespace InTouch
 				InTouchControler.SpaPack_Controler.CError cerror = new InTouchControler.SpaPack_Controler.CError();
 				cerror.ErrorTag = "ERROR! Bromicharge Level too low".Translate();
 				cerror.ErrorTitle = "ERROR! Bromicharge Level too low".Translate();
-				cerror.ErrorType = "LoSaltWarning";
+				cerror.ErrorType = "LoSaltError";
 				cerror.ErrorDescription = "Bromicharge level too low.".Translate();
 				cerror.ErrorWhatToDo = "Add Bromicharge to spa water.".Translate();
 				

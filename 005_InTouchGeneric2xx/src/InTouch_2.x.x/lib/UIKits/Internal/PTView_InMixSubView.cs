@@ -154,7 +154,7 @@ namespace InTouch_Generic_2.x.x
 							ZoneImage.SetImage ("inmix/inmix_circlefast.png");
 						} else if (value == InMixEffectType.RGB) {
 							ZoneImage.DrawRectangle (new ARGB (m_lastknowargb.A, m_lastknowargb.R, m_lastknowargb.G, m_lastknowargb.B), new ARGB (m_lastknowargb.A, m_lastknowargb.R, m_lastknowargb.G, m_lastknowargb.B), 1, (float)(25 * parent.Resizer.GRatio));
-						} else if (value == InMixEffectType.RGB) {
+						} else if (value == InMixEffectType.Static) {
 							ZoneImage.DrawRectangle (new ARGB (100, 0, 0, 0), new ARGB (100, 0, 0, 0), 1, (float)(25 * parent.Resizer.GRatio));
 						}
 						if (parent.CurrentlySync ()) {
