@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using InTouchControler;
 using SoldaVan;
 using Translators;
@@ -37,6 +40,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PackWithoutAnyStructureFileComesBackNotFound()
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "SpaPackStruct.xml");
+			File.Move(file, file + ".away");
+			try
+			{
+				Task<SpaPack> pack = Task.Run(() => new SpaPack("inXM", 9, 21));
+				Assert.True(pack.Wait(15000), "the pack waits for its structure file forever");
+				Assert.False(pack.Result.XML.logfound);
+			}
+			finally
+			{
+				File.Move(file + ".away", file);
+			}
+		}
+
+		[Fact]
+		public void SettingsSendAMaintenanceDateNeverSetAsTheFirstOf2000()
+		{
+			MemDriveObj memory = new MemDriveObj(71) { FirmwareID = 485, MajorRev = 14, MinorRev = 0 };
+			Assert.Equal("\x05\x00\x01\x01", memory.SendSettings_SFIRM(false).Substring(8 + 4 * 6, 4));
+			Assert.Equal("\x00\x01\x01", new MemDriveObj(71).SendSettings_SFIRM(false).Substring(0, 3));
+		}
+
+		[Fact]
 		public void ScheduleSurvivesTheBinaryAndXmlForms()
 		{
 			int index;
@@ -59,7 +87,36 @@ namespace Tests
 				Assert.Single(back.Economy);
 				Assert.Single(back.Filtration);
 			}
-			Assert.Null(Schedules.FromBinary(BytesToString.CHR((byte)schedule.Index) + BytesToString.CHR(20) + BytesToString.CHR(20) + binary.Substring(3), false, 0, 0));
+			string tooMany = BytesToString.CHR((byte)schedule.Index) + BytesToString.CHR(20) + BytesToString.CHR(20) + binary.Substring(3);
+			Assert.Null(Schedules.FromBinary(tooMany, false, 0, 0));
+			// a spa's list that reads so falls back to the defaults
+			List<Schedules> loaded = new Schedules().GetShedulesFromMemory("SCHLO$" + string.Concat(Enumerable.Repeat(tooMany, 5)), false, "CoreTests", 0);
+			File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Schedules_CoreTests.xml");
+			Assert.Equal(defaults.Select(s => s.Title), loaded.Select(s => s.Title));
+		}
+
+		[Fact]
+		public void PurgeEndsAMinuteAfterItStartsAndLeavesItsEntryAsItWas()
+		{
+			TimeSpan now = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, 0), later = TimeSpan.FromMinutes((now.TotalMinutes + 720) % 1440);
+			Schedules.SchedulesUnits purge = new Schedules.SchedulesUnits(DateTime.Now.DayOfWeek, DateTime.Now.DayOfWeek, now, now.Add(TimeSpan.FromMinutes(15)), "");
+			Schedules.SchedulesUnits next = new Schedules.SchedulesUnits(DayOfWeek.Sunday, DayOfWeek.Saturday, later, later.Add(TimeSpan.FromMinutes(15)), "");
+			Assert.InRange(Schedules.SchedulesUnits.ScheduleWillEndIn(purge, true), 0, 1);
+			Schedules.SchedulesUnits.SheduleWillStartIn(next, true, true);
+			Assert.Equal(later.Add(TimeSpan.FromMinutes(15)), next.EndHour);
+		}
+
+		[Fact]
+		public void NoScheduleGivenSendsTheOneSavedForTheSpa()
+		{
+			string saved = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Index_CoreTests.int";
+			File.WriteAllText(saved, "2");
+			int index;
+			SoldaVan.InTouch spa = new SoldaVan.InTouch(null, "", 71, 0) { CommonID = "CoreTests", PackControler = new SpaPack("inXM", 9, 21), Scheduling = new Schedules() };
+			spa.Scheduling.SchedulesInMemory = Schedules.GetSchedulesDefault("", false, out index, 0);
+			spa.SetCurrentSchedule(-1);
+			File.Delete(saved);
+			Assert.Equal(2, spa.Scheduling.Index);
 		}
 
 		[Fact]

@@ -237,7 +237,7 @@ namespace SoldaVan
 				
 			}
 			
-			if(this.SchedulesInMemory[0].Index == this.SchedulesInMemory[1].Index |badloaded)
+			if(badloaded || this.SchedulesInMemory[0].Index == this.SchedulesInMemory[1].Index)
 			{
 				this.SchedulesInMemory = GetSchedulesDefault("",purgeonly,out this.Index,typeindex);
 				if(this.ForceUpdateEvent!=null)
@@ -511,7 +511,7 @@ namespace SoldaVan
 				
 				int index = int.MaxValue;
 				if(purgeonly)
-				value.EndHour = value.StartHour.Add(new TimeSpan(0,0,55));
+				value = new SchedulesUnits(value.StartDay,value.EndDay,value.StartHour,value.StartHour.Add(new TimeSpan(0,0,55)),value.Command);
 				
 						
 						
@@ -574,7 +574,7 @@ namespace SoldaVan
 			{
 				int index = int.MaxValue;
 				if(purgeonly)
-					value.EndHour = value.StartHour.Add(new TimeSpan(0,0,55));
+					value = new SchedulesUnits(value.StartDay,value.EndDay,value.StartHour,value.StartHour.Add(new TimeSpan(0,1,0)),value.Command);
 				
 				
 				
@@ -642,7 +642,7 @@ namespace SoldaVan
 			public static bool ScheduleInProgress(SchedulesUnits value,bool purgeonly,bool filtration)
 			{
 				if(purgeonly && filtration)
-					value.EndHour = value.StartHour.Add(new TimeSpan(0,1,0));
+					value = new SchedulesUnits(value.StartDay,value.EndDay,value.StartHour,value.StartHour.Add(new TimeSpan(0,1,0)),value.Command);
 				
 				bool inprogress = false;
 				int theday =  Convert.ToInt32(DateTime.Now.DayOfWeek) * 24*60 + ((DateTime.Now.Hour) ) * 60 + DateTime.Now.Minute  ;

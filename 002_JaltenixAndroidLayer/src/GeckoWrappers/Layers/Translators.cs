@@ -193,8 +193,11 @@ namespace InTouchControler
 
 				if (a == null) {
 					bool exitloop = true;
+					int ab = 0;
 					while (exitloop) {
 						try {
+							if (ab++ > 10)
+								exitloop = false;
 							if (System.IO.File.Exists (directory + "/SpaPackStruct.xml")) {
 								temp = System.IO.File.ReadAllText (directory + "/SpaPackStruct.xml");
 								a = System.Xml.XmlReader.Create (new System.IO.StringReader (temp));
@@ -400,6 +403,7 @@ namespace InTouchControler
 				ReadSubTree.Close ();
 				a.Close ();
 			} catch (Exception ae) {
+				logfound = conffound = false;
 				System.Console.WriteLine ("InTouchControler.SpaPackControler.WelroViocs. Error : " + ae.Message.ToString ());
 			}
 

@@ -68,9 +68,10 @@ namespace SoldaVan
         ///</summary>
         public void Dispose(bool frombackkey=false)
 		{
+            if (tl_device == null) return;
             if (frombackkey)
             {
-                tl_device.Server.EndAccept(null);
+                tl_device.Server.Close();
             }
 			tl_device.Stop();
             tl_device = null;
@@ -90,9 +91,7 @@ namespace SoldaVan
 		public event OutsideDataTreatment OutsideDataTreatmentEvent;
 		public delegate void OutsideDataTreatment(Socket_Timeout socket,ref string data);
 
-        private string m_buffer = "";
         private List<Socket_Timeout> t_lst = new List<Socket_Timeout>();
-        private int lastvaluesent = -1;
         /// <summary>
         /// Initializes a new instance of the <see cref="SoldaVan.BootLoader"/> class.
         /// </summary>
@@ -149,6 +148,8 @@ namespace SoldaVan
         {
             Socket_Timeout m_socket = new Socket_Timeout(ar, tl_device);
             bool started = false;
+            string m_buffer = "";
+            int lastvaluesent = -1;
             t_lst.Add(m_socket);
             if (m_socket != null)
             {
@@ -305,7 +306,7 @@ namespace SoldaVan
                             page_number = 121;
                         }
                         Console.WriteLine("Bootloader in progress : " + page_number);
-                        if (page_number <= Convert.ToInt32((firmware.GetUpperBound(0) + 1) / 512) - 1)
+                        if (page_number <= Convert.ToInt32((firmware.GetUpperBound(0) + 512) / 512) - 1)
                         {
 
                             Percentagestate = (((page_number * 512) + 512) * 100) / (firmware.GetUpperBound(0) + 1);
@@ -333,7 +334,7 @@ namespace SoldaVan
                             {
                                 string tosend = BytesToString.chr(firmware, page_number * 512, 512);
                                 Console.WriteLine("Bootloader sending : " + page_number);
-                                m_socket.Send("<FIRML>" + checkcontent + tosend.PadRight(512, '\0') + "</FIRML>");
+                                m_socket.Send("<FIRML>" + checkcontent + tosend.PadRight(0x201, '\0') + "</FIRML>");
                             }
 
                         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace SoldaVan
 {
@@ -121,6 +122,7 @@ namespace SoldaVan
             SendToClient(new InTouch_Command("FIRMA", 0, ip, "FIRMA"));
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public override void TreatData()
 		{
             try
@@ -575,7 +577,7 @@ namespace SoldaVan
             {
                 int tindex;
                 Schedules.GetSchedulesDefault(CommonID,purgeonly, out tindex, m_TypeIndex);
-                Scheduling.Index = tindex;
+                Scheduling.Index = index = tindex;
             }
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             bool economysent = false;
@@ -993,6 +995,7 @@ namespace SoldaVan
             }
             return false;
         }
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void SendToClient(InTouch_Command cmd)
         {
 			if(StopUDP) return;

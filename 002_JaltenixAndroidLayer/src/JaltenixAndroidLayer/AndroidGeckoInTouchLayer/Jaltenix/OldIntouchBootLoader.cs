@@ -114,9 +114,12 @@ namespace SoldaVan
 		public bool Upload(string IP, string Firmware_Filename)
 		{
 			UpdateInProgress=true;
-            byte[] firmware = new byte[1];
+            byte[] firmware = null;
 			WebClient that_client=new WebClient();
-			string response=that_client.DownloadString ("http://"+IP+"/WriteValue.xml?format");
+			string response="";
+			try{
+				response=that_client.DownloadString ("http://"+IP+"/WriteValue.xml?format");
+			}catch (Exception){}
 			if (response.IndexOf("Add_Task_Command_is_success")>0)
 			{
                 string tps= System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location.ToString());
@@ -131,6 +134,13 @@ namespace SoldaVan
                 }
                 else
                     firmware = System.IO.File.ReadAllBytes(tps + "/" + Firmware_Filename);
+                if (firmware == null)
+                {
+                    UpdateInProgress=false;
+                    if (UpdateDoneEvent!=null)
+                        UpdateDoneEvent(false);
+                    return(false);
+                }
 
                 int usableDataSize = firmware.GetUpperBound(0)+1;
                 for (int offset=0;offset<usableDataSize;offset+=256)
@@ -142,19 +152,21 @@ namespace SoldaVan
 					that_client.Headers["Filename"] = "Firmware.bin";
                     that_client.Headers["Offset"] = offset.ToString();
                     that_client.Headers["Filesize"] = usableDataSize.ToString();
-					byte[] data=new byte[256];
-					for (int i=0;i<256;i++) data[i]=firmware[offset+i];
+					byte[] data=new byte[Math.Min(256, usableDataSize-offset)];
+					for (int i=0;i<data.Length;i++) data[i]=firmware[offset+i];
 					byte[] resp=new byte[1];
 					try{
 
                         resp = that_client.UploadData("http://" + IP + "/PutFile.xml", data);
 					}catch (Exception){
+						UpdateInProgress=false;
 						if (UpdateDoneEvent!=null)
 							UpdateDoneEvent(false);
 						return(false);
 					}
 					if (BytesToString.CHR(resp).ToLower().IndexOf("failure")>-1)
 					{	
+						UpdateInProgress=false;
 						if (UpdateDoneEvent!=null)
 							UpdateDoneEvent(false);					
 						return(false);
@@ -164,10 +176,12 @@ namespace SoldaVan
 				try{
                     that_client.DownloadStringAsync(new Uri("http://" + IP + "/WriteValue.xml?reset"));
                    		}catch(Exception){}
+				UpdateInProgress=false;
 				if (UpdateDoneEvent!=null)
 					UpdateDoneEvent(true);	
 				return(true);
 			}
+			UpdateInProgress=false;
 			if (UpdateDoneEvent!=null)
 				UpdateDoneEvent(false);	
 			return(false);

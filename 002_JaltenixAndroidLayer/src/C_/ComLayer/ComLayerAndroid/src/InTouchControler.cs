@@ -96,42 +96,42 @@ namespace SoldaVan
                     {
                         case 0:
                             VLaststr += Translators.BytesToString.CHR(01);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
                             break;
                         case 1:
                             VLaststr += Translators.BytesToString.CHR(02);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
                             break;
                         case 2:
                             VLaststr += Translators.BytesToString.CHR(03);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
                             break;
                         case 3:
                             VLaststr += Translators.BytesToString.CHR(04);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
                             break;
                         case 4:
                             VLaststr += Translators.BytesToString.CHR(05);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.ozone.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.ozonedelay, 2, true);
                             break;
                         case 5:
                             VLaststr += Translators.BytesToString.CHR(06);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Year - 2000));
+                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.vision.Year - 2000, 0)));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Month));
                             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Day));
                             VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.visiondelay, 2, true);
@@ -149,19 +149,19 @@ namespace SoldaVan
                 return VLaststr;
             }
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Year - 2000));
+            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
             VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
 
