@@ -1,4 +1,5 @@
 // Issue 6: the start, from the launcher activity on the phone stand-in, with the spa stand-in on the network.
+using System.Collections.Generic;
 using InTouchSpa;
 using Xunit;
 
@@ -15,6 +16,20 @@ namespace Tests
 				session.Phone.WaitFor("You need to add a spa", 10);
 				session.Phone.Tap("Ok");
 				session.Phone.WaitFor("Visible spas", 10);
+			}
+		}
+
+		// issue 30: a start with no network waits for one, and goes on (once) when it comes back
+		[Fact]
+		public void StartWithNoNetworkGoesOnWhenTheNetworkComesBack()
+		{
+			using (Session session = new Session(phone: new Dictionary<string, string> { { "ANDROID_NETWORK", "none" } }))
+			{
+				session.Phone.WaitFor("Wait for connection", 10);
+				session.Phone.Send("network wifi");
+				session.Phone.WaitFor("\"My Spas\"", 10);
+				session.Phone.Send("wait 2");
+				Assert.Single(session.Phone.Screen(), l => l.Contains("\"My Spas\""));
 			}
 		}
 

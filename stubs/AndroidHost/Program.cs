@@ -9,6 +9,7 @@
 //   type TEXT                added to the text of the focused EditText, else of the first visible one
 //   back                     the Back key
 //   wait SECONDS             let the app run
+//   network wifi|mobile|none the phone's active network from now on (ANDROID_NETWORK of stubs/Android)
 //   quit                     pause, stop and destroy the activity, then exit (as at the end of input)
 // It prints each activity the app starts ("intent: ACTION URI") and each calendar event it adds
 // ("calendar: TITLE START END"), and "crash: ..." when the app dies. The app's folder is its base directory (assets,
@@ -220,6 +221,9 @@ static class Program
 			case "back":
 				OnUi(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back)));
 				OnUi(() => activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Back)));
+				break;
+			case "network":
+				Environment.SetEnvironmentVariable("ANDROID_NETWORK", rest);
 				break;
 			case "wait":
 				Thread.Sleep(TimeSpan.FromSeconds(Number(rest)));

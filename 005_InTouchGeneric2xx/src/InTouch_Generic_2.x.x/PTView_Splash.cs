@@ -348,6 +348,7 @@ namespace InTouch_Generic_2.x.x
                 loopTimer.Elapsed += delegate(Object o, ElapsedEventArgs e)
                 {
                     count++;
+                    reachable = (Const.CompileType == "Home") ? PTNetworkInfos.isWIFIConnected(m_parent) : PTNetworkInfos.isMobileDataConnected(m_parent) || PTNetworkInfos.isWIFIConnected(m_parent);
                     if (reachable)
                     {
                         this.PTInvokeOnUIThread(delegate()
@@ -357,7 +358,7 @@ namespace InTouch_Generic_2.x.x
                             if (noconnection != null)
                                 noconnection.Dispose();
 
-                            loopTimer.AutoReset = false;
+                            loopTimer.Stop();
 
                             this.GetNextView();
                         });
