@@ -44,9 +44,20 @@ namespace Tests
 							session.Phone.WaitFor("\"Spring spa care\"", 30);
 						while (session.Phone.Tap("Spring spa care").Exists(l => l.StartsWith("error:")));
 						session.Phone.WaitFor("\"Close\"", 10);
-						session.Phone.Tap("0");	// the page's banner fills the screen above the navigation bar
-						lock (session.Phone.Output)
-							Assert.Contains("intent: android.intent.action.VIEW http://www.soltalin.com/spring", session.Phone.Output);
+						// the page's banner fills the screen above the navigation bar; it leads to the link once the page has loaded
+						Func<bool> opened = () => { lock (session.Phone.Output) return session.Phone.Output.Contains("intent: android.intent.action.VIEW http://www.soltalin.com/spring"); };
+						for (DateTime end = DateTime.UtcNow.AddSeconds(10); !opened() && DateTime.UtcNow < end; session.Phone.Send("wait 0.5"))
+							session.Phone.Tap("0");
+						Assert.True(opened());
+						// issue 30: with the server gone, the news page opens empty and closes
+						session.Phone.Tap("Close");
+						service.Kill(true);
+						do
+							session.Phone.WaitFor("\"Spring spa care\"", 30);
+						while (session.Phone.Tap("Spring spa care").Exists(l => l.StartsWith("error:")));
+						session.Phone.WaitFor("\"Close\"", 10);
+						session.Phone.Tap("Close");
+						session.Phone.WaitFor("\"Spring spa care\"", 30);
 					}
 				}
 				finally

@@ -51,22 +51,29 @@ namespace InTouch_Generic_2.x.x {
 				Header.SetImage ("pub_worlden.png".Translate());
 			} else {
 				
-				var myWebClient = new WebClient ();
-				var WebContents = myWebClient.DownloadString(URL);
-				int	i = WebContents.IndexOf ("<a");
-				int j = WebContents.IndexOf ("</a>");
-				
-				WebContents = "<DIV ALIGN=CENTER>"+WebContents.Substring (i, j+4-i)+"</DIV>";
-				
-				var link = WebContents.Substring (WebContents.IndexOf ("a href=")+8, WebContents.IndexOf ("\"", WebContents.IndexOf ("a href=")+8) - (WebContents.IndexOf ("a href=")+8));
-				var img = WebContents.Substring (WebContents.IndexOf ("img src=")+9, WebContents.IndexOf ("\"", WebContents.IndexOf ("img src=")+9) - (WebContents.IndexOf ("img src=")+9));
-				
-				Header.OnClickEvent += delegate { PTExternalWebBrowserCalling.CallURL (Parent, link); };
-				if (img.Length > 5 && img.Substring (0, 4).ToLower () == "http") {
-					Header.SetImage (PTCacheDatas.GetURLDatas (img));
-				} else {
-					Header.SetImage (PTCacheDatas.GetURLDatas (URL + "/" + img));
-				}
+				new System.Threading.Thread (() => {
+					try {
+						var myWebClient = new WebClient ();
+						var WebContents = myWebClient.DownloadString(URL);
+						int	i = WebContents.IndexOf ("<a");
+						int j = WebContents.IndexOf ("</a>");
+						
+						WebContents = "<DIV ALIGN=CENTER>"+WebContents.Substring (i, j+4-i)+"</DIV>";
+						
+						var link = WebContents.Substring (WebContents.IndexOf ("a href=")+8, WebContents.IndexOf ("\"", WebContents.IndexOf ("a href=")+8) - (WebContents.IndexOf ("a href=")+8));
+						var img = WebContents.Substring (WebContents.IndexOf ("img src=")+9, WebContents.IndexOf ("\"", WebContents.IndexOf ("img src=")+9) - (WebContents.IndexOf ("img src=")+9));
+						
+						Header.OnClickEvent += delegate { PTExternalWebBrowserCalling.CallURL (Parent, link); };
+						byte[] datas;
+						if (img.Length > 5 && img.Substring (0, 4).ToLower () == "http") {
+							datas = PTCacheDatas.GetURLDatas (img);
+						} else {
+							datas = PTCacheDatas.GetURLDatas (URL + "/" + img);
+						}
+						PTInvokeOnUIThread (delegate { Header.SetImage (datas); });
+					} catch (Exception) {
+					}
+				}).Start ();
 			}
 			
 			// Navigation Bar
