@@ -1,5 +1,6 @@
 // Issue 13: experiences (job 15) from the spa screen on the spa stand-in: apply one, save the spa's state into one, stop it.
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using InTouchSpa;
@@ -71,6 +72,18 @@ namespace Tests
 				Apply(s, "Kids");
 				Expect(s.Spa, "UDP1=LO", "UDP2=OFF", "UDBL=OFF", "UDLI=LO", "UDWATERFALL=OFF");
 				Assert.StartsWith("kids|", s.Spa.Experience);
+			}
+		}
+
+		// issue 30: a spa's experience file that cannot be written (a folder holds its name) does not hang the app
+		[Fact]
+		public void ExperienceAppliesWhenItsFileCannotBeWritten()
+		{
+			using (Session s = Open())
+			{
+				Directory.CreateDirectory(Path.Combine(s.Phone.Home, "config", s.Settings.Id + ".xml"));
+				Apply(s, "Beach Party");
+				Expect(s.Spa, BeachParty);
 			}
 		}
 

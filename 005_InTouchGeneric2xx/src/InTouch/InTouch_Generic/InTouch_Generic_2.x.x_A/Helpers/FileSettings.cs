@@ -40,15 +40,19 @@ namespace InTouch
 			string folder = Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData);
 			String path = Path.Combine (folder, RelativePath.Replace(":","_"));
 
+			bool written = false;
 			Thread trd=new Thread(
 				new System.Threading.ThreadStart(()=>{
 					bool BKEY = true;
+					int tries = 0;
 					while(BKEY) {
 						try {
 							System.IO.File.WriteAllText (path, Value);
 							BKEY = false;
+							written = true;
 						}
 						catch{
+							BKEY = ++tries < 20;
 							Thread.Sleep(50);
 						}
 					}
@@ -60,7 +64,7 @@ namespace InTouch
 			trd.Start();
 			trd.Join();
 
-			return true;
+			return written;
 		}
 
 		void FromXML(string xml) {
