@@ -191,7 +191,7 @@ namespace InTouch_Generic_2.x.x
             }
             else
             {
-                if (System.Convert.ToInt16(PTHardwareInfos.OSVersion().Substring(0, 1)) < 7)
+                if (System.Convert.ToInt16(PTHardwareInfos.OSVersion().Split('.')[0]) < 7)
                     file += "ios6_";
                 else
                     file += "ios7_";

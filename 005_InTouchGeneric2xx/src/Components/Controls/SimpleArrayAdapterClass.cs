@@ -41,9 +41,9 @@ namespace InTouch_Generic_2.x.x
 		{
 			var desc = new Zaltatia.UIKit.PTLabel (SourceParent, TableFrame, false);
 			if (Row == 0) {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 10);
+				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 8);
 			} else {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 14);
+				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 10);
 			}
 
 			desc.Text = Data [Row];

@@ -130,6 +130,7 @@ namespace InTouch
             News.PopulateNews(Interface.GetPackCoreID(tcrtl.CommonID).ToString(), "Yes".Translate()=="Yes"  ? Messages.NewsLanguageCode.EN : Messages.NewsLanguageCode.FR);
             if (News.CurrentNews.Count > 0)
             {
+                CurrentlyShown.RemoveAll(obj => obj != null && obj.Kind == MessageKind.Pub && !News.CurrentNews.Exists(n => n != null && n.Title == obj.Title && n.SubTitle == obj.SubTitle));
                 for (int i = 0; i < News.CurrentNews.Count; i++)
                 {
                     if (News.CurrentNews[i] != null)
@@ -216,7 +217,7 @@ namespace InTouch
                     Message m = new Message("Don't forget to clean your filter".Translate(),
                                             comment, icon,AccessoryIconType.details,del, MessageKind.Maintenance);
 
-                    if (MessageThereOnlyByTitle("Don't forget to clean your filter".Translate()) == false)
+                    if (MessageThereOnlyByTitle("Don't forget to clean your filter".Translate(), comment) == false)
                     {
                         CurrentlyShown.Add(m);
                     }
@@ -253,7 +254,7 @@ namespace InTouch
                         }
                         Message m = new Message("Don't forget to rinse your filter".Translate(),
                                                 comment, icon,AccessoryIconType.details,del, MessageKind.Maintenance);
-                        if (MessageThereOnlyByTitle("Don't forget to rinse your filter".Translate()) == false)
+                        if (MessageThereOnlyByTitle("Don't forget to rinse your filter".Translate(), comment) == false)
                         {
                             CurrentlyShown.Add(m);
                         }
@@ -296,7 +297,7 @@ namespace InTouch
                     Message m = new Message("Don't forget to change the water".Translate(), comment,
                         icon,AccessoryIconType.details,del, MessageKind.Maintenance);
 
-                    if (MessageThereOnlyByTitle("Don't forget to change the water".Translate()) == false)
+                    if (MessageThereOnlyByTitle("Don't forget to change the water".Translate(), comment) == false)
                     {
                         CurrentlyShown.Add(m);
                     }
@@ -331,7 +332,7 @@ namespace InTouch
                     }
                     Message m = new Message("Your spa is due for a check-up".Translate(), comment, icon,AccessoryIconType.details,del, MessageKind.Maintenance);
 
-                    if (MessageThereOnlyByTitle("Your spa is due for a check-up".Translate()) == false)
+                    if (MessageThereOnlyByTitle("Your spa is due for a check-up".Translate(), comment) == false)
                     {
                         CurrentlyShown.Add(m);
                     }
@@ -369,7 +370,7 @@ namespace InTouch
                         Message m = new Message("Your ozonator is due for a maintenance".Translate(), comment, icon,AccessoryIconType.details,del,
                                                 MessageKind.Maintenance);
 
-                        if (MessageThereOnlyByTitle("Your ozonator is due for a maintenance".Translate()) == false)
+                        if (MessageThereOnlyByTitle("Your ozonator is due for a maintenance".Translate(), comment) == false)
                         {
                             CurrentlyShown.Add(m);
                         }
@@ -406,7 +407,7 @@ namespace InTouch
                         Message m = new Message("Your Vision system is due for a maintenance".Translate(), comment, icon,AccessoryIconType.details,
                                                 del, MessageKind.Maintenance);
 
-                        if (MessageThereOnlyByTitle("Your Vision system is due for a maintenance".Translate()) == false)
+                        if (MessageThereOnlyByTitle("Your Vision system is due for a maintenance".Translate(), comment) == false)
                         {
                             CurrentlyShown.Add(m);
                         }
@@ -581,10 +582,12 @@ namespace InTouch
             }
             return false;
         }
-        private bool MessageThereOnlyByTitle(string Title)
+        private bool MessageThereOnlyByTitle(string Title, string SubTitle)
         {
-            if (CurrentlyShown.Exists(m => m.Title == Title))
+            Message shown = CurrentlyShown.Find(m => m.Title == Title);
+            if (shown != null)
             {
+                shown.SubTitle = SubTitle;
                 return true;
             }
             return false;

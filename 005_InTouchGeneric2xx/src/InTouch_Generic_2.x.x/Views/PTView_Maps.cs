@@ -287,6 +287,7 @@ namespace InTouch_Generic_2.x.x
                             }
                         }
                         );
+                        return;
                     }
 
                     double minlat = value.CenterLatitude - value.LatitudeBias;
@@ -323,6 +324,7 @@ namespace InTouch_Generic_2.x.x
                             }
                         }
                         );
+                        return;
                     }
 
                     this.PTInvokeOnUIThread(() =>

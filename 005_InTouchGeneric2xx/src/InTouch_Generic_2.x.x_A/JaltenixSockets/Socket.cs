@@ -82,10 +82,14 @@ namespace JaltenixSockets
         }
         public virtual void Dispose(bool byTimeout, bool byError)
         {
-            if (CurrentSocketsList.Count == 0)
+            lock (CurrentSocketsList)
             {
-                validator.Stop();
-                validator.Dispose();
+                if (CurrentSocketsList.Count == 0 && validator != null)
+                {
+                    validator.Stop();
+                    validator.Dispose();
+                    validator = null;
+                }
             }
             if (DisconnectEvent != null)
                 DisconnectEvent(this, byTimeout, byError);
@@ -97,19 +101,25 @@ namespace JaltenixSockets
         protected virtual void contruct(double itimeout)
         {
             timeout = itimeout;
-            if (validator == null)
+            lock (CurrentSocketsList)
             {
-                validator = new System.Timers.Timer(1000);
-                validator.Elapsed += new System.Timers.ElapsedEventHandler(validator_Elapsed);
-                validator.Start();
+                if (validator == null)
+                {
+                    validator = new System.Timers.Timer(1000);
+                    validator.Elapsed += new System.Timers.ElapsedEventHandler(validator_Elapsed);
+                    validator.Start();
+                }
+                CurrentSocketsList.Add(this);
             }
-            CurrentSocketsList.Add(this);
         }
 
         void validator_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
           
-                CurrentSocketsList.RemoveAll((d) => d.TimeOutCheck());   
+                List<Socket> sockets;
+                lock (CurrentSocketsList)
+                    sockets = CurrentSocketsList.ToList();
+                sockets.FindAll((d) => d.TimeOutCheck()).ForEach((d) => { lock (CurrentSocketsList) CurrentSocketsList.Remove(d); });
  
         }
         public override bool Equals(object obj)

@@ -120,7 +120,7 @@ namespace JaltenixSockets
 
                 IPEndPoint clientEndPoint = new IPEndPoint(IPAddress.Any, 0);
 
-                byte[] datas = new byte[0];
+                byte[] datas = null;
                 try
                 {
                     datas = udpclient.EndReceive(ar, ref clientEndPoint);
@@ -138,23 +138,27 @@ namespace JaltenixSockets
                 }
 
                
-
+                if (datas == null)
+                    return;
 
                 DataReceivedVoid(datas, clientEndPoint, this);
 
-                ClientActivity xa = ClientActivityList.Find((d) => d != null && (d.clientEndpoint).ToString() == clientEndPoint.ToString());
-                if (xa != null)
+                lock (ClientActivityList)
                 {
-                    if (DateTime.UtcNow.Subtract(xa.LastActivity).TotalMinutes > timeout)
+                    ClientActivity xa = ClientActivityList.Find((d) => d != null && (d.clientEndpoint).ToString() == clientEndPoint.ToString());
+                    if (xa != null)
                     {
+                        if (DateTime.UtcNow.Subtract(xa.LastActivity).TotalMinutes > timeout)
+                        {
+                            NewIncommingClientVoid(clientEndPoint, this);
+                        }
+                        xa.LastActivity = DateTime.UtcNow;
+                    }
+                    else
+                    {
+                        ClientActivityList.Add(new ClientActivity(clientEndPoint));
                         NewIncommingClientVoid(clientEndPoint, this);
                     }
-                    xa.LastActivity = DateTime.UtcNow;
-                }
-                else
-                {
-                    ClientActivityList.Add(new ClientActivity(clientEndPoint));
-                    NewIncommingClientVoid(clientEndPoint, this);
                 }
             }
             catch
@@ -169,14 +173,15 @@ namespace JaltenixSockets
                 if (checkoutcounter++ > 15)
                 {
                     checkoutcounter = 0;
-                    ClientActivityList.ToList().ForEach((d) =>
-                    {
-                        if (DateTime.UtcNow.Subtract(d.LastActivity).TotalMinutes > timeout)
+                    lock (ClientActivityList)
+                        ClientActivityList.ToList().ForEach((d) =>
                         {
-                            ClientActivityList.Remove(d);
-                            DisconnectClientVoid(d.clientEndpoint, this);
-                        }
-                    });
+                            if (DateTime.UtcNow.Subtract(d.LastActivity).TotalMinutes > timeout)
+                            {
+                                ClientActivityList.Remove(d);
+                                DisconnectClientVoid(d.clientEndpoint, this);
+                            }
+                        });
 
                 }
 

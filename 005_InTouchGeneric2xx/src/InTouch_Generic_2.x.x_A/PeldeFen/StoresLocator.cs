@@ -96,7 +96,7 @@ namespace PeldeFen
                 {
                     Store xs = new Store();
                     string[] xitem = xstores[i].Split(',');
-                    for (int j = 0; j < xitem.GetUpperBound(0); j++)
+                    for (int j = 0; j <= xitem.GetUpperBound(0); j++)
                     {
                         string[] xlocalabble = xitem[j].Split(':');
                         if (xlocalabble[0] == "Telephone")

@@ -111,7 +111,7 @@ namespace Zaltatia.UIKit
                 o.InScaled = true; 
                 Bitmap bmx = BitmapFactory.DecodeStream(m_parent.Application.Assets.Open(iconfilename), null, o);
                 double dbmdpdivider = 0;
-                if (bmx.Width < bmx.Height) dbmdpdivider = bmx.Width / 48; else dbmdpdivider = bmx.Height / 48;
+                if (bmx.Width < bmx.Height) dbmdpdivider = bmx.Width / 48.0; else dbmdpdivider = bmx.Height / 48.0;
                 BitmapDescriptor bd=BitmapDescriptorFactory.FromBitmap(    Bitmap.CreateScaledBitmap(bmx, (int)((float)bmx.Width / dbmdpdivider *r.GRatio) , (int)((float)bmx.Height / dbmdpdivider* r.GRatio) , false));
                 dm.Marker.InvokeIcon(bd);
             }      
