@@ -200,7 +200,7 @@ namespace InTouch_Generic_2.x.x
 
 
                 int unitwidth = 320;
-                if (PTHardwareInfos.OSType() == "IOS" && Convert.ToInt16(PTHardwareInfos.OSVersion().Substring(0, 1)) < 7)
+                if (PTHardwareInfos.OSType() == "IOS" && Convert.ToInt16(PTHardwareInfos.OSVersion().Split('.')[0]) < 7)
                 {
                     unitwidth = 300;
                 }
