@@ -142,7 +142,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void DaysDraggedPastTheLastComeBackToIt()
+		public void DaysDraggedPastTheLastComeBackToItAndAnEntryFromHalfPastShowsItsDurationWhenEditedAgain()
 		{
 			using (Session session = OpenWaterCare())
 			{
@@ -152,16 +152,6 @@ namespace Tests
 				// the blank row after Saturday in the selection row: the column settles on Saturday
 				Entry(phone, " ", "1h00", "3h00");
 				phone.WaitFor("\"Saturday\" 51,242", 10);
-			}
-		}
-
-		[Fact]
-		public void AnEntryFromHalfPastShowsItsDurationWhenEditedAgain()
-		{
-			using (Session session = OpenWaterCare())
-			{
-				Phone phone = session.Phone;
-				OpenProfile(session, "Beginner");
 				phone.Tap("Add Filtration");
 				Entry(phone, "Sunday", "8h30", "1.5h");
 				phone.Tap("Sunday");
