@@ -38,8 +38,8 @@ namespace DradaLix
         private System.Timers.Timer t_timer;
         public bool ConnectedToServer = false;
         private List<Client> c_list = new List<Client>();
-        private System.Net.Sockets.UdpClient t_ls = new UdpClient();
-        private System.Net.Sockets.UdpClient t_lc = new UdpClient();
+        private System.Net.Sockets.UdpClient m_udpListener = new UdpClient();
+        private System.Net.Sockets.UdpClient m_udpClient = new UdpClient();
         public bool ActiveDiscoveryEnabled = true;
         public bool Discoverabled = true;
         public bool ServerConnectionEnabled = true;
@@ -49,16 +49,16 @@ namespace DradaLix
         private DateTime connectedserver_timeout = DateTime.UtcNow;
         private Connector()
         {
-            t_ls.ExclusiveAddressUse = false;
+            m_udpListener.ExclusiveAddressUse = false;
 
-            t_ls.Client.Bind(new IPEndPoint(IPAddress.Any, 10020));
-            t_lc.Client.Bind(new IPEndPoint(IPAddress.Any, 0));
-            t_ls.BeginReceive(DataIncommingListener, null);
-            t_lc.BeginReceive(DataIncommingClient, null);
-            t_ls.EnableBroadcast = true;
+            m_udpListener.Client.Bind(new IPEndPoint(IPAddress.Any, 10020));
+            m_udpClient.Client.Bind(new IPEndPoint(IPAddress.Any, 0));
+            m_udpListener.BeginReceive(DataIncommingListener, null);
+            m_udpClient.BeginReceive(DataIncommingClient, null);
+            m_udpListener.EnableBroadcast = true;
             t_timer = new System.Timers.Timer(1 * 1000);
             t_timer.AutoReset = true;
-            t_timer.Elapsed += (object d, System.Timers.ElapsedEventArgs p) =>
+            t_timer.Elapsed += (object sender, System.Timers.ElapsedEventArgs e) =>
             {
                 DiscoveryLoop();
             };
@@ -72,16 +72,16 @@ namespace DradaLix
                 this.t_timer.Dispose();
 
 
-                if (t_ls != null && t_ls.Client != null)
+                if (m_udpListener != null && m_udpListener.Client != null)
                 {
-                    t_ls.Close();
+                    m_udpListener.Close();
                 }
-                if (t_lc != null && t_lc.Client != null)
+                if (m_udpClient != null && m_udpClient.Client != null)
                 {
-                    t_lc.Close();
+                    m_udpClient.Close();
                 }
-                t_ls = null;
-                t_lc = null;
+                m_udpListener = null;
+                m_udpClient = null;
                 m_connector = null;
 
                 GC.Collect();
@@ -98,8 +98,8 @@ namespace DradaLix
         /// </summary>
         private void DiscoveryLoop()
         {
-            t_ls.EnableBroadcast = true;
-            t_lc.EnableBroadcast = true;
+            m_udpListener.EnableBroadcast = true;
+            m_udpClient.EnableBroadcast = true;
             t_timer.Interval = 15000;
             if (DateTime.UtcNow.Subtract(connectedserver_timeout).TotalSeconds > 20)
             {
@@ -116,7 +116,7 @@ namespace DradaLix
                 byte[] bin = Translators.BytesToString.ASC(tosend);
                 try
                 {
-                    t_lc.BeginSend(bin, tosend.Length, "255.255.255.255", 10020, t_lcSendDone, t_lc);
+                    m_udpClient.BeginSend(bin, tosend.Length, "255.255.255.255", 10020, ClientSendDone, m_udpClient);
 
                 }
                 catch { Console.WriteLine("Jaltenix.Main.cs : Socket Error Unable to send"); }
@@ -127,7 +127,7 @@ namespace DradaLix
                 byte[] bin = Translators.BytesToString.ASC(tosend);
                 try
                 {
-                    t_lc.BeginSend(bin, tosend.Length, "255.255.255.255", 10020, t_lcSendDone, t_lc);
+                    m_udpClient.BeginSend(bin, tosend.Length, "255.255.255.255", 10020, ClientSendDone, m_udpClient);
 
                 }
                 catch { Console.WriteLine("Jaltenix.Main.cs : Socket Error Unable to send"); }
@@ -146,7 +146,7 @@ namespace DradaLix
                         try
                         {
                             if (ServerList[i] != null)
-                                t_lc.BeginSend(bin, tosend.Length, ServerList[i], 10020, t_lcSendDone, t_lc);
+                                m_udpClient.BeginSend(bin, tosend.Length, ServerList[i], 10020, ClientSendDone, m_udpClient);
                         }
                         catch (Exception ex)
                         { Console.WriteLine("Jaltenix.Main.cs - Socket Sending exception : " + ex.Message); }
@@ -165,7 +165,7 @@ namespace DradaLix
                             try
                             {
                                 if (ServerList[i] != null)
-                                    t_lc.BeginSend(bin, tosend.Length, ServerList[i], 10020, t_lcSendDone, t_lc);
+                                    m_udpClient.BeginSend(bin, tosend.Length, ServerList[i], 10020, ClientSendDone, m_udpClient);
                             }
                             catch (Exception ex)
                             { Console.WriteLine("Jaltenix.Main.cs - Socket Sending exception : " + ex.Message); }
@@ -187,15 +187,15 @@ namespace DradaLix
 
         }
 
-        private void t_lsSendDone(System.IAsyncResult rs)
+        private void ListenerSendDone(System.IAsyncResult rs)
         {
-            try { t_ls.EndSend(rs); }
+            try { m_udpListener.EndSend(rs); }
             catch (Exception ex)
             { Console.WriteLine("Jaltenix.Main.ca - SOCKETException : " + ex.Message); }
         }
-        private void t_lcSendDone(System.IAsyncResult rs)
+        private void ClientSendDone(System.IAsyncResult rs)
         {
-            try { t_lc.EndSend(rs); }
+            try { m_udpClient.EndSend(rs); }
             catch (Exception ex)
             { Console.WriteLine("Jaltenix.Main.ca - SOCKETException : " + ex.Message); }
         }
@@ -207,12 +207,12 @@ namespace DradaLix
 
                 System.Net.IPEndPoint ip = null;
                 byte[] inb = new byte[0];
-                if (t_lc != null)
-                    inb = t_lc.EndReceive(ar, ref ip);
-                if (t_lc == null)
+                if (m_udpClient != null)
+                    inb = m_udpClient.EndReceive(ar, ref ip);
+                if (m_udpClient == null)
                     Dispose();
-                if (t_lc != null)
-                    t_lc.BeginReceive(DataIncommingClient, null);
+                if (m_udpClient != null)
+                    m_udpClient.BeginReceive(DataIncommingClient, null);
 
 
                 if (currentlocal_host != null)
@@ -276,10 +276,10 @@ namespace DradaLix
             {
 
                 System.Net.IPEndPoint ip = null;
-                byte[] inb = t_ls.EndReceive(ar, ref ip);
+                byte[] inb = m_udpListener.EndReceive(ar, ref ip);
 
-                if (t_ls != null)
-                    t_ls.BeginReceive(DataIncommingListener, null);
+                if (m_udpListener != null)
+                    m_udpListener.BeginReceive(DataIncommingListener, null);
 
                 if (currentlocal_host != null)
                     foreach (IPAddress t_iip in currentlocal_host)
@@ -361,7 +361,7 @@ namespace DradaLix
                         try
                         {
                             if (ServerList[i] != null)
-                                t_lc.BeginSend(bin, data.Length, ServerList[i], 10020, t_lcSendDone, t_lc);
+                                m_udpClient.BeginSend(bin, data.Length, ServerList[i], 10020, ClientSendDone, m_udpClient);
                         }
                         catch (Exception ex)
                         { Console.WriteLine("Jaltenix.Main.cs - Socket Sending exception : " + ex.Message); }
@@ -378,7 +378,7 @@ namespace DradaLix
             byte[] bin = Translators.BytesToString.ASC(data);
             try
             {
-                t_lc.BeginSend(bin, data.Length, IP, Port, t_lcSendDone, t_lc);
+                m_udpClient.BeginSend(bin, data.Length, IP, Port, ClientSendDone, m_udpClient);
             }
             catch { Console.WriteLine("Jaltenix.Main.cs - Socket Sending exception"); }
         }
