@@ -65,7 +65,7 @@ namespace DradaLix
         protected List<Client> m_clients = new List<Client>();
         protected DateTime m_lastactivity = DateTime.UtcNow;
         protected string m_buffer = "";
-        public delegate void Disposing(Device DeviceAdded);
+        public delegate void Disposing(Device DeviceRemoved);
         public event Device.Disposing DisposingEvent;
 
         public void RemoveServerClient() { m_clients.RemoveAll(da => da.isFromServer); }
