@@ -60,7 +60,7 @@ namespace DradaLix
             byte[] datab = System.Text.Encoding.Default.GetBytes(data);
             if (data.Length >= 5 && data.Substring(0, 5) == "SPACK")
             {
-                int i_len = (int)datab[8] + (int)datab[9] * 256;
+                int i_len = datab[8] + datab[9] * 256;
             }
             if (emtoopack)
             {

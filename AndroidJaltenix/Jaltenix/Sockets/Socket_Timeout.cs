@@ -383,7 +383,7 @@ namespace Jaltenix.Sockets
                 m_buffer += Translators.BytesToString.CHR(t_dl);
                 Console.WriteLine(m_buffer.Length);
                 l_receive = DateTime.UtcNow;
-                m_RecvBytes += (long)i_len;
+                m_RecvBytes += i_len;
                 #region Callback
 #pragma warning disable
                 if (ReceivedDataEvent != null) { ReceivedDataEvent(); }
