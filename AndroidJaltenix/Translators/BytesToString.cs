@@ -26,7 +26,6 @@ namespace Translators
 
         public static string CHR(byte value)
         {
-            byte[] arr = { value };
             return Char.ConvertFromUtf32(Convert.ToInt32(value));
         }
 

@@ -509,8 +509,7 @@ namespace Jaltenix.Sockets
                 store.Close();
             }
 
-            X509Certificate serverCert = certCollect[0];
-            return serverCert;
+            return certCollect[0];
         }
         #endregion
     }
