@@ -383,7 +383,7 @@ namespace Jaltenix.Sockets
                 m_buffer += Translators.BytesToString.CHR(t_dl);
                 Console.WriteLine(m_buffer.Length);
                 l_receive = DateTime.UtcNow;
-                m_RecvBytes += (long)i_len;
+                m_RecvBytes += i_len;
                 #region Callback
 #pragma warning disable
                 if (ReceivedDataEvent != null) { ReceivedDataEvent(); }
@@ -509,8 +509,7 @@ namespace Jaltenix.Sockets
                 store.Close();
             }
 
-            X509Certificate serverCert = certCollect[0];
-            return serverCert;
+            return certCollect[0];
         }
         #endregion
     }
