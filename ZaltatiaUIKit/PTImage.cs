@@ -121,7 +121,7 @@ namespace Zaltatia.UIKit {
         private string FileNam = "";
         public PTImage(PTContext Parent, RectangleF Frame, bool Clickable = false, bool DoubleClick = false, bool Gesture = false)
             : base(Parent, Frame) {
-            cd = Parent;
+            m_context = Parent;
             lp = new FrameLayout.LayoutParams((int)Frame.Width, (int)Frame.Height);
             lp2 = new RelativeLayout.LayoutParams((int)Frame.Width, (int)Frame.Height);
             lp.Gravity = GravityFlags.Top;
@@ -208,7 +208,7 @@ namespace Zaltatia.UIKit {
             string s1 = OverideFolder.Replace("_", "") + FileName;
             string folder = Path.GetDirectoryName(FileName);
             string actualfolder = OverideFolder.Replace("_", "").Replace("/", "") + (folder != "" ? "/" + folder : "");
-            if (!assetslist.ContainsKey(actualfolder)) assetslist.Add(actualfolder, cd.Application.Assets.List(actualfolder).ToList());
+            if (!assetslist.ContainsKey(actualfolder)) assetslist.Add(actualfolder, m_context.Application.Assets.List(actualfolder).ToList());
             if (assetslist[actualfolder].Contains(Path.GetFileName(FileName))) {
                 return s1;
             }
@@ -302,14 +302,14 @@ namespace Zaltatia.UIKit {
             BitmapFactory.Options options = new BitmapFactory.Options();
             options.InScaled = true;
 
-            Bitmap bitmap = BitmapFactory.DecodeStream(cd.Application.Assets.Open(FilenameMod(FileName)), null, options);
+            Bitmap bitmap = BitmapFactory.DecodeStream(m_context.Application.Assets.Open(FilenameMod(FileName)), null, options);
             bitmap = PTImageFilters.toGrayGradient(bitmap);
             m_mainobj.SetImageBitmap(bitmap);
         }
         public void SetImages(string[] FileName, double TotalDuration_inSec) {
             this.FileNames = FileName;
             t_duration = TotalDuration_inSec;
-            anim = new CustomAnimation(cd);
+            anim = new CustomAnimation(m_context);
             for (int i = 0; i <= FileName.GetUpperBound(0); i++) {
                 BitmapDrawable framenew = new BitmapDrawable(AssetToBitmap(FileName[i]));
                 anim.AddFrame(framenew, (int)(TotalDuration_inSec * 1000 / (FileName.GetUpperBound(0) + 1)));
@@ -325,7 +325,7 @@ namespace Zaltatia.UIKit {
         }
         public void StartAnimation(bool loop, double TotalDuration_inSec) {
 
-            cd.RunOnUiThread(() => {
+            m_context.RunOnUiThread(() => {
                 if (anim == null) SetImages(FileNames, t_duration);
                 if (loop) {
                     anim.OneShot = false;
@@ -337,7 +337,7 @@ namespace Zaltatia.UIKit {
             });
         }
         public void StopAnimation() {
-            cd.RunOnUiThread(() => {
+            m_context.RunOnUiThread(() => {
                 m_mainobj.ClearAnimation();
                 if (anim != null) anim.Stop();
                 if (anim != null) anim.unscheduleSelf();

@@ -27,7 +27,7 @@ namespace Zaltatia.UIKit
             }
         }
         #endregion
-        protected PTContext cd;
+        protected PTContext m_context;
         protected RectangleF m_frame;
         protected ARGB m_backgroundcolor;
         public virtual void AddToView(PTContext Parent)
@@ -42,7 +42,7 @@ namespace Zaltatia.UIKit
         {
             try
             {
-                cd.RunOnUiThread(delegater);
+                m_context.RunOnUiThread(delegater);
             }
             catch (Exception) { }
         }
@@ -101,7 +101,7 @@ namespace Zaltatia.UIKit
         }
         public PTObj(PTContext Parent, RectangleF Frame)
         {
-            cd = Parent;
+            m_context = Parent;
             m_frame = Frame;
         }
         public virtual void Refresh(PTContext Parent)

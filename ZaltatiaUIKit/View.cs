@@ -16,7 +16,7 @@ namespace Zaltatia.UIKit
     {
         public PTView BackView = null;
         protected List<PTObj> m_child = new List<PTObj>();
-        protected PTContext m_parent { get { return cd; } }
+        protected PTContext m_parent { get { return m_context; } }
 
         /// <summary>
         /// Constructor of the View
@@ -26,7 +26,7 @@ namespace Zaltatia.UIKit
         public PTView(PTContext Parent, RectangleF Frame)
             : base(Parent, Frame)
         {
-            cd = Parent;
+            m_context = Parent;
         }
 
 

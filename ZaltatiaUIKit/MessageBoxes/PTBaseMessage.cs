@@ -34,9 +34,9 @@ namespace Zaltatia.UIKit.MessageBoxes
         {
             base.Dispose();
 
-            cd.Linker.OnBackFromBackgroundEvent -= OnBack;
-            cd.Linker.OnGoneEvent -= OnGone;
-            cd.Linker.OnBackKeyPressedEvent -= OnBackKey;
+            m_context.Linker.OnBackFromBackgroundEvent -= OnBack;
+            m_context.Linker.OnGoneEvent -= OnGone;
+            m_context.Linker.OnBackKeyPressedEvent -= OnBackKey;
 
             OnBack = null;
             OnGone = null;
@@ -51,19 +51,19 @@ namespace Zaltatia.UIKit.MessageBoxes
             OnBack = () =>
             {
             };
-            cd.Linker.OnBackFromBackgroundEvent += OnBack;
+            m_context.Linker.OnBackFromBackgroundEvent += OnBack;
 
             OnGone = () =>
             {
                 Dispose();
             };
-            cd.Linker.OnGoneEvent += OnGone;
+            m_context.Linker.OnGoneEvent += OnGone;
 
             OnBackKey = () =>
             {
                 Dispose();
             };
-            cd.Linker.OnBackKeyPressedEvent += OnBackKey;
+            m_context.Linker.OnBackKeyPressedEvent += OnBackKey;
 
             Resizer = new Resizer(320, 480, (int)Frame.Width, (int)Frame.Height);
             Overlay = new PTImage(Parent, new RectangleF(0, 0, Frame.Width, Frame.Height), true, false, false);
