@@ -85,7 +85,7 @@ namespace Zaltatia.UIKit {
         }
         public override void AnimFadeIn(double toAlpha, double Duration_Sec, Action Callback = null) {
             Animation a = Transition.FadeIN(toAlpha, Duration_Sec, Callback);
-            Animation orgimation = m_mainobj.Animation;
+            Animation previousAnimation = m_mainobj.Animation;
             m_mainobj.ClearAnimation();
             m_mainobj.StartAnimation(a);
             m_mainobj.Animation = a;
@@ -247,11 +247,11 @@ namespace Zaltatia.UIKit {
             m_mainobj.SetImageBitmap(AssetToBitmap(FileName));
         }
         public void SetImageURL(string URL) {
-            WebClient qd = new WebClient();
-            qd.DownloadDataCompleted += (sender, e) => {
+            WebClient wc = new WebClient();
+            wc.DownloadDataCompleted += (sender, e) => {
                 if (e.Error == null) SetImage(e.Result); //在回调方法中对UI控件进行赋值操作
             };
-            qd.DownloadDataAsync(new Uri(URL));
+            wc.DownloadDataAsync(new Uri(URL));
         }
         public void SetImage(byte[] datas) {
             m_mainobj.SetImageDrawable(null);

@@ -584,11 +584,11 @@ namespace Zaltatia.UIKit
 
 			public virtual void GetCell (int Section, int Row, CellDefinition CellParent)
 			{
-				var xx = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 60),false);
-				xx.Text = "Row : " + Row.ToString () + " Section : " + Section.ToString ();
-				xx.SetTextColor (new ARGB (255, 0, 0, 0));
-				xx.FontSize = (float)14;
-				xx.AddToView (CellParent.Cell);
+				var label = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 60),false);
+				label.Text = "Row : " + Row.ToString () + " Section : " + Section.ToString ();
+				label.SetTextColor (new ARGB (255, 0, 0, 0));
+				label.FontSize = (float)14;
+				label.AddToView (CellParent.Cell);
 			}
 			public RectangleF GetAccessoryPosition (int Section, int Row, CellDefinition Parent)
 			{

@@ -23,7 +23,7 @@ namespace Zaltatia.UIKit
         protected FrameLayout.LayoutParams lp;
         protected RelativeLayout.LayoutParams lp2;
         protected PTContext m_parent = null;
-        PTWebCLient tempcl = null;
+        PTWebCLient m_client = null;
 
         public delegate void OnURLChange(string URL);
         public event OnURLChange OnURLChangeEvent;
@@ -85,17 +85,17 @@ namespace Zaltatia.UIKit
         {
             m_mainobj = new WebView(Parent);
             PTJavascriptListener JSInterface = new PTJavascriptListener();
-            tempcl = new PTWebCLient(JSInterface);
+            m_client = new PTWebCLient(JSInterface);
             m_mainobj.Settings.JavaScriptEnabled = false;
             m_mainobj.AddJavascriptInterface(JSInterface, "HTMLOUT");
             if (scale != 0)
                 m_mainobj.SetInitialScale(scale);
-            tempcl.OnURLChangeEvent += delegate(string url)
+            m_client.OnURLChangeEvent += delegate(string url)
             {
                 if (OnURLChangeEvent != null)
                     OnURLChangeEvent(url);
             };
-            m_mainobj.SetWebViewClient(tempcl);
+            m_mainobj.SetWebViewClient(m_client);
 
             m_mainobj.DrawingCacheBackgroundColor = Android.Graphics.Color.Transparent;
             lp = new FrameLayout.LayoutParams((int)Frame.Width, (int)Frame.Height);
@@ -116,7 +116,7 @@ namespace Zaltatia.UIKit
         /// <returns></returns>
         public String GetHTML()
         {
-            return tempcl.HTML;
+            return m_client.HTML;
         }
 
         /// <summary>
