@@ -127,7 +127,7 @@ namespace Zaltatia.UIKit
         }
         public override void GetCell(int Section, int Row, CellDefinition CellParent)
         {
-            PTLabel pp = new PTLabel(SourceParent, ((Row == (RowInSection(Section) - 1)) ? new RectangleF(ProtoCell.X, ProtoCell.Y, ProtoCell.Width, (float)((float)ProtoCell.Height * (float)1.5)) : ProtoCell), false);
+            PTLabel pp = new PTLabel(SourceParent, ((Row == (RowInSection(Section) - 1)) ? new RectangleF(ProtoCell.X, ProtoCell.Y, ProtoCell.Width, ProtoCell.Height * (float)1.5) : ProtoCell), false);
             if (parent.aSelectedList[Index] == Row)
             {
                 pp.BackgroundColor = new ARGB(95, 168, 241, 255);

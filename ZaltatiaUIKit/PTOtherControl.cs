@@ -25,7 +25,7 @@ namespace Zaltatia.UIKit
 		}
 		set {
 	
-			(m_mainobj as Android.Views.View).Visibility = value ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Invisible;
+			m_mainobj.Visibility = value ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Invisible;
 
 		}
 	}
@@ -148,7 +148,7 @@ namespace Zaltatia.UIKit
 				{
 					vg.Post(new System.Action(() =>
 						{	
-							vg.RemoveView((Android.Views.View)m_mainobj);
+							vg.RemoveView(m_mainobj);
 							m_mainobj.Dispose();
 						}));
 				}

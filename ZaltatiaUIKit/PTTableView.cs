@@ -67,7 +67,7 @@ namespace Zaltatia.UIKit
 			}
 			set {
 				base.AlphaPerc = value;
-				m_mainobj.Background.SetAlpha((int)((((double)value / 100)) * (255)));
+				m_mainobj.Background.SetAlpha((int)(((value / 100)) * (255)));
 			}
 		}
 		public PTTableView (PTContext Parent, System.Drawing.RectangleF Frame,bool RoundCorner,bool AndroidRolodex=false) : base (Parent, Frame)
@@ -444,7 +444,7 @@ namespace Zaltatia.UIKit
 
 			public virtual void GetHeader (int Section, CellDefinition CellParent)
 			{
-					PTLabel L = new PTLabel (SourceParent, new System.Drawing.RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 15),false);
+					PTLabel L = new PTLabel (SourceParent, new System.Drawing.RectangleF (this.horpadref, 0, this.tablewidth - this.horpadref * 2, 15),false);
 					L.BackgroundColor = new ARGB (0, 255, 255, 255);
 					L.AddToView (CellParent.Cell);
 				
@@ -584,7 +584,7 @@ namespace Zaltatia.UIKit
 
 			public virtual void GetCell (int Section, int Row, CellDefinition CellParent)
 			{
-				var label = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 60),false);
+				var label = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, this.tablewidth - this.horpadref * 2, 60),false);
 				label.Text = "Row : " + Row.ToString () + " Section : " + Section.ToString ();
 				label.SetTextColor (new ARGB (255, 0, 0, 0));
 				label.FontSize = (float)14;

@@ -73,10 +73,10 @@ namespace Zaltatia.UIKit.MessageBoxes
 
             LeftMargin = (float)(Resizer.WRatio * 50);
             TopMargin = (float)(Resizer.HRatio * 100);
-            WorkingWidth = (float)(Frame.Width - (LeftMargin * 2));
-            TitleRect = new RectangleF(System.Convert.ToSingle(LeftMargin),
-                                System.Convert.ToSingle(TopMargin),
-                                System.Convert.ToSingle(WorkingWidth),
+            WorkingWidth = Frame.Width - (LeftMargin * 2);
+            TitleRect = new RectangleF(LeftMargin,
+                                TopMargin,
+                                WorkingWidth,
                                 (float)(Resizer.HRatio * 25));
             parent.EndEditing(true);
         }
