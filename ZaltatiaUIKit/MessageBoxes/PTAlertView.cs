@@ -95,7 +95,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 			HideButton.OnClickEvent += (source) => {
 				if (OnClickEvent != null)
-					OnClickEvent (0);
+					OnClickEvent ((int)MessageReturns.Cancel);
 				AnimFadeOut (0.0, 0.2, ()=>{Dispose();});
 			};
 
@@ -122,7 +122,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 				ResultButton1.OnClickEvent += (source) => {
 					if (OnClickEvent != null)
-						OnClickEvent (2);
+						OnClickEvent ((int)MessageReturns.Secondary);
 					AnimFadeOut (0.0, 0.2, ()=>{Dispose();});
 				};
 
@@ -151,7 +151,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 					ResultButton0.OnClickEvent += (source) => {
 						if (OnClickEvent != null)
-							OnClickEvent (1);
+							OnClickEvent ((int)MessageReturns.Accept);
 						AnimFadeOut (0.0, 0.2, ()=>{Dispose();});
 					};
 				}

@@ -83,7 +83,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 				enteredText=UpperText.Text;
 				if(password)enteredPass=LowerText.Text;
 
-				if (OnClickEvent != null)OnClickEvent(1);
+				if (OnClickEvent != null)OnClickEvent((int)MessageReturns.Accept);
 				AnimFadeOut(0.0,0.2,()=>{Dispose();});
 			};
 
@@ -125,7 +125,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 						if(password)
 						this.enteredPass=LowerText.Text;
 
-						if (OnClickEvent != null)OnClickEvent(2);
+						if (OnClickEvent != null)OnClickEvent((int)MessageReturns.Secondary);
 						AnimFadeOut(0.0,0.2,()=>{Dispose();});
 					};
 				}
@@ -177,7 +177,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 
 			ButtonCancel.OnClickEvent += (source) => {
 				Parent.EndEditing(true);
-				if (OnClickEvent != null)OnClickEvent(0);
+				if (OnClickEvent != null)OnClickEvent((int)MessageReturns.Cancel);
 				AnimFadeOut(0.0,0.2,()=>{Dispose();});
 			 }; 
 
@@ -187,7 +187,7 @@ namespace Zaltatia.UIKit.MessageBoxes
 				if(password)
 				this.enteredPass=LowerText.Text;
 
-				if (OnClickEvent != null)OnClickEvent(1);
+				if (OnClickEvent != null)OnClickEvent((int)MessageReturns.Accept);
 				AnimFadeOut(0.0,0.2,()=>{Dispose();});
 			};
 
