@@ -606,14 +606,14 @@ namespace Zaltatia.UIKit
 					var accver = this.RowHeight (Section, Row) / 2 - accwidth / 2;
 
 
-					RelativeLayout.LayoutParams titlelp = new RelativeLayout.LayoutParams ((int)accwidth, (int)accwidth);
+					RelativeLayout.LayoutParams acclp = new RelativeLayout.LayoutParams ((int)accwidth, (int)accwidth);
 
 
-					titlelp.SetMargins ((int)accho, (int)accver, 0, 0);
+					acclp.SetMargins ((int)accho, (int)accver, 0, 0);
 
 
-					var entertitleimage = new ImageView (this.SourceParent);
-					entertitleimage.LayoutParameters = titlelp;
+					var accimage = new ImageView (this.SourceParent);
+					accimage.LayoutParameters = acclp;
 
 
 					Android.Graphics.BitmapFactory.Options options = new Android.Graphics.BitmapFactory.Options ();
@@ -627,10 +627,10 @@ namespace Zaltatia.UIKit
 						imgstream = this.SourceParent.Application.Assets.Open ("icons/icn_msgv_details.png");
 					}
 					Android.Graphics.Bitmap docBmp = Android.Graphics.BitmapFactory.DecodeStream (imgstream, null, options);
-					entertitleimage.SetImageBitmap (docBmp);
+					accimage.SetImageBitmap (docBmp);
 				
 					if (this.Clickable(Section,Row)) {
-						entertitleimage.Click += delegate(object a, EventArgs b) {
+						accimage.Click += delegate(object a, EventArgs b) {
 							
 
 							if (OnAccessoryClickEvent != null) {
@@ -639,8 +639,8 @@ namespace Zaltatia.UIKit
 
 						};
 					}
-					entertitleimage.SetBackgroundColor (Color.Transparent);
-					Parent.Cell.AddView (entertitleimage);
+					accimage.SetBackgroundColor (Color.Transparent);
+					Parent.Cell.AddView (accimage);
 				}
 			}
 			public virtual int SectionCount ()
