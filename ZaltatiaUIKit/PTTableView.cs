@@ -67,7 +67,7 @@ namespace Zaltatia.UIKit
 			}
 			set {
 				base.AlphaPerc = value;
-				m_mainobj.Background.SetAlpha((int)((((double)value / 100)) * (255)));
+				m_mainobj.Background.SetAlpha((int)(((value / 100)) * (255)));
 			}
 		}
 		public PTTableView (PTContext Parent, System.Drawing.RectangleF Frame,bool RoundCorner,bool AndroidRolodex=false) : base (Parent, Frame)
@@ -444,7 +444,7 @@ namespace Zaltatia.UIKit
 
 			public virtual void GetHeader (int Section, CellDefinition CellParent)
 			{
-					PTLabel L = new PTLabel (SourceParent, new System.Drawing.RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 15),false);
+					PTLabel L = new PTLabel (SourceParent, new System.Drawing.RectangleF (this.horpadref, 0, this.tablewidth - this.horpadref * 2, 15),false);
 					L.BackgroundColor = new ARGB (0, 255, 255, 255);
 					L.AddToView (CellParent.Cell);
 				
@@ -584,11 +584,11 @@ namespace Zaltatia.UIKit
 
 			public virtual void GetCell (int Section, int Row, CellDefinition CellParent)
 			{
-				var xx = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, (float)(this.tablewidth - this.horpadref * 2), 60),false);
-				xx.Text = "Row : " + Row.ToString () + " Section : " + Section.ToString ();
-				xx.SetTextColor (new ARGB (255, 0, 0, 0));
-				xx.FontSize = (float)14;
-				xx.AddToView (CellParent.Cell);
+				var label = new PTLabel (this.SourceParent, new RectangleF (this.horpadref, 0, this.tablewidth - this.horpadref * 2, 60),false);
+				label.Text = "Row : " + Row.ToString () + " Section : " + Section.ToString ();
+				label.SetTextColor (new ARGB (255, 0, 0, 0));
+				label.FontSize = (float)14;
+				label.AddToView (CellParent.Cell);
 			}
 			public RectangleF GetAccessoryPosition (int Section, int Row, CellDefinition Parent)
 			{
@@ -606,14 +606,14 @@ namespace Zaltatia.UIKit
 					var accver = this.RowHeight (Section, Row) / 2 - accwidth / 2;
 
 
-					RelativeLayout.LayoutParams titlelp = new RelativeLayout.LayoutParams ((int)accwidth, (int)accwidth);
+					RelativeLayout.LayoutParams acclp = new RelativeLayout.LayoutParams ((int)accwidth, (int)accwidth);
 
 
-					titlelp.SetMargins ((int)accho, (int)accver, 0, 0);
+					acclp.SetMargins ((int)accho, (int)accver, 0, 0);
 
 
-					var entertitleimage = new ImageView (this.SourceParent);
-					entertitleimage.LayoutParameters = titlelp;
+					var accimage = new ImageView (this.SourceParent);
+					accimage.LayoutParameters = acclp;
 
 
 					Android.Graphics.BitmapFactory.Options options = new Android.Graphics.BitmapFactory.Options ();
@@ -627,10 +627,10 @@ namespace Zaltatia.UIKit
 						imgstream = this.SourceParent.Application.Assets.Open ("icons/icn_msgv_details.png");
 					}
 					Android.Graphics.Bitmap docBmp = Android.Graphics.BitmapFactory.DecodeStream (imgstream, null, options);
-					entertitleimage.SetImageBitmap (docBmp);
+					accimage.SetImageBitmap (docBmp);
 				
 					if (this.Clickable(Section,Row)) {
-						entertitleimage.Click += delegate(object a, EventArgs b) {
+						accimage.Click += delegate(object a, EventArgs b) {
 							
 
 							if (OnAccessoryClickEvent != null) {
@@ -639,8 +639,8 @@ namespace Zaltatia.UIKit
 
 						};
 					}
-					entertitleimage.SetBackgroundColor (Color.Transparent);
-					Parent.Cell.AddView (entertitleimage);
+					accimage.SetBackgroundColor (Color.Transparent);
+					Parent.Cell.AddView (accimage);
 				}
 			}
 			public virtual int SectionCount ()
