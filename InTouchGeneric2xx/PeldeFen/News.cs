@@ -42,18 +42,18 @@ namespace PeldeFen
                     LastLangID = LangID;
 
 
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch ax = new InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch();                      
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.Language xW = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.English;
-                    if (LangID == 1) xW = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.News[] xS = ax.GetNews(FirmwareID, xW);
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch service = new InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch();                      
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.Language language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.English;
+                    if (LangID == 1) language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.News[] found = service.GetNews(FirmwareID, language);
 
-                    for (int i = 0; i <= xS.GetUpperBound(0); i++)
+                    for (int i = 0; i <= found.GetUpperBound(0); i++)
                     {
-                        News xd = new News();
-                        xd.Title = xS[i].Title;
-                        xd.SubTitle = xS[i].Subtitle;
-                        xd.URL = xS[i].URL;
-                        CurrentNews.Add(xd);
+                        News item = new News();
+                        item.Title = found[i].Title;
+                        item.SubTitle = found[i].Subtitle;
+                        item.URL = found[i].URL;
+                        CurrentNews.Add(item);
                     }
                 }
                 catch (Exception)

@@ -30,39 +30,39 @@ namespace PeldeFen
     {      
         public static Store[] GetStore(double Current_Latitude, double Current_Longitude,double LatitudeBias, double LongitudeBias, string FirmwareID,bool AllowWebservice,int LangID)
         {
-            List<Store> xd = new List<Store>();
+            List<Store> stores = new List<Store>();
             
             if (AllowWebservice == true)
             {
                 try
                 {
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.Language xW = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.English;
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch ax = new InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch();                     
-                    if (LangID == 1) xW = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
-                    InTouch_Generic_2.x.x_A.www.soltalin.com.Store[] xS = ax.GetStores(Current_Latitude, Current_Longitude, LatitudeBias, LongitudeBias, FirmwareID,xW);
-                    ax.Dispose();                     
-                    for (int i = 0; i <= xS.GetUpperBound(0); i++)
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.Language language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.English;
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch service = new InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch();                     
+                    if (LangID == 1) language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
+                    InTouch_Generic_2.x.x_A.www.soltalin.com.Store[] found = service.GetStores(Current_Latitude, Current_Longitude, LatitudeBias, LongitudeBias, FirmwareID,language);
+                    service.Dispose();                     
+                    for (int i = 0; i <= found.GetUpperBound(0); i++)
                     {
-                        Store xs = new Store();                        
-                        xs.Adress = xS[i].Adresse1 + "\r\n" + xS[i].Adresse2 + "\r\n" + xS[i].Ville + "," + xS[i].Province + "\r\n" + xS[i].CodePostal;
-                        xs.ID = xS[i].IdCompagnie.ToString();
-                        xs.Latitude = xS[i].Latitude;
-                        xs.Longitude = xS[i].Longitude;
-                        xs.Name = xS[i].NomCompagnie;
-                        xs.Phone = xS[i].Telephone;
-                        xs.SubTitle = xS[i].TypeCompagnie;
-                        if (xs.SubTitle.ToLower() == "dealer".ToLower() || xs.SubTitle.ToLower() == "détaillant".ToLower())
-                            xs.Typer = StoreType.Store_Technician;
-                        else if (xs.SubTitle.ToLower() == "distributor".ToLower() || xs.SubTitle.ToLower() == "distributeur".ToLower())
-                            xs.Typer = StoreType.Distributor;
-                        else if (xs.SubTitle.ToLower() == "technician".ToLower() || xs.SubTitle.ToLower() == "technicien".ToLower())
-                            xs.Typer = StoreType.Technician;
-                        else if (xs.SubTitle.ToLower() == "manufacturer".ToLower() || xs.SubTitle.ToLower() == "manufacturier".ToLower())
-                            xs.Typer = StoreType.Manufacturer;
-                        else if (xs.SubTitle.ToLower() == "bureau gecko".ToLower())
-                            xs.Typer = StoreType.HeadQuarter;
-                        xs.SubTitle = "";
-                        if (xs.Typer != StoreType.Manufacturer) xd.Add(xs);
+                        Store store = new Store();                        
+                        store.Adress = found[i].Adresse1 + "\r\n" + found[i].Adresse2 + "\r\n" + found[i].Ville + "," + found[i].Province + "\r\n" + found[i].CodePostal;
+                        store.ID = found[i].IdCompagnie.ToString();
+                        store.Latitude = found[i].Latitude;
+                        store.Longitude = found[i].Longitude;
+                        store.Name = found[i].NomCompagnie;
+                        store.Phone = found[i].Telephone;
+                        store.SubTitle = found[i].TypeCompagnie;
+                        if (store.SubTitle.ToLower() == "dealer".ToLower() || store.SubTitle.ToLower() == "détaillant".ToLower())
+                            store.Typer = StoreType.Store_Technician;
+                        else if (store.SubTitle.ToLower() == "distributor".ToLower() || store.SubTitle.ToLower() == "distributeur".ToLower())
+                            store.Typer = StoreType.Distributor;
+                        else if (store.SubTitle.ToLower() == "technician".ToLower() || store.SubTitle.ToLower() == "technicien".ToLower())
+                            store.Typer = StoreType.Technician;
+                        else if (store.SubTitle.ToLower() == "manufacturer".ToLower() || store.SubTitle.ToLower() == "manufacturier".ToLower())
+                            store.Typer = StoreType.Manufacturer;
+                        else if (store.SubTitle.ToLower() == "bureau gecko".ToLower())
+                            store.Typer = StoreType.HeadQuarter;
+                        store.SubTitle = "";
+                        if (store.Typer != StoreType.Manufacturer) stores.Add(store);
                     }
 
 
@@ -74,69 +74,69 @@ namespace PeldeFen
             else
             {
                 // two path priority !!
-                string xf = "";
-                string fdp = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
-                if (!File.Exists(fdp + "/X_StoreDB.txt"))
+                string text = "";
+                string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+                if (!File.Exists(folder + "/X_StoreDB.txt"))
                 {
-                    fdp = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                    if (File.Exists(fdp + "/X_StoreDB.txt"))
+                    folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                    if (File.Exists(folder + "/X_StoreDB.txt"))
                     {
-                        xf = File.ReadAllText(fdp + "/X_StoreDB.txt");
+                        text = File.ReadAllText(folder + "/X_StoreDB.txt");
                     }
                 }
                 else
                 {
-                    xf = File.ReadAllText(fdp + "/X_StoreDB.txt");
+                    text = File.ReadAllText(folder + "/X_StoreDB.txt");
                 }                
-                xf = xf.Replace("},{", "|");
-                xf = xf.Replace("{", "");
-                xf = xf.Replace("}", "");
-                string[] xstores = xf.Split(new char[]{'|'});
-                for (int i = 0; i <= xstores.GetUpperBound(0); i++)
+                text = text.Replace("},{", "|");
+                text = text.Replace("{", "");
+                text = text.Replace("}", "");
+                string[] records = text.Split(new char[]{'|'});
+                for (int i = 0; i <= records.GetUpperBound(0); i++)
                 {
-                    Store xs = new Store();
-                    string[] xitem = xstores[i].Split(',');
-                    for (int j = 0; j <= xitem.GetUpperBound(0); j++)
+                    Store store = new Store();
+                    string[] fields = records[i].Split(',');
+                    for (int j = 0; j <= fields.GetUpperBound(0); j++)
                     {
-                        string[] xlocalabble = xitem[j].Split(':');
-                        if (xlocalabble[0] == "Telephone")
-                            xs.Phone = xlocalabble[1];
-                        if (xlocalabble[0] == "Adresse1") xs.Adress = xs.Adress + xlocalabble[1] + "\r\n";
-                        if (xlocalabble[0] == "Adresse2") xs.Adress = xs.Adress + xlocalabble[1] + "\r\n";
-                        if (xlocalabble[0] == "Ville") xs.Adress = xs.Adress + xlocalabble[1] + ",";
-                        if (xlocalabble[0] == "Province") xs.Adress = xs.Adress + xlocalabble[1] + ",";
-                        if (xlocalabble[0] == "Pays") xs.Adress = xs.Adress + xlocalabble[1] + "\r\n";
-                        if (xlocalabble[0] == "CodePostal") xs.Adress = xs.Adress + xlocalabble[1] + "\r\n";
-                        if (xlocalabble[0] == "NomCompagnie")
-                            xs.Name = xlocalabble[1];
-                        if (xlocalabble[0] == "Latitude")
-                            double.TryParse(xlocalabble[1], out xs.Latitude);
-                        if (xlocalabble[0] == "Longitude")
-                            double.TryParse(xlocalabble[1], out xs.Longitude);
-                        if (xlocalabble[0] == "Latitude" && xs.Latitude == 0)
-                            double.TryParse(xlocalabble[1].Replace(".", ","), out xs.Latitude);
-                        if (xlocalabble[0] == "Longitude" && xs.Longitude == 0)
-                            double.TryParse(xlocalabble[1].Replace(".", ","), out xs.Longitude);
-                        if (xlocalabble[0] == "TypeCompagnie")
+                        string[] pair = fields[j].Split(':');
+                        if (pair[0] == "Telephone")
+                            store.Phone = pair[1];
+                        if (pair[0] == "Adresse1") store.Adress = store.Adress + pair[1] + "\r\n";
+                        if (pair[0] == "Adresse2") store.Adress = store.Adress + pair[1] + "\r\n";
+                        if (pair[0] == "Ville") store.Adress = store.Adress + pair[1] + ",";
+                        if (pair[0] == "Province") store.Adress = store.Adress + pair[1] + ",";
+                        if (pair[0] == "Pays") store.Adress = store.Adress + pair[1] + "\r\n";
+                        if (pair[0] == "CodePostal") store.Adress = store.Adress + pair[1] + "\r\n";
+                        if (pair[0] == "NomCompagnie")
+                            store.Name = pair[1];
+                        if (pair[0] == "Latitude")
+                            double.TryParse(pair[1], out store.Latitude);
+                        if (pair[0] == "Longitude")
+                            double.TryParse(pair[1], out store.Longitude);
+                        if (pair[0] == "Latitude" && store.Latitude == 0)
+                            double.TryParse(pair[1].Replace(".", ","), out store.Latitude);
+                        if (pair[0] == "Longitude" && store.Longitude == 0)
+                            double.TryParse(pair[1].Replace(".", ","), out store.Longitude);
+                        if (pair[0] == "TypeCompagnie")
                         {
-                            if (xlocalabble[1] == "Dealer") xs.Typer = StoreType.Store_Technician;
-                            else if (xlocalabble[1] == "Distributor") xs.Typer = StoreType.Distributor;
-                            else if (xlocalabble[1] == "Technician") xs.Typer = StoreType.Technician;
-                            else if (xlocalabble[1] == "Manufacturer") xs.Typer = StoreType.Manufacturer;
-                            else if (xlocalabble[1] == "Bureau Gecko") xs.Typer = StoreType.HeadQuarter;
+                            if (pair[1] == "Dealer") store.Typer = StoreType.Store_Technician;
+                            else if (pair[1] == "Distributor") store.Typer = StoreType.Distributor;
+                            else if (pair[1] == "Technician") store.Typer = StoreType.Technician;
+                            else if (pair[1] == "Manufacturer") store.Typer = StoreType.Manufacturer;
+                            else if (pair[1] == "Bureau Gecko") store.Typer = StoreType.HeadQuarter;
                            
                         }
                     }
 
-                    if (Current_Latitude - LatitudeBias <= xs.Latitude && Current_Latitude + LatitudeBias >= xs.Latitude &&
-                        Current_Longitude - LongitudeBias <= xs.Longitude && Current_Longitude + LongitudeBias >= xs.Longitude)
+                    if (Current_Latitude - LatitudeBias <= store.Latitude && Current_Latitude + LatitudeBias >= store.Latitude &&
+                        Current_Longitude - LongitudeBias <= store.Longitude && Current_Longitude + LongitudeBias >= store.Longitude)
                     {
-                        xd.Add(xs);
+                        stores.Add(store);
                     }
                 }
 
             }
-            return xd.ToArray();
+            return stores.ToArray();
         }
     }
 }
