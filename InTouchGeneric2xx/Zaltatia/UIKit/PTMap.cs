@@ -67,11 +67,11 @@ namespace Zaltatia.UIKit
                 .InvokeMapType(GoogleMap.MapTypeNormal)
                 .InvokeZoomControlsEnabled(false)
                 .InvokeCompassEnabled(false);
-            FragmentTransaction xFragment = ((Activity)Parent).FragmentManager.BeginTransaction();
+            FragmentTransaction transaction = ((Activity)Parent).FragmentManager.BeginTransaction();
             innerMapFragment = MapFragment.NewInstance(options);
             ((Activity)Parent).AddContentView(m_mainobj, lp);
-            xFragment.Add(9919203, innerMapFragment, "map");
-            xFragment.Commit();
+            transaction.Add(9919203, innerMapFragment, "map");
+            transaction.Commit();
         }
     
 
@@ -159,10 +159,10 @@ namespace Zaltatia.UIKit
         List<DescriptiveMarker> t_placemark = new List<DescriptiveMarker>();
         static int PrecisionToGoogleZoom(double radius_in_meter)
         {
-            int ax = Convert.ToInt32(Math.Log(1.6384e+6 / radius_in_meter * 4) / Math.Log(2)) + 1;
-            if (ax < 1) ax = 1;
-            if (ax > 20) ax = 20;
-            return ax;
+            int zoom = Convert.ToInt32(Math.Log(1.6384e+6 / radius_in_meter * 4) / Math.Log(2)) + 1;
+            if (zoom < 1) zoom = 1;
+            if (zoom > 20) zoom = 20;
+            return zoom;
         }          
         
         public void initEvents()
@@ -217,10 +217,10 @@ namespace Zaltatia.UIKit
 
         public override void Dispose()
         {
-            ViewGroup xVG=(ViewGroup) m_mainobj.Parent;
-            if(xVG!=null)
+            ViewGroup parentView=(ViewGroup) m_mainobj.Parent;
+            if(parentView!=null)
             {
-                xVG.RemoveView(m_mainobj);
+                parentView.RemoveView(m_mainobj);
             }             
 
             base.Dispose();
