@@ -145,14 +145,14 @@ namespace JaltenixSockets
 
                 lock (ClientActivityList)
                 {
-                    ClientActivity xa = ClientActivityList.Find((d) => d != null && (d.clientEndpoint).ToString() == clientEndPoint.ToString());
-                    if (xa != null)
+                    ClientActivity activity = ClientActivityList.Find((d) => d != null && (d.clientEndpoint).ToString() == clientEndPoint.ToString());
+                    if (activity != null)
                     {
-                        if (DateTime.UtcNow.Subtract(xa.LastActivity).TotalMinutes > timeout)
+                        if (DateTime.UtcNow.Subtract(activity.LastActivity).TotalMinutes > timeout)
                         {
                             NewIncommingClientVoid(clientEndPoint, this);
                         }
-                        xa.LastActivity = DateTime.UtcNow;
+                        activity.LastActivity = DateTime.UtcNow;
                     }
                     else
                     {
