@@ -1372,10 +1372,10 @@ namespace InTouch
 			SoldaVan.InTouch tempctrl = (SoldaVan.InTouch)DradaLix.Devices.GetDevice (CommonID);
 			if (tempctrl != null)
 			{
-				bool tempbool = tempctrl.PackControler.XML.AttributesList["FILTINTERFACE"].GetEnumValueFromArray(tempctrl.PackControler.CurrentStatusArray).ToUpper() == "PURGEONLY";
+				bool purgeonly = tempctrl.PackControler.XML.AttributesList["FILTINTERFACE"].GetEnumValueFromArray(tempctrl.PackControler.CurrentStatusArray).ToUpper() == "PURGEONLY";
 
-				int gg = 0;
-				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", tempbool, out gg, typeindex)[index];
+				int defaultIndex = 0;
+				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", purgeonly, out defaultIndex, typeindex)[index];
 				tempctrl.Scheduling.SchedulesInMemory[index].Economy.Clear();
 				tempctrl.Scheduling.SchedulesInMemory[index].Filtration.Clear();
 				temp.Filtration.ForEach(delegate(SoldaVan.Schedules.SchedulesUnits t) {
