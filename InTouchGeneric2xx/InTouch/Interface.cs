@@ -1029,9 +1029,7 @@ namespace InTouch
 			if (device == null || device.PackControler.XML.AttributesList["FILTERACCESS"].GetEnumValueFromArray(device.PackControler.CurrentStatusArray) == "INTERNAL")
 				return -1;
 
-			int index = device.Scheduling.Index;
-
-			return index;
+			return device.Scheduling.Index;
 		}
 
 		public static bool InTouchCurrentlyIn24Hr(string CommonID)
@@ -1840,9 +1838,7 @@ namespace InTouch
 			int g = tempctrl.InMix.XML.AttributesList["GREENLEVEL" + ZoneID.ToString()].GetIntFromArray(tempctrl.PackControler.CurrentStatusArray);
 			int b = tempctrl.InMix.XML.AttributesList["BLUELEVEL" + ZoneID.ToString()].GetIntFromArray(tempctrl.PackControler.CurrentStatusArray);
 			
-			ARGB color = new ARGB(1, r, g, b);
-			
-			return color;
+			return new ARGB(1, r, g, b);
 		}
 
 		public static void InMix_SetColor(string CommonID, int ZoneID, ARGB color, bool forcefromexperience = true)
