@@ -450,7 +450,7 @@ namespace InTouch
 
                             if ((suspendedbyerr || suspendedbyot || suspendedbyud) && Schedules.SchedulesUnits.ScheduleInProgress(tmp, purge, true))
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate()+ @" " + @"suspended".Translate (), sch.IconPath ,AccessoryIconType.none,null, MessageKind.Filtration);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate()+ @" " + @"suspended".Translate (), sch.IconPath ,AccessoryIconType.none,null, MessageKind.Filtration);
                             }
                             else if (Schedules.SchedulesUnits.ScheduleInProgress(tmp, purge, true))
                             {
@@ -471,16 +471,16 @@ namespace InTouch
                                             onereallymore -= 24;
                                         }
                                     }
-                                    m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                    m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                                 }
                                 else
                                 {
-                                    m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"in progress".Translate() + ".", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                    m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"in progress".Translate() + ".", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                                 }
                             }
                             else
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                             }
 
                             CurrentlyShown.RemoveAll(obj => obj == null || obj.Kind == MessageKind.Watercare);
@@ -525,11 +525,11 @@ namespace InTouch
                                         onereallymore -= 24;
                                     }
                                 }
-                                m = new Message((string) "Water Care".Translate() + @" : " + (string) sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
                             }
                             else
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
                             }
 
                             CurrentlyShown.RemoveAll(obj => obj == null || obj.Kind == MessageKind.Watercare);
