@@ -91,10 +91,10 @@ namespace InTouch
             {
                 Message.Delegater del = delegate
                 {
-                    string subscriptor = "UD";
+                    string prefix = "UD";
                     if ( tcrtl.PackControler.XML.AttributesList.ContainsKey("UD_P1")) 
                     {
-                        subscriptor = "UD_";
+                        prefix = "UD_";
                     }
                     if ( tcrtl.CurrentExperience != "")
                     {
@@ -102,17 +102,17 @@ namespace InTouch
                     }
                     for (int i = 1; i < 6; i++)
                     {
-                        tcrtl.PackControler.SetArrayValueToString(tcrtl.PackControler.XML.AttributesList[subscriptor+ "P" + i.ToString()],"OFF");
+                        tcrtl.PackControler.SetArrayValueToString(tcrtl.PackControler.XML.AttributesList[prefix+ "P" + i.ToString()],"OFF");
                     }
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"P1"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"P1"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"BL"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"BL"], "OFF",
                                                   false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"LI"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"LI"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"L120"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"L120"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"WATERFALL"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"WATERFALL"], "OFF",
                                                       false);
                     tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList["QUIETSTATE"], "NOT_SET", false);
                 };
@@ -597,7 +597,7 @@ namespace InTouch
             CurrentlyShown.RemoveAll(m => m == null || m.Kind == type);
         }
 
-        private void gm()
+        private void RequestSchedulesList()
         {
 
             if (RequestPageEvent != null)
