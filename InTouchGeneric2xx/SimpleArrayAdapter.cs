@@ -29,10 +29,10 @@ namespace InTouch_Generic_2.x.x
 			Data = data;
 			TableFrame = tableFrame;
 
-			DescHeight = (float)(descHeight + TableFrame.X * 2);
+			DescHeight = descHeight + TableFrame.X * 2;
 
-			DefHeight1 = (float)(tableFrame.Height * 1 / 7 + TableFrame.X);
-			DefHeight2 = (float)(tableFrame.Height * 5 / 7 + TableFrame.X);
+			DefHeight1 = tableFrame.Height * 1 / 7 + TableFrame.X;
+			DefHeight2 = tableFrame.Height * 5 / 7 + TableFrame.X;
 
 			ContentFillsContainer = DefHeight1 * 2 + DescHeight >= tableFrame.Height;
 		}
@@ -41,9 +41,9 @@ namespace InTouch_Generic_2.x.x
 		{
 			var desc = new Zaltatia.UIKit.PTLabel (SourceParent, TableFrame, false);
 			if (Row == 0) {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 8);
+				desc.FontSize = Zaltatia.UIKit.Resizer.ScreenDPI / 8;
 			} else {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 10);
+				desc.FontSize = Zaltatia.UIKit.Resizer.ScreenDPI / 10;
 			}
 
 			desc.Text = Data [Row];
@@ -77,12 +77,12 @@ namespace InTouch_Generic_2.x.x
 
 		public override void GetCell (int Section, int Row, CellDefinition CellParent)
 		{
-			var desc = new Zaltatia.UIKit.PTLabel (SourceParent, new RectangleF (TableFrame.X, TableFrame.X, (float)(TableFrame.Width - TableFrame.X*4), RowHeight(Section, Row)), false);
+			var desc = new Zaltatia.UIKit.PTLabel (SourceParent, new RectangleF (TableFrame.X, TableFrame.X, TableFrame.Width - TableFrame.X*4, RowHeight(Section, Row)), false);
 
 			if (Row == 0) {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 8);
+				desc.FontSize = Zaltatia.UIKit.Resizer.ScreenDPI / 8;
 			} else {
-				desc.FontSize = (float)(Zaltatia.UIKit.Resizer.ScreenDPI / 10);
+				desc.FontSize = Zaltatia.UIKit.Resizer.ScreenDPI / 10;
 			}
 
 			desc.Text = Data [Row];

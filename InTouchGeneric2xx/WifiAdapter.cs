@@ -36,9 +36,9 @@ namespace InTouch_Generic_2.x.x
 			Data = InTouch.Interface.NetworkList(CommonID);
 			Resizer = resizer;
 			var minheight = (float)(0.3 * Resizer.ScreenDPI);
-			cellHeight = (float)(Frame.Height / 8);
+			cellHeight = Frame.Height / 8;
 			if (cellHeight < minheight) {
-				cellHeight = (float)(minheight);
+				cellHeight = minheight;
 			}
 			var numberOfRows = (int)(Frame.Height / cellHeight);
 			var parentWidth = Frame.Width;
