@@ -12,10 +12,10 @@ namespace InTouch_Generic_2.x.x
             {
                 WavePosition = 0;
             }
-            PTImage d = new PTImage(Context,new RectangleF(0,(float)((WavePosition-375)/2*Resizer.HRatio),(float) (Resizer.WRatio*320),(float) (Resizer.HRatio*750)),false,false,false);
-			d.SetImage("img_backwave.png");
-            d.AddToView(Context);
-			return d;
+            PTImage background = new PTImage(Context,new RectangleF(0,(float)((WavePosition-375)/2*Resizer.HRatio),(float) (Resizer.WRatio*320),(float) (Resizer.HRatio*750)),false,false,false);
+			background.SetImage("img_backwave.png");
+            background.AddToView(Context);
+			return background;
 		}
 		public static PTLabel SetTitle(PTContext Context,PTView Parent,Resizer Resizer, string Title)
 		{
