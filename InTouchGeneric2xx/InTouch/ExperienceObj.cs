@@ -32,9 +32,9 @@ namespace InTouch
 
 			if (ListVal.Length > 0) {
 
-				bool BKEY = true;
+				bool more = true;
 
-				while(BKEY) {
+				while(more) {
 
 					string Val = Xml_Parser.grab_node ("EXPOBJ", ref ListVal);
 
@@ -44,7 +44,7 @@ namespace InTouch
 						if (Eobj != null) {						
 							List.Add (Eobj);}
 					}else {
-						BKEY = false;
+						more = false;
 					}
 				}
 

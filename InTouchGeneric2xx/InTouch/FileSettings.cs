@@ -43,16 +43,16 @@ namespace InTouch
 			bool written = false;
 			Thread trd=new Thread(
 				new System.Threading.ThreadStart(()=>{
-					bool BKEY = true;
+					bool retry = true;
 					int tries = 0;
-					while(BKEY) {
+					while(retry) {
 						try {
 							System.IO.File.WriteAllText (path, Value);
-							BKEY = false;
+							retry = false;
 							written = true;
 						}
 						catch{
-							BKEY = ++tries < 20;
+							retry = ++tries < 20;
 							Thread.Sleep(50);
 						}
 					}
