@@ -44,7 +44,7 @@ namespace PeldeFen
 
                     InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch service = new InTouch_Generic_2.x.x_A.www.soltalin.com.InTouch();                      
                     InTouch_Generic_2.x.x_A.www.soltalin.com.Language language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.English;
-                    if (LangID == 1) language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
+                    if (LangID == InTouch.Messages.NewsLanguageCode.FR) language = InTouch_Generic_2.x.x_A.www.soltalin.com.Language.French;
                     InTouch_Generic_2.x.x_A.www.soltalin.com.News[] found = service.GetNews(FirmwareID, language);
 
                     for (int i = 0; i <= found.GetUpperBound(0); i++)
