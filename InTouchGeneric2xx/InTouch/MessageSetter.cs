@@ -91,10 +91,10 @@ namespace InTouch
             {
                 Message.Delegater del = delegate
                 {
-                    string subscriptor = "UD";
+                    string prefix = "UD";
                     if ( tcrtl.PackControler.XML.AttributesList.ContainsKey("UD_P1")) 
                     {
-                        subscriptor = "UD_";
+                        prefix = "UD_";
                     }
                     if ( tcrtl.CurrentExperience != "")
                     {
@@ -102,17 +102,17 @@ namespace InTouch
                     }
                     for (int i = 1; i < 6; i++)
                     {
-                        tcrtl.PackControler.SetArrayValueToString(tcrtl.PackControler.XML.AttributesList[subscriptor+ "P" + i.ToString()],"OFF");
+                        tcrtl.PackControler.SetArrayValueToString(tcrtl.PackControler.XML.AttributesList[prefix+ "P" + i.ToString()],"OFF");
                     }
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"P1"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"P1"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"BL"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"BL"], "OFF",
                                                   false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"LI"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"LI"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"L120"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"L120"], "OFF",
                                                       false);
-                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[subscriptor+"WATERFALL"], "OFF",
+                    tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList[prefix+"WATERFALL"], "OFF",
                                                       false);
                     tcrtl.PackControler.SetArrayValue(tcrtl.PackControler.XML.AttributesList["QUIETSTATE"], "NOT_SET", false);
                 };
@@ -450,7 +450,7 @@ namespace InTouch
 
                             if ((suspendedbyerr || suspendedbyot || suspendedbyud) && Schedules.SchedulesUnits.ScheduleInProgress(tmp, purge, true))
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate()+ @" " + @"suspended".Translate (), sch.IconPath ,AccessoryIconType.none,null, MessageKind.Filtration);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate()+ @" " + @"suspended".Translate (), sch.IconPath ,AccessoryIconType.none,null, MessageKind.Filtration);
                             }
                             else if (Schedules.SchedulesUnits.ScheduleInProgress(tmp, purge, true))
                             {
@@ -471,16 +471,16 @@ namespace InTouch
                                             onereallymore -= 24;
                                         }
                                     }
-                                    m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                    m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                                 }
                                 else
                                 {
-                                    m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"in progress".Translate() + ".", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                    m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"in progress".Translate() + ".", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                                 }
                             }
                             else
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Filtration);
                             }
 
                             CurrentlyShown.RemoveAll(obj => obj == null || obj.Kind == MessageKind.Watercare);
@@ -525,11 +525,11 @@ namespace InTouch
                                         onereallymore -= 24;
                                     }
                                 }
-                                m = new Message((string) "Water Care".Translate() + @" : " + (string) sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will stop at".Translate() + " : " + UnitConverter.ShowTime(tmp.EndHour.Hours+onereallymore, tmp.EndHour.Minutes + onemore, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)), sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
                             }
                             else
                             {
-                                m = new Message((string)"Water Care".Translate() + @" : " + (string)sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
+                                m = new Message("Water Care".Translate() + @" : " + sch.Title.Translate(), title.Translate() + @" " + @"will start at".Translate() + @" : " + UnitConverter.ShowTime(tmp.StartHour.Hours, tmp.StartHour.Minutes, Interface.InTouchCurrentlyIn24Hr(CurrentControler.CommonID)) + @" " + "(" + (day.ToString()).Translate() + ")", sch.IconPath, AccessoryIconType.none, null, MessageKind.Economy);
                             }
 
                             CurrentlyShown.RemoveAll(obj => obj == null || obj.Kind == MessageKind.Watercare);
@@ -597,7 +597,7 @@ namespace InTouch
             CurrentlyShown.RemoveAll(m => m == null || m.Kind == type);
         }
 
-        private void gm()
+        private void RequestSchedulesList()
         {
 
             if (RequestPageEvent != null)

@@ -1029,9 +1029,7 @@ namespace InTouch
 			if (device == null || device.PackControler.XML.AttributesList["FILTERACCESS"].GetEnumValueFromArray(device.PackControler.CurrentStatusArray) == "INTERNAL")
 				return -1;
 
-			int index = device.Scheduling.Index;
-
-			return index;
+			return device.Scheduling.Index;
 		}
 
 		public static bool InTouchCurrentlyIn24Hr(string CommonID)
@@ -1372,10 +1370,10 @@ namespace InTouch
 			SoldaVan.InTouch tempctrl = (SoldaVan.InTouch)DradaLix.Devices.GetDevice (CommonID);
 			if (tempctrl != null)
 			{
-				bool tempbool = tempctrl.PackControler.XML.AttributesList["FILTINTERFACE"].GetEnumValueFromArray(tempctrl.PackControler.CurrentStatusArray).ToUpper() == "PURGEONLY";
+				bool purgeonly = tempctrl.PackControler.XML.AttributesList["FILTINTERFACE"].GetEnumValueFromArray(tempctrl.PackControler.CurrentStatusArray).ToUpper() == "PURGEONLY";
 
-				int gg = 0;
-				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", tempbool, out gg, typeindex)[index];
+				int defaultIndex = 0;
+				SoldaVan.Schedules temp = SoldaVan.Schedules.GetSchedulesDefault("", purgeonly, out defaultIndex, typeindex)[index];
 				tempctrl.Scheduling.SchedulesInMemory[index].Economy.Clear();
 				tempctrl.Scheduling.SchedulesInMemory[index].Filtration.Clear();
 				temp.Filtration.ForEach(delegate(SoldaVan.Schedules.SchedulesUnits t) {
@@ -1840,9 +1838,7 @@ namespace InTouch
 			int g = tempctrl.InMix.XML.AttributesList["GREENLEVEL" + ZoneID.ToString()].GetIntFromArray(tempctrl.PackControler.CurrentStatusArray);
 			int b = tempctrl.InMix.XML.AttributesList["BLUELEVEL" + ZoneID.ToString()].GetIntFromArray(tempctrl.PackControler.CurrentStatusArray);
 			
-			ARGB color = new ARGB(1, r, g, b);
-			
-			return color;
+			return new ARGB(1, r, g, b);
 		}
 
 		public static void InMix_SetColor(string CommonID, int ZoneID, ARGB color, bool forcefromexperience = true)
