@@ -8,7 +8,6 @@ using Zaltatia;
 using Zaltatia.UIKit;
 using static Zaltatia.UIKit.PTTableView;
 using Zaltatia.UIKit.MessageBoxes;
-using agis = Android.Graphics.ColorFilter;
 
 namespace InTouch_Generic_2.x.x
 {

@@ -8,9 +8,6 @@ using Zaltatia.UIKit;
 using Zaltatia.UIKit.MessageBoxes;
 namespace InTouch_Generic_2.x.x
 {
-    using INT = Int32;
-    using FLT = Single;
-
     public class PTView_Registration : Zaltatia.UIKit.PTView
     {
         Zaltatia.UIKit.Resizer Resizer;
@@ -35,12 +32,12 @@ namespace InTouch_Generic_2.x.x
                 DismissView();
             };
             m_parent.Linker.OnBackKeyPressedEvent += OnBackKey;
-            Resizer = new Resizer(320, 480, (INT)Frame.Width, (INT)Frame.Height);
+            Resizer = new Resizer(320, 480, (int)Frame.Width, (int)Frame.Height);
 
             this.AddObj(Gecko_Templates.SetBackground(Parent, this, Resizer, 80));
 
             Zaltatia.UIKit.PTNavBar pubNB = new PTNavBar(Parent,
-                Resizer.ScreenForceBottomFullWidth((FLT)PTNavBar.HeightOfStandardTabBar(Zaltatia.UIKit.Resizer.ScreenDPI)));
+                Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Zaltatia.UIKit.Resizer.ScreenDPI)));
 
 			Zaltatia.UIKit.PTNavBar.Item[] p = new Zaltatia.UIKit.PTNavBar.Item[2];
             Zaltatia.UIKit.PTWebView pubWV = new PTWebView(Parent, new RectangleF(0, 20, this.Frame.Width, this.Frame.Height - pubNB.Frame.Height), false, 0);

@@ -12,7 +12,6 @@ using Zaltatia.UIKit.MessageBoxes;
 using Android.Widget;
 using Android.Net;
 using Android.Net.Wifi;
-using agis = Android.Graphics.ColorFilter;
 using Exception = System.Exception;
 
 
