@@ -24,7 +24,7 @@ namespace InTouch_Generic_2.x.x {
 			OnBackKey = delegate { if (!this.Visible) return; DismissView(); };
 			m_parent.Linker.OnBackKeyPressedEvent += OnBackKey;
 			
-			// 2b. Calcul the ratio screen
+			// Calcul the ratio screen
 			Resizer = new Resizer (320, 480, (int)Frame.Width, (int)Frame.Height);
 			AddObj (Gecko_Templates.SetBackground (Parent, this, Resizer, 80));
 			
