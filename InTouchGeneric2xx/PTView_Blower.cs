@@ -74,7 +74,7 @@ namespace InTouch_Generic_2.x.x
 
             // Titre
             float iHeight = (float)((Frame.Height - (Frame.Width * 0.9f)) * 0.5f);
-            float jTemp = (float)((Frame.Height - (Frame.Width * 0.9f)) * 0.5f);
+            float subheight = (float)((Frame.Height - (Frame.Width * 0.9f)) * 0.5f);
             PTLabel Titre = new PTLabel(Parent, new System.Drawing.RectangleF((float)(Frame.X - Frame.Width / 2f), Frame.Y + (float)(Frame.Width * 0.9f), (float)(Frame.Width * 2f), iHeight), false);
             Titre.FontSize = (float)(iHeight * 0.7f);
             Titre.SetTextColor(new ARGB(255, 255, 255, 255));
@@ -84,8 +84,8 @@ namespace InTouch_Generic_2.x.x
             Titre.AddToView(Parent);
             AddObj(Titre);
 
-            PTLabel SubTitle = new PTLabel(Parent, new System.Drawing.RectangleF((float)(Frame.X - Frame.Width / 2f), Frame.Y + (float)(Frame.Width * 0.85f) + iHeight, (float)(Frame.Width * 2f), jTemp), false);
-            SubTitle.FontSize = (float)(jTemp * 0.7f);
+            PTLabel SubTitle = new PTLabel(Parent, new System.Drawing.RectangleF((float)(Frame.X - Frame.Width / 2f), Frame.Y + (float)(Frame.Width * 0.85f) + iHeight, (float)(Frame.Width * 2f), subheight), false);
+            SubTitle.FontSize = (float)(subheight * 0.7f);
             SubTitle.SetTextColor(new ARGB(255, 255, 255, 255));
             SubTitle.Text = Dictionary.Extension.Translate(Interface.GetBlowerState(CommonID, BlowerNumber));
             SubTitle.SetTextAlignement(PTLabel.TextAlignement.ALIGN_CENTER);

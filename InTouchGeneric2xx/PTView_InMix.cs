@@ -11,9 +11,9 @@ namespace InTouch_Generic_2.x.x
         public PTView_InMix(PTContext Parent, string CommonID, int LightNumber, InTouch.Interface cInterface, System.Drawing.RectangleF Frame, PTView_SpaDetails windowdetail) : base(Parent, Frame)
         {
             CurrentInterface = cInterface;
-            PTImage backpump = new PTImage(Parent, new System.Drawing.RectangleF(Frame.X, Frame.Y, Frame.Width, Frame.Width), true, false, false);
-            backpump.AddToView(Parent);
-            AddObj(backpump);
+            PTImage InMixBack = new PTImage(Parent, new System.Drawing.RectangleF(Frame.X, Frame.Y, Frame.Width, Frame.Width), true, false, false);
+            InMixBack.AddToView(Parent);
+            AddObj(InMixBack);
 
             float lightheight = (float)(((float)Frame.Height - (float)(Frame.Width * 0.9)) * 0.5);
             float subheight = (float)(((float)Frame.Height - (float)(Frame.Width * 0.9)) * 0.5);
@@ -37,7 +37,7 @@ namespace InTouch_Generic_2.x.x
             AddObj(SubTitle);
 
 
-            backpump.OnClickEvent += new PTImage.OnClick(d =>
+            InMixBack.OnClickEvent += new PTImage.OnClick(d =>
             {
 
                 PTView_InMixSubView temp = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, windowdetail, windowdetail.Frame);
@@ -69,14 +69,14 @@ namespace InTouch_Generic_2.x.x
                                 case "on":
                                 case "hi":
                                 case "low":
-                                    backpump.SetImage("btn/light/icn_lighton.png");
+                                    InMixBack.SetImage("btn/light/icn_lighton.png");
                                     break;
 
                                 case "off":
-                                    backpump.SetImage("btn/light/icn_lightoff.png");
+                                    InMixBack.SetImage("btn/light/icn_lightoff.png");
                                     break;
                                 case "med":
-                                    backpump.SetImage("btn/light/icn_lighton.png");
+                                    InMixBack.SetImage("btn/light/icn_lighton.png");
                                     break;
                             }
                         });

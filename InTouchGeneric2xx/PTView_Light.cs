@@ -26,10 +26,10 @@ namespace InTouch_Generic_2.x.x
 			CurrentInterface=cInterface;
 
 			//background btn light
-			var backpump = new PTImage(Parent, new RectangleF(Frame.X,Frame.Y,Frame.Width,Frame.Width), true, false, false);
+			var LightBack = new PTImage(Parent, new RectangleF(Frame.X,Frame.Y,Frame.Width,Frame.Width), true, false, false);
 
-			backpump.AddToView(Parent);
-			AddObj(backpump);
+			LightBack.AddToView(Parent);
+			AddObj(LightBack);
 
        
 			//label light
@@ -62,7 +62,7 @@ namespace InTouch_Generic_2.x.x
 			AddObj(SubTitle);
 
 			//The on click event down
-			backpump.OnClickEvent += (PTImage d) =>
+			LightBack.OnClickEvent += (PTImage d) =>
 			{
 			};
 
@@ -72,7 +72,7 @@ namespace InTouch_Generic_2.x.x
 			bool cancelup = false;
 			timerlong.AutoReset = false;
 
-			backpump.OnDownEvent += (PTImage d) =>
+			LightBack.OnDownEvent += (PTImage d) =>
 			{
 				startdown = DateTime.UtcNow;
 				timerlong.Start();
@@ -84,23 +84,23 @@ namespace InTouch_Generic_2.x.x
 				timerlong.Stop();
 				this.PTInvokeOnUIThread(() =>
 				{
-					var templightstate3 = InTouch.Interface.GetLightState(CommonID, LightNumber);
-					if (LightNumber==1 && ((templightstate3 == "off" && Interface.InMix_NumberOf(CommonID) >=  1) || ((DateTime.UtcNow.Subtract(startdown).TotalSeconds >= 1d && Interface.InMix_NumberOf(CommonID) >=  1))) )
+					var lightstate = InTouch.Interface.GetLightState(CommonID, LightNumber);
+					if (LightNumber==1 && ((lightstate == "off" && Interface.InMix_NumberOf(CommonID) >=  1) || ((DateTime.UtcNow.Subtract(startdown).TotalSeconds >= 1d && Interface.InMix_NumberOf(CommonID) >=  1))) )
 					{
 						if(Const.AllowInMix == true){
-							var testview5 = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, window, m_parent.Frame);
-							testview5.AddToView(m_parent);
-							testview5.AnimFadeIn(100, 0.2, new Action(delegate () {
+							var inmixview = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, window, m_parent.Frame);
+							inmixview.AddToView(m_parent);
+							inmixview.AnimFadeIn(100, 0.2, new Action(delegate () {
 								this.PTInvokeOnUIThread(() =>
 									{
-										testview5.refreshview();
+										inmixview.refreshview();
 									}
 								);
 							}));
 						}
 					}
 
-					if (DateTime.UtcNow.Subtract(startdown).TotalSeconds < 0.8 || templightstate3 == "off")
+					if (DateTime.UtcNow.Subtract(startdown).TotalSeconds < 0.8 || lightstate == "off")
 					{
 						//Turn on all zones if user turns on white light
 						if(LightNumber==1 && Interface.InMix_NumberOf(CommonID) >=  1){
@@ -113,7 +113,7 @@ namespace InTouch_Generic_2.x.x
 				});
 			};
 
-			backpump.OnUpEvent += (PTImage d) =>
+			LightBack.OnUpEvent += (PTImage d) =>
 			{
 				timerlong.Stop();
 				if (cancelup) { cancelup = false; return; }
@@ -129,12 +129,12 @@ namespace InTouch_Generic_2.x.x
 					if ((lightstate == "off" && Interface.InMix_NumberOf(CommonID) >=  1) || ((DateTime.UtcNow.Subtract(startdown).TotalSeconds >= 1d && Interface.InMix_NumberOf(CommonID) >=  1)) )
 					{
 						if(Const.AllowInMix == true){
-							var testview5 = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, window, m_parent.Frame);
-							testview5.AddToView(m_parent);
-							testview5.AnimFadeIn(100, 0.2, new Action(delegate () {
+							var inmixview = new PTView_InMixSubView(m_parent, CommonID, LightNumber, cInterface, window, m_parent.Frame);
+							inmixview.AddToView(m_parent);
+							inmixview.AnimFadeIn(100, 0.2, new Action(delegate () {
 								this.PTInvokeOnUIThread(() =>
 									{
-										testview5.refreshview();
+										inmixview.refreshview();
 									}
 								);
 							}));
@@ -173,20 +173,20 @@ namespace InTouch_Generic_2.x.x
 			var currentstate = "";
 			OnNewDatas = delegate(string mCommonID) {
 				if(CommonID==mCommonID){
-					var templightstate2 = InTouch.Interface.GetLightState(CommonID, LightNumber);
-					if(templightstate2!=currentstate){
-						currentstate = templightstate2;
+					var newstate = InTouch.Interface.GetLightState(CommonID, LightNumber);
+					if(newstate!=currentstate){
+						currentstate = newstate;
 						this.PTInvokeOnUIThread(() =>
 							{
-								SubTitle.Text = Extension.Translate(templightstate2);
+								SubTitle.Text = Extension.Translate(newstate);
 
-								switch (templightstate2) 
+								switch (newstate) 
 								{ 
-									case "on": backpump.SetImage("btn/light/icn_lighton.png");break; 
-									case "off": backpump.SetImage("btn/light/icn_lightoff.png");break; 
-									case "hi": backpump.SetImage("btn/light/icn_lighton.png");break;
-									case "low": backpump.SetImage("btn/light/icn_lighton.png");break; 
-									case "med": backpump.SetImage("btn/light/icn_lighton.png");break; 
+									case "on": LightBack.SetImage("btn/light/icn_lighton.png");break; 
+									case "off": LightBack.SetImage("btn/light/icn_lightoff.png");break; 
+									case "hi": LightBack.SetImage("btn/light/icn_lighton.png");break;
+									case "low": LightBack.SetImage("btn/light/icn_lighton.png");break; 
+									case "med": LightBack.SetImage("btn/light/icn_lighton.png");break; 
 								} 
 
 							}
