@@ -74,21 +74,21 @@ namespace InTouch_Generic_2.x.x
             AddObj(Main_Indicator);
             Main_Indicator.AddToView(Parent);
 
-            PTTableView tmp = Gecko_Templates.MainHalfTableView(Parent, this, Resizer, this.Frame);
-            MainTable Table = new MainTable(Parent, this.Resizer, tmp.Frame);
-            tmp.SetDataSource(Table);
-            AddObj(tmp);
+            PTTableView Tbl = Gecko_Templates.MainHalfTableView(Parent, this, Resizer, this.Frame);
+            MainTable Table = new MainTable(Parent, this.Resizer, Tbl.Frame);
+            Tbl.SetDataSource(Table);
+            AddObj(Tbl);
 
             PTNavBar bar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
 
-            RectangleF helpFrame = new RectangleF(tmp.Frame.X, (float)(tmp.Frame.Y + tmp.Frame.Height + Resizer.HRatio * 10), tmp.Frame.Width, (float)(tmp.Frame.Height - Resizer.HRatio * 10));
+            RectangleF helpFrame = new RectangleF(Tbl.Frame.X, (float)(Tbl.Frame.Y + Tbl.Frame.Height + Resizer.HRatio * 10), Tbl.Frame.Width, (float)(Tbl.Frame.Height - Resizer.HRatio * 10));
             PTImage helpBackground = new PTImage(Parent, helpFrame, false, false, false);
             AddObj(helpBackground);
             helpBackground.AddToView(Parent);
 
             if (PTHardwareInfos.OSType() == "IOS" && (System.Convert.ToInt32(PTHardwareInfos.OSVersion().Substring(0, 1)) >= 7 || System.Convert.ToInt32(PTHardwareInfos.OSVersion().Substring(0, 1)) == 1))
             {
-                helpBackground.Frame = new RectangleF(0, (float)(tmp.Frame.Y + tmp.Frame.Height + Resizer.HRatio * 10), this.Frame.Width, (float)(tmp.Frame.Height - Resizer.HRatio * 10));
+                helpBackground.Frame = new RectangleF(0, (float)(Tbl.Frame.Y + Tbl.Frame.Height + Resizer.HRatio * 10), this.Frame.Width, (float)(Tbl.Frame.Height - Resizer.HRatio * 10));
                 helpBackground.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(80, 127, 127, 127), 0, 0);
             }
             else
@@ -209,12 +209,12 @@ namespace InTouch_Generic_2.x.x
             {
                 this.PTInvokeOnUIThread(delegate()
                 {
-                    tmp.Refresh(Parent);
+                    Tbl.Refresh(Parent);
                 });
             };
             InTouch.Interface.DeviceListUpdatedEvent += UpdateList;
 
-            tmp.OnSelectEvent += delegate(int Section, int Row)
+            Tbl.OnSelectEvent += delegate(int Section, int Row)
             {
                 ShowSpaDetail(InTouch.Interface.Connected_Unknown[Row]);
             };

@@ -56,13 +56,13 @@ namespace InTouch_Generic_2.x.x
 			AddObj (SubTitle);
 
 
-			PTTableView tmp = Gecko_Templates.MainTableView(Parent, this, Resizer, this.Frame);
+			PTTableView Tbl = Gecko_Templates.MainTableView(Parent, this, Resizer, this.Frame);
 
-			MainTable re = new MainTable (Parent, Resizer, Gecko_Templates.WorkingZone(Resizer, this.Frame));
+			MainTable ds = new MainTable (Parent, Resizer, Gecko_Templates.WorkingZone(Resizer, this.Frame));
 
-			tmp.SetDataSource (re, -1, -1);
-			AddObj (tmp);
-			tmp.OnSelectEvent+= (Section, Row) =>
+			Tbl.SetDataSource (ds, -1, -1);
+			AddObj (Tbl);
+			Tbl.OnSelectEvent+= (Section, Row) =>
 			{
 				string Experience = "";
 
@@ -88,7 +88,7 @@ namespace InTouch_Generic_2.x.x
 				default:
 					break;
 				}
-				if (re.saving) {
+				if (ds.saving) {
 					InTouch.Interface.SaveExperience (CommonID, Experience);
 
 					new PTAlertView (
@@ -128,23 +128,23 @@ namespace InTouch_Generic_2.x.x
 			tb_menu.OnClickEvent += delegate (int itemtag) {
 				PTInvokeOnUIThread (() => {
 					if (itemtag == 1) {
-						re.saving = !re.saving;
-						if(re.saving)
+						ds.saving = !ds.saving;
+						if(ds.saving)
 							tb_menu.SetItems (items2);
 
 
-						tmp.Refresh (Parent);
+						Tbl.Refresh (Parent);
 					}
 
 					if (itemtag == 0) {
 
-						if (!re.saving) {
+						if (!ds.saving) {
 							DismissView ();
 							return;
 						}
-						re.saving = false;
+						ds.saving = false;
 						tb_menu.SetItems (items);
-						tmp.Refresh (Parent);
+						Tbl.Refresh (Parent);
 					}
 				});
 
@@ -273,13 +273,13 @@ namespace InTouch_Generic_2.x.x
 				CellParent.SetBackGround (new ARGB (80, 255, 255, 255));
 
 
-				PTImage tmp = new PTImage (
+				PTImage image = new PTImage (
 					              m_parent, new RectangleF (
 					              cellHeight * 0.15f,
 					              cellHeight * 0.15f,
 					              cellHeight * 0.7f, cellHeight * 0.7f), false, false, false);
-				tmp.SetImage ("themes/thmb_her.png");
-				tmp.AddToView (CellParent.Cell);
+				image.SetImage ("themes/thmb_her.png");
+				image.AddToView (CellParent.Cell);
 
 				PTLabel txt = 
 					new PTLabel (
@@ -305,32 +305,32 @@ namespace InTouch_Generic_2.x.x
 
 				switch (Row) {
 				case 0:
-					tmp.SetImage ("themes/thmb_beachparty.png");
+					image.SetImage ("themes/thmb_beachparty.png");
 					txt.Text = "Beach Party".Translate();
 					subtxt.Text = "Strong massage for everybody".Translate ();
 					break;
 				case 1:
-					tmp.SetImage ("themes/thmb_gentlemovement.png");
+					image.SetImage ("themes/thmb_gentlemovement.png");
 					txt.Text = "Gentle Movement".Translate();
 					subtxt.Text = "The sound and feel of moving water".Translate ();
 					break;
 				case 2:
-					tmp.SetImage ("themes/thmb_her.png");
+					image.SetImage ("themes/thmb_her.png");
 					txt.Text = "Her".Translate();
 					subtxt.Text = "Relaxation to suit her mood".Translate ();
 					break;
 				case 3:
-					tmp.SetImage ("themes/thmb_him.png");
+					image.SetImage ("themes/thmb_him.png");
 					txt.Text = "Him".Translate();
 					subtxt.Text = "His ideal therapy settings".Translate ();
 					break;
 				case 4:
-					tmp.SetImage ("themes/thmb_kids.png");
+					image.SetImage ("themes/thmb_kids.png");
 					txt.Text = "Kids".Translate();
 					subtxt.Text = "Bubbles and laughter".Translate ();
 					break;
 				case 5:
-					tmp.SetImage ("themes/thmb_relaxation.png");
+					image.SetImage ("themes/thmb_relaxation.png");
 					txt.Text = "Relaxation".Translate();
 					subtxt.Text = "Soak in soothing warm water".Translate ();
 					break;

@@ -59,12 +59,12 @@ namespace InTouch_Generic_2.x.x
             var Title = Gecko_Templates.SetTitleUp(Parent, this, Resizer, Dictionary.Extension.Translate(c_schedules.Title));
             AddObj(Title);
 
-            var tmp = Gecko_Templates.MainTableView2(Parent, this, Resizer, this.Frame, true);
-            MainTable TableView = new MainTable(Parent, this, Resizer, Gecko_Templates.WorkingZone2(Resizer, this.Frame), CommonID);
-            tmp.ForceScroll = true;
+            var Tbl = Gecko_Templates.MainTableView2(Parent, this, Resizer, this.Frame, true);
+            MainTable ds = new MainTable(Parent, this, Resizer, Gecko_Templates.WorkingZone2(Resizer, this.Frame), CommonID);
+            Tbl.ForceScroll = true;
 
-            tmp.SetDataSource(TableView);
-            AddObj(tmp);
+            Tbl.SetDataSource(ds);
+            AddObj(Tbl);
 
             Action<int, int> taction = delegate (int Section, int Row)
             {
@@ -154,13 +154,13 @@ namespace InTouch_Generic_2.x.x
                     }
 
                     InTouch.Interface.ModifySchedules(CommonID, Section == 0 ? false : true, ScheduleIndex, Row, rs);
-                    PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; tmp.Refresh(Parent); temp.AnimFadeOut(0, 0.2, delegate { temp.Dispose(); }); });
+                    PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; Tbl.Refresh(Parent); temp.AnimFadeOut(0, 0.2, delegate { temp.Dispose(); }); });
                 });
 
                 temp.AnimFadeIn(100, 0.2);
             };
-            tmp.OnSelectEvent += taction.Invoke;
-            tmp.OnAccessorySelectEvent += delegate (int Section, int Row)
+            Tbl.OnSelectEvent += taction.Invoke;
+            Tbl.OnAccessorySelectEvent += delegate (int Section, int Row)
             {
                 PTAlertView CannotEdit;
                 if (c_schedules.Filtration.Count == 1 && Section != 0)
@@ -179,7 +179,7 @@ namespace InTouch_Generic_2.x.x
                     if (ButtonIndex == 1)
                     {
                         InTouch.Interface.RemoveSchedules(CommonID, Section == 0 ? false : true, ScheduleIndex, Row);
-                        PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; tmp.Refresh(Parent); });
+                        PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; Tbl.Refresh(Parent); });
                     }
                 };
             };
@@ -247,7 +247,7 @@ namespace InTouch_Generic_2.x.x
                     if (itemtag == 2)
                     {
                         InTouch.Interface.DefaultSchedules(CommonID, scheduleindex, (Const.VersionType == "d_one" ? 1 : 0));
-                        tmp.Refresh(Parent);
+                        Tbl.Refresh(Parent);
                     }
 
                     if (itemtag == 3)

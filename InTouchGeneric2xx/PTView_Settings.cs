@@ -63,13 +63,13 @@ namespace InTouch_Generic_2.x.x
 
 
 
-			PTTableView tmp = Gecko_Templates.MainTableView2(Parent, this, Resizer, this.Frame, true);
+			PTTableView Tbl = Gecko_Templates.MainTableView2(Parent, this, Resizer, this.Frame, true);
 
-			MainTable re = new MainTable (Parent, Resizer, Gecko_Templates.WorkingZone2(Resizer, this.Frame), CommonID);
+			MainTable ds = new MainTable (Parent, Resizer, Gecko_Templates.WorkingZone2(Resizer, this.Frame), CommonID);
 
-			tmp.SetDataSource (re, -1, -1);
-			AddObj (tmp);
-			tmp.OnSelectEvent+= (Section, Row) =>
+			Tbl.SetDataSource (ds, -1, -1);
+			AddObj (Tbl);
+			Tbl.OnSelectEvent+= (Section, Row) =>
 			{
 				if (Section == 0 && Row == 0) {
 					PTInvokeOnUIThread (() =>
@@ -131,21 +131,21 @@ namespace InTouch_Generic_2.x.x
 						Interface.ToggleTempUnit (CommonID);
 
 						PTInvokeOnUIThread (() => {
-							tmp.Refresh (Parent);
+							Tbl.Refresh (Parent);
 						});
 						break;
 					case 4:
 						Interface.ToggleTimeUnit (CommonID);
 
 						PTInvokeOnUIThread (() => {
-							tmp.Refresh (Parent);
+							Tbl.Refresh (Parent);
 						});
 						break;
 					case 5:
 						Interface.EnableOFFMode(CommonID, !Interface.ISinOFFMode(CommonID));
 
 						PTInvokeOnUIThread (() => {
-							tmp.Refresh (Parent);
+							Tbl.Refresh (Parent);
 						});
 						break;
 					default:
@@ -302,13 +302,13 @@ namespace InTouch_Generic_2.x.x
 				CellParent.SetBackGround (new ARGB (80, 255, 255, 255));
 
 
-				PTImage tmp = new PTImage (
+				PTImage image = new PTImage (
 					              m_parent, new RectangleF (
 					              cellHeight * 0.15f,
 					              cellHeight * 0.15f,
 					              cellHeight * 0.7f, cellHeight * 0.7f), false, false, false);
-				tmp.SetImage ("themes/thmb_her.png");
-				tmp.AddToView (CellParent.Cell);
+				image.SetImage ("themes/thmb_her.png");
+				image.AddToView (CellParent.Cell);
 
 				PTLabel txt = 
 					new PTLabel (
@@ -335,7 +335,7 @@ namespace InTouch_Generic_2.x.x
 
 				if (Section == 0 && Row == 0)
 				{
-					tmp.SetImage ("icons/icn_about_this_spa.png");
+					image.SetImage ("icons/icn_about_this_spa.png");
 					txt.Text = "About this spa".Translate();
 					subtxt.Text = "Hardware and firmware versions".Translate ();
 				}
@@ -343,39 +343,39 @@ namespace InTouch_Generic_2.x.x
 				else if (Section == 1) {
 					switch (Row) {
 					case 0:
-						tmp.SetImage ("icons/icn_wifisettings.png");
+						image.SetImage ("icons/icn_wifisettings.png");
 						txt.Text = "Wi-Fi Connection".Translate ();
 						subtxt.Text = "Set your router to access internet".Translate ();
 						break;
 					case 1:
-						tmp.SetImage ("icons/icn_watercare.png");
+						image.SetImage ("icons/icn_watercare.png");
 						txt.Text = "Water Care".Translate ();
 
 						subtxt.Text = "Set your Water Care profile".Translate ();
 						break;
 					case 2:
-						tmp.SetImage ("icons/icn_spamaintenance.png");
+						image.SetImage ("icons/icn_spamaintenance.png");
 						txt.Text = "Maintenance".Translate ();
 						subtxt.Text = "Check for upcoming Maintenance".Translate ();
 						break;
 					case 3:
-						tmp.SetImage ("icons/icn_switchunit.png");
+						image.SetImage ("icons/icn_switchunit.png");
 						txt.Text = "Temperature Unit".Translate ();
 						subtxt.Text = ("Currently in º" + InTouch.Interface.GetTempUnit (m_CommonID).ToUpper()).Translate ();
 						break;
 					case 4:
-						tmp.SetImage ("icons/icn_clock.png");
+						image.SetImage ("icons/icn_clock.png");
 						txt.Text = "Time Standard".Translate ();
 						subtxt.Text = ("Currently in " + (InTouch.Interface.InTouchCurrentlyIn24Hr (m_CommonID) ? "24hr" : "am/pm")).Translate ();
 						break;
 					case 5:
-						tmp.SetImage ("icons/icn_standby_mode.png");
+						image.SetImage ("icons/icn_standby_mode.png");
 						txt.Text = "Standby Mode".Translate ();
 						subtxt.Text = ("Currently " + (InTouch.Interface.ISinOFFMode (m_CommonID) ? "ON" : "OFF")).Translate ();
 						break;
 					}
 				} else {
-					tmp.SetImage ("icons/icn_locator.png");
+					image.SetImage ("icons/icn_locator.png");
 					txt.Text = "Service locator".Translate ();
 						subtxt.Text = "Find a Gecko office, a manufacturer, a store/technician, a distributor or a technician near you".Translate ();
 				}

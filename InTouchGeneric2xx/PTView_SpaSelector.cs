@@ -18,8 +18,8 @@ namespace InTouch_Generic_2.x.x
         private Interface.DeviceListUpdated UpdateList;
         private Interface.ServerConnectionStatusUpdated ServerConnectionEvent;
         public System.Timers.Timer tresfresh = new System.Timers.Timer(30000);
-        public PTTableView tmp;
-        private MainTable re;
+        public PTTableView Tbl;
+        private MainTable ds;
         
         public override bool Visible
         {
@@ -27,8 +27,8 @@ namespace InTouch_Generic_2.x.x
             set
             {
                 base.Visible = value;
-                tmp.Refresh(m_parent);
-                re.startcount = DateTime.UtcNow;
+                Tbl.Refresh(m_parent);
+                ds.startcount = DateTime.UtcNow;
             }
         }
         public PTView_SpaSelector(PTContext Parent, RectangleF Frame)
@@ -56,7 +56,7 @@ namespace InTouch_Generic_2.x.x
                 {
                 PTInvokeOnUIThread(new Action(() =>
                                                   {
-                    tmp.Refresh(Parent);
+                    Tbl.Refresh(Parent);
                     }));
                 });
             
@@ -74,12 +74,12 @@ namespace InTouch_Generic_2.x.x
             AddObj(ai);
             ai.AddToView(Parent);
 
-            tmp = Gecko_Templates.MainTableView(Parent, this, Resizer, this.Frame);
-            re = new MainTable(Parent, Resizer, Gecko_Templates.WorkingZone(Resizer, this.Frame));
+            Tbl = Gecko_Templates.MainTableView(Parent, this, Resizer, this.Frame);
+            ds = new MainTable(Parent, Resizer, Gecko_Templates.WorkingZone(Resizer, this.Frame));
            
             
-            tmp.SetDataSource(re);
-            AddObj(tmp);
+            Tbl.SetDataSource(ds);
+            AddObj(Tbl);
 
             AddObj(Gecko_Templates.SetLogoInTouch(Parent, this, Resizer, this.Frame));
             if (Const.CompileType == "World")
@@ -123,9 +123,9 @@ namespace InTouch_Generic_2.x.x
                 Interface.ServerConnectionStatusUpdatedEvent += ServerConnectionEvent;
             }
 
-            tmp.OnSelectEvent += delegate(int Section, int Row)
+            Tbl.OnSelectEvent += delegate(int Section, int Row)
                                       {
-                                          if (re.Editing == true)
+                                          if (ds.Editing == true)
                                           {
                                               PTInputText alert = new PTInputText(Parent, Frame, "Change favorite's name".Translate(), "Please enter the name you want to give this spa.".Translate(), "Cancel".Translate(), new[] { "Save".Translate() });
                                               alert.OnClickEvent += delegate(int ButtonIndex)
@@ -146,7 +146,7 @@ namespace InTouch_Generic_2.x.x
                                                                                     Interface.RenameFavorites(Interface.Favorites[Row].Key, alert.enteredText);
                                                                                     PTInvokeOnUIThread(new Action(() =>
                                                                                                                       {
-                                                                                                                          tmp.Refresh(Parent);
+                                                                                                                          Tbl.Refresh(Parent);
                                                                                                                       }));
                                                                                 }
                                                                             }
@@ -160,7 +160,7 @@ namespace InTouch_Generic_2.x.x
                                               }
                                           }
                                       };
-            tmp.OnAccessorySelectEvent += delegate(int Section, int Row)
+            Tbl.OnAccessorySelectEvent += delegate(int Section, int Row)
                                               {
                                                   PTAlertView alert = new PTAlertView(Parent, Frame, "Remove from favorites".Translate(), "Are you sure you want to remove ".Translate() + Interface.Favorites[Row].Value + " from your favorites? You will no longer be able to access it unless you are on the same network.".Translate(), "Cancel".Translate(), new[] { "OK".Translate() });
                                                   alert.OnClickEvent += delegate(int ButtonIndex)
@@ -170,7 +170,7 @@ namespace InTouch_Generic_2.x.x
                                                                                     Interface.DeleteFavorties(Interface.Favorites[Row].Key);
                                                                                     PTInvokeOnUIThread(new Action(() =>
                                                                                                                       {
-                                                                                                                          tmp.Refresh(Parent);
+                                                                                                                          Tbl.Refresh(Parent);
                                                                                                                       }));
                                                                                 }
                                                                             };
@@ -190,12 +190,12 @@ namespace InTouch_Generic_2.x.x
                                                                   {
                                                                       if (itemtag == 1)
                                                                       {
-                                                                          re.Editing = !re.Editing;
-                                                                          tmp.Refresh(Parent);
+                                                                          ds.Editing = !ds.Editing;
+                                                                          Tbl.Refresh(Parent);
                                                                       }
                                                                       if (itemtag == 0)
                                                                       {
-                                                                          re.Editing = false;
+                                                                          ds.Editing = false;
                                                                           ShowAddSpa();
                                                                       }
                                                                   }));
@@ -232,7 +232,7 @@ namespace InTouch_Generic_2.x.x
             }
             UpdateList = delegate
                              {
-                                 PTInvokeOnUIThread(new Action(() => { tmp.Refresh(Parent); }));
+                                 PTInvokeOnUIThread(new Action(() => { Tbl.Refresh(Parent); }));
                              };
             Interface.DeviceListUpdatedEvent += UpdateList;
         }
