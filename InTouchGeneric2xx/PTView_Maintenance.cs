@@ -298,8 +298,8 @@ namespace InTouch_Generic_2.x.x
 
                     if (itemtag == 1)
                     {
-                        PickerViewScreen temppick = new PickerViewScreen(Parent, Frame, Resizer, popupmessage, currentdelay - 1);
-                        temppick.OnClickEvent += new PickerViewScreen.OnClick(
+                        PickerViewScreen picker = new PickerViewScreen(Parent, Frame, Resizer, popupmessage, currentdelay - 1);
+                        picker.OnClickEvent += new PickerViewScreen.OnClick(
                         delegate(int[] selected)
                         {
                             if (index == 0)
@@ -329,7 +329,7 @@ namespace InTouch_Generic_2.x.x
 
                             this.PTInvokeOnUIThread(delegate
                             {
-                                temppick.AnimFadeOut(0, 0.2, delegate { temppick.Dispose(); });
+                                picker.AnimFadeOut(0, 0.2, delegate { picker.Dispose(); });
                                 this.Refresh(Parent, CommonID, index, Frame, false);
                             });
                         });
@@ -469,15 +469,15 @@ namespace InTouch_Generic_2.x.x
                 }
 
 
-                PTListViewChooser temp =
+                PTListViewChooser chooser =
                     new PTListViewChooser(Parent, new RectangleF(0, (float)(Frame.Height - PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI) - Resizer.WRatio * 162), Convert.ToSingle(Resizer.WRatio * 320), Convert.ToSingle(Resizer.WRatio * 162))
                                         , 1, colsWidth, colsLists, selectedCols);
-                temp.AddToView(Parent);
-                this.AddObj(temp);
+                chooser.AddToView(Parent);
+                this.AddObj(chooser);
 
                 float blank = (float)(Resizer.WRatio * 20);
 
-                PTLabel lbl_message = new PTLabel(Parent, new RectangleF(blank, (float)(temp.Frame.Y - Resizer.HRatio * 50), (float)(Resizer.WRatio * 280), (float)(Resizer.HRatio * 50)), false);
+                PTLabel lbl_message = new PTLabel(Parent, new RectangleF(blank, (float)(chooser.Frame.Y - Resizer.HRatio * 50), (float)(Resizer.WRatio * 280), (float)(Resizer.HRatio * 50)), false);
                 lbl_message.FontSize = (float)(Resizer.HRatio * 14);
                 lbl_message.SetTextColor(new ARGB(255, 255, 255, 255));
                 lbl_message.SetTextAlignement(PTLabel.TextAlignement.JUSTIFIED);
@@ -486,10 +486,10 @@ namespace InTouch_Generic_2.x.x
 
                 lbl_message.Text = message;
 
-                SizeF termsOfUseSizeTemp = lbl_message.GetAutosize(true);
+                SizeF messageSize = lbl_message.GetAutosize(true);
 
-                lbl_message.Frame = new System.Drawing.RectangleF(blank, (float)(temp.Frame.Y - termsOfUseSizeTemp.Height - Resizer.HRatio * 10), (float)(Frame.Width - Resizer.WRatio * 40),
-                    termsOfUseSizeTemp.Height);
+                lbl_message.Frame = new System.Drawing.RectangleF(blank, (float)(chooser.Frame.Y - messageSize.Height - Resizer.HRatio * 10), (float)(Frame.Width - Resizer.WRatio * 40),
+                    messageSize.Height);
                 lbl_message.SetTextAlignement(PTLabel.TextAlignement.JUSTIFIED);
 
 
@@ -509,7 +509,7 @@ namespace InTouch_Generic_2.x.x
                     if (itemtag == 1)
                     {
                         if (OnClickEvent != null)
-                            OnClickEvent(temp.SelectedList());
+                            OnClickEvent(chooser.SelectedList());
                     }
                 };
             }

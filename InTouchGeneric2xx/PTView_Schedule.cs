@@ -66,12 +66,12 @@ namespace InTouch_Generic_2.x.x
             Tbl.SetDataSource(ds);
             AddObj(Tbl);
 
-            Action<int, int> taction = delegate (int Section, int Row)
+            Action<int, int> editentry = delegate (int Section, int Row)
             {
-                PickerViewScreen temp = new PickerViewScreen(Parent, Frame, Resizer, (Section == 0 ? false : true), CommonID, (Section == 0 ? false : true), Row, scheduleindex);
-                temp.AddToView(Parent);
+                PickerViewScreen picker = new PickerViewScreen(Parent, Frame, Resizer, (Section == 0 ? false : true), CommonID, (Section == 0 ? false : true), Row, scheduleindex);
+                picker.AddToView(Parent);
 
-                temp.OnClickEvent += new PickerViewScreen.OnClick(delegate (int[] selected)
+                picker.OnClickEvent += new PickerViewScreen.OnClick(delegate (int[] selected)
                 {
                     SoldaVan.Schedules.SchedulesUnits rs = new SoldaVan.Schedules.SchedulesUnits();
 
@@ -154,27 +154,27 @@ namespace InTouch_Generic_2.x.x
                     }
 
                     InTouch.Interface.ModifySchedules(CommonID, Section == 0 ? false : true, ScheduleIndex, Row, rs);
-                    PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; Tbl.Refresh(Parent); temp.AnimFadeOut(0, 0.2, delegate { temp.Dispose(); }); });
+                    PTInvokeOnUIThread(delegate { c_schedules = InTouch.Interface.GetAllSchedules(CommonID)[scheduleindex]; Tbl.Refresh(Parent); picker.AnimFadeOut(0, 0.2, delegate { picker.Dispose(); }); });
                 });
 
-                temp.AnimFadeIn(100, 0.2);
+                picker.AnimFadeIn(100, 0.2);
             };
-            Tbl.OnSelectEvent += taction.Invoke;
+            Tbl.OnSelectEvent += editentry.Invoke;
             Tbl.OnAccessorySelectEvent += delegate (int Section, int Row)
             {
-                PTAlertView CannotEdit;
+                PTAlertView confirm;
                 if (c_schedules.Filtration.Count == 1 && Section != 0)
                 {
-                    CannotEdit = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("Delete schedule"), Dictionary.Extension.Translate("You're about to remove your last Filtration entry. Are you sure you want to delete it?"),
+                    confirm = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("Delete schedule"), Dictionary.Extension.Translate("You're about to remove your last Filtration entry. Are you sure you want to delete it?"),
                                             Dictionary.Extension.Translate("No"), new string[] { Dictionary.Extension.Translate("Yes") });                    
                 }
                 else
                 {
-                    CannotEdit = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("Delete schedule"), Dictionary.Extension.Translate("Are you sure you want to delete the present schedule entry?"),
+                    confirm = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("Delete schedule"), Dictionary.Extension.Translate("Are you sure you want to delete the present schedule entry?"),
                                             Dictionary.Extension.Translate("No"), new string[] { Dictionary.Extension.Translate("Yes") });
                 }
 
-                CannotEdit.OnClickEvent += delegate (int ButtonIndex)
+                confirm.OnClickEvent += delegate (int ButtonIndex)
                 {
                     if (ButtonIndex == 1)
                     {
@@ -209,9 +209,9 @@ namespace InTouch_Generic_2.x.x
 
                         if (ic.Scheduling.SchedulesInMemory[scheduleindex].Filtration.Count == 0)
                         {
-                            PTAlertView CannotEdit = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("No Filtration"), Dictionary.Extension.Translate("You're about to set a schedule without Filtration time involved. No Filtration will be done if you select this. Are you sure?"),
+                            PTAlertView confirm = new PTAlertView(Parent, Frame, Dictionary.Extension.Translate("No Filtration"), Dictionary.Extension.Translate("You're about to set a schedule without Filtration time involved. No Filtration will be done if you select this. Are you sure?"),
                                                     Dictionary.Extension.Translate("No"), new string[] { Dictionary.Extension.Translate("Yes") });
-                            CannotEdit.OnClickEvent += delegate (int ButtonIndex)
+                            confirm.OnClickEvent += delegate (int ButtonIndex)
                             {
                                 if (ButtonIndex == 1)
                                 {
@@ -235,7 +235,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         if ((c_schedules.Economy.Count + c_schedules.Filtration.Count) < InTouch.Interface.maxschedules(CommonID))
                         {
-                            taction(0, c_schedules.Economy.Count);
+                            editentry(0, c_schedules.Economy.Count);
                         }
                         else
                         {
@@ -254,7 +254,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         if ((c_schedules.Economy.Count + c_schedules.Filtration.Count) < InTouch.Interface.maxschedules(CommonID))
                         {
-                            taction(1, c_schedules.Filtration.Count);
+                            editentry(1, c_schedules.Filtration.Count);
                         }
                         else
                         {
@@ -907,12 +907,12 @@ namespace InTouch_Generic_2.x.x
                     position[2] = lists[2].IndexOf(endstr);
                 }
 
-                PTListViewChooser temp = new PTListViewChooser(Parent, new RectangleF(0, (float)(Frame.Height - PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI) - Resizer.WRatio * 162), (float)(Resizer.WRatio * 320), (float)(Resizer.WRatio * 162)), 3, widths, lists, position);
-                temp.AddToView(Parent);
-                 AddObj(temp);
+                PTListViewChooser chooser = new PTListViewChooser(Parent, new RectangleF(0, (float)(Frame.Height - PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI) - Resizer.WRatio * 162), (float)(Resizer.WRatio * 320), (float)(Resizer.WRatio * 162)), 3, widths, lists, position);
+                chooser.AddToView(Parent);
+                 AddObj(chooser);
 
                 float X = (float)(Resizer.WRatio * 20);
-                PTLabel text = new PTLabel(Parent, new RectangleF(X, (float)(temp.Frame.Y - Resizer.HRatio * 50), (float)(Resizer.WRatio * 280), (float)(Resizer.HRatio * 50)), false);
+                PTLabel text = new PTLabel(Parent, new RectangleF(X, (float)(chooser.Frame.Y - Resizer.HRatio * 50), (float)(Resizer.WRatio * 280), (float)(Resizer.HRatio * 50)), false);
                 text.FontSize = (float)(Resizer.HRatio * 14);
                 text.SetTextColor(new ARGB(255, 255, 255, 255));
                 text.SetTextAlignement(PTLabel.TextAlignement.RIGHT);
@@ -929,7 +929,7 @@ namespace InTouch_Generic_2.x.x
                 }
 
                 SizeF sizeText = text.GetAutosize(true);
-                text.Frame = new RectangleF(X, (float)(temp.Frame.Y - sizeText.Height - Resizer.HRatio * 10), (float)(Frame.Width - Resizer.WRatio * 40), sizeText.Height);
+                text.Frame = new RectangleF(X, (float)(chooser.Frame.Y - sizeText.Height - Resizer.HRatio * 10), (float)(Frame.Width - Resizer.WRatio * 40), sizeText.Height);
                 text.SetTextAlignement(PTLabel.TextAlignement.RIGHT);
 
                 PTNavBar fastBar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
@@ -950,7 +950,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         if (OnClickEvent != null)
                         {
-                            OnClickEvent(temp.SelectedList());
+                            OnClickEvent(chooser.SelectedList());
                         }
                     }
                 };
