@@ -94,42 +94,42 @@ namespace InTouch_Generic_2.x.x
             }
 
             PTMap map = new PTMap(Parent, frm, "YOUR_GOOGLE_MAPS_API_KEY");
-            PTImage rect = new PTImage(Parent, new RectangleF((float)(map.Frame.X + map.Frame.Width - this.Resizer.WRatio * 100 - (this.Resizer.WRatio * 10)), (float)(map.Frame.Y + map.Frame.Height - this.Resizer.HRatio * 75 - (this.Resizer.WRatio * 10)), (float)(this.Resizer.WRatio * 100), (float)(this.Resizer.HRatio * 75)));
+            PTImage legend = new PTImage(Parent, new RectangleF((float)(map.Frame.X + map.Frame.Width - this.Resizer.WRatio * 100 - (this.Resizer.WRatio * 10)), (float)(map.Frame.Y + map.Frame.Height - this.Resizer.HRatio * 75 - (this.Resizer.WRatio * 10)), (float)(this.Resizer.WRatio * 100), (float)(this.Resizer.HRatio * 75)));
 
             map.AddToView(Parent);
             this.AddObj(map);
 
-            rect.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(40, 255, 255, 255), 0, (float)(this.Resizer.WRatio * 8));
+            legend.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(40, 255, 255, 255), 0, (float)(this.Resizer.WRatio * 8));
 
-            float betweenBullets = (float)((rect.Frame.Height / 3 - (this.Resizer.HRatio * 12)) / 2);
+            float betweenBullets = (float)((legend.Frame.Height / 3 - (this.Resizer.HRatio * 12)) / 2);
 
-            RectangleF textX = new RectangleF((float)(rect.Frame.X + this.Resizer.WRatio * 5), (float)(rect.Frame.Y + betweenBullets), (float)(this.Resizer.HRatio * 12), (float)(this.Resizer.HRatio * 12));
-            RectangleF textXX = new RectangleF((float)(textX.X + textX.Width + this.Resizer.WRatio * 5), textX.Y, (float)(rect.Frame.Width - (textX.Width + this.Resizer.WRatio * 5)), textX.Height);
+            RectangleF bulletFrame = new RectangleF((float)(legend.Frame.X + this.Resizer.WRatio * 5), (float)(legend.Frame.Y + betweenBullets), (float)(this.Resizer.HRatio * 12), (float)(this.Resizer.HRatio * 12));
+            RectangleF labelFrame = new RectangleF((float)(bulletFrame.X + bulletFrame.Width + this.Resizer.WRatio * 5), bulletFrame.Y, (float)(legend.Frame.Width - (bulletFrame.Width + this.Resizer.WRatio * 5)), bulletFrame.Height);
 
 
-            PTImage t2 = new PTImage(Parent, textX);
-            PTImage t3 = new PTImage(Parent, new RectangleF(textX.X, t2.Frame.Y + textX.Height + betweenBullets * 2, textX.Width, textX.Height));
-            PTImage t4 = new PTImage(Parent, new RectangleF(textX.X, t3.Frame.Y + textX.Height + betweenBullets * 2, textX.Width, textX.Height));
-            PTImage t5 = new PTImage(Parent, new RectangleF(textX.X, t4.Frame.Y + textX.Height + betweenBullets * 2, textX.Width, textX.Height));
+            PTImage bulletTechnician = new PTImage(Parent, bulletFrame);
+            PTImage bulletStoreTech = new PTImage(Parent, new RectangleF(bulletFrame.X, bulletTechnician.Frame.Y + bulletFrame.Height + betweenBullets * 2, bulletFrame.Width, bulletFrame.Height));
+            PTImage bulletDistributor = new PTImage(Parent, new RectangleF(bulletFrame.X, bulletStoreTech.Frame.Y + bulletFrame.Height + betweenBullets * 2, bulletFrame.Width, bulletFrame.Height));
+            PTImage bulletManufacturer = new PTImage(Parent, new RectangleF(bulletFrame.X, bulletDistributor.Frame.Y + bulletFrame.Height + betweenBullets * 2, bulletFrame.Width, bulletFrame.Height));
 
-            t5.SetImage("icons/icn_ble_bleu.png");
-            t2.SetImage("icons/icn_ble_vert.png");
-            t3.SetImage("icons/icn_ble_rouge.png");
-            t4.SetImage("icons/icn_ble_orange.png");
+            bulletManufacturer.SetImage("icons/icn_ble_bleu.png");
+            bulletTechnician.SetImage("icons/icn_ble_vert.png");
+            bulletStoreTech.SetImage("icons/icn_ble_rouge.png");
+            bulletDistributor.SetImage("icons/icn_ble_orange.png");
 
-            PTLabel t6 = new PTLabel(Parent, textXX);
-            t6.FontSize = (float)(this.Resizer.HRatio * 9);
-            PTLabel t7 = new PTLabel(Parent, new RectangleF(textXX.X, t3.Frame.Y, textXX.Width, textXX.Height));
-            t7.FontSize = t6.FontSize;
-            PTLabel t8 = new PTLabel(Parent, new RectangleF(textXX.X, t4.Frame.Y, textXX.Width, textXX.Height));
-            t8.FontSize = t6.FontSize;
-            PTLabel t9 = new PTLabel(Parent, new RectangleF(textXX.X, t5.Frame.Y, textXX.Width, textXX.Height));
-            t9.FontSize = t6.FontSize;
+            PTLabel lblTechnician = new PTLabel(Parent, labelFrame);
+            lblTechnician.FontSize = (float)(this.Resizer.HRatio * 9);
+            PTLabel lblStoreTech = new PTLabel(Parent, new RectangleF(labelFrame.X, bulletStoreTech.Frame.Y, labelFrame.Width, labelFrame.Height));
+            lblStoreTech.FontSize = lblTechnician.FontSize;
+            PTLabel lblDistributor = new PTLabel(Parent, new RectangleF(labelFrame.X, bulletDistributor.Frame.Y, labelFrame.Width, labelFrame.Height));
+            lblDistributor.FontSize = lblTechnician.FontSize;
+            PTLabel lblManufacturer = new PTLabel(Parent, new RectangleF(labelFrame.X, bulletManufacturer.Frame.Y, labelFrame.Width, labelFrame.Height));
+            lblManufacturer.FontSize = lblTechnician.FontSize;
 
-            t9.Text = Dictionary.Extension.Translate("Manufacturer");
-            t6.Text = Dictionary.Extension.Translate("Technician");
-            t7.Text = Dictionary.Extension.Translate("Store/Tech");
-            t8.Text = Dictionary.Extension.Translate("Distributor");;
+            lblManufacturer.Text = Dictionary.Extension.Translate("Manufacturer");
+            lblTechnician.Text = Dictionary.Extension.Translate("Technician");
+            lblStoreTech.Text = Dictionary.Extension.Translate("Store/Tech");
+            lblDistributor.Text = Dictionary.Extension.Translate("Distributor");;
 
             topBar.OnClickEvent += (int itemtag) =>
             {
@@ -156,21 +156,21 @@ namespace InTouch_Generic_2.x.x
             messagezoom.Visible = false;
 
             this.AddObj(topBar);
-            this.AddObj(rect);
-            this.AddObj(t6);
-            this.AddObj(t7);
-            this.AddObj(t8);
-            this.AddObj(t2);
-            this.AddObj(t3);
-            this.AddObj(t4);
+            this.AddObj(legend);
+            this.AddObj(lblTechnician);
+            this.AddObj(lblStoreTech);
+            this.AddObj(lblDistributor);
+            this.AddObj(bulletTechnician);
+            this.AddObj(bulletStoreTech);
+            this.AddObj(bulletDistributor);
             topBar.AddToView(Parent);
-            rect.AddToView(Parent);
-            t6.AddToView(Parent);
-            t7.AddToView(Parent);
-            t8.AddToView(Parent);
-            t2.AddToView(Parent);
-            t3.AddToView(Parent);
-            t4.AddToView(Parent);
+            legend.AddToView(Parent);
+            lblTechnician.AddToView(Parent);
+            lblStoreTech.AddToView(Parent);
+            lblDistributor.AddToView(Parent);
+            bulletTechnician.AddToView(Parent);
+            bulletStoreTech.AddToView(Parent);
+            bulletDistributor.AddToView(Parent);
 
             this.AddObj(backmessage);
             backmessage.AddToView(Parent);
@@ -447,8 +447,8 @@ namespace InTouch_Generic_2.x.x
                                                     break;
                                             }
 
-                                            PTMap.DescriptiveMarker t1 = map.SetPlaceMark(obj.Name, obj.SubTitle, img, obj.Latitude, obj.Longitude, true);
-                                            obj.ID = t1.GUID;
+                                            PTMap.DescriptiveMarker marker = map.SetPlaceMark(obj.Name, obj.SubTitle, img, obj.Latitude, obj.Longitude, true);
+                                            obj.ID = marker.GUID;
                                         }
                                     }
                                     );
