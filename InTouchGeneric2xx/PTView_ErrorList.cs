@@ -65,9 +65,9 @@ namespace InTouch_Generic_2.x.x
                 PTInvokeOnUIThread(delegate {
 
 
-                    var back = new PTView_ErrorDetails(m_parent, CommonID, InTouch.Interface.ErrorList(CommonID)[Row], Frame);
-                    back.BackView = this;
-                    back.AnimFadeIn(100, 0.2, delegate {
+                    var details = new PTView_ErrorDetails(m_parent, CommonID, InTouch.Interface.ErrorList(CommonID)[Row], Frame);
+                    details.BackView = this;
+                    details.AnimFadeIn(100, 0.2, delegate {
 
 
                         PTInvokeOnUIThread(delegate {

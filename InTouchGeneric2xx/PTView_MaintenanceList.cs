@@ -72,9 +72,9 @@ namespace InTouch_Generic_2.x.x
 					PTInvokeOnUIThread(delegate {
 
 
-						var back = new PTView_Maintenance(m_parent, CommonID, Row, Frame);
-						back.BackView= this;
-						back.AnimFadeIn(100, 0.2, delegate {
+						var details = new PTView_Maintenance(m_parent, CommonID, Row, Frame);
+						details.BackView= this;
+						details.AnimFadeIn(100, 0.2, delegate {
 
 
 							PTInvokeOnUIThread(delegate {
@@ -92,9 +92,9 @@ namespace InTouch_Generic_2.x.x
                     PTInvokeOnUIThread(delegate {
 
 
-                        var back = new PTView_Maintenance(m_parent, CommonID, Row, Frame);
-                        back.BackView= this;
-                        back.AnimFadeIn(100, 0.2, delegate {
+                        var details = new PTView_Maintenance(m_parent, CommonID, Row, Frame);
+                        details.BackView= this;
+                        details.AnimFadeIn(100, 0.2, delegate {
 
 
                             PTInvokeOnUIThread(delegate {

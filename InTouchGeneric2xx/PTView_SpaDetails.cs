@@ -37,7 +37,7 @@ namespace InTouch_Generic_2.x.x
         private PTWaitView msg_scheduleUpdate;
         private PTAlertView MSG_OFFMODE;
 
-        private PTView_TopMessageBox tempmsgbox;
+        private PTView_TopMessageBox topmessagebox;
         private PTLabel t_title;
         private string m_CommonID;
         private System.Timers.Timer t_timer;
@@ -432,15 +432,15 @@ namespace InTouch_Generic_2.x.x
             };
             CurrentInterface.Device_NewDataEvent += OnNewDatas;
 
-            tempmsgbox = new PTView_TopMessageBox(m_parent, this, m_CommonID, Resizer, new RectangleF((float)(Resizer.WRatio * 10f), (float)(Resizer.HRatio * 65f), (float)(Frame.Width - Resizer.WRatio * 20), (float)(Resizer.WRatio * 50)));
-            AddObj(tempmsgbox);
+            topmessagebox = new PTView_TopMessageBox(m_parent, this, m_CommonID, Resizer, new RectangleF((float)(Resizer.WRatio * 10f), (float)(Resizer.HRatio * 65f), (float)(Frame.Width - Resizer.WRatio * 20), (float)(Resizer.WRatio * 50)));
+            AddObj(topmessagebox);
 
             RectangleF navbarshape = Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI));
             RectangleF actionarea = new RectangleF(
                 0,
-                (float)(tempmsgbox.Frame.Y + tempmsgbox.Frame.Height + Resizer.HRatio * 10),
+                (float)(topmessagebox.Frame.Y + topmessagebox.Frame.Height + Resizer.HRatio * 10),
                 (float)(Frame.Width),
-                (float)(Frame.Height - (tempmsgbox.Frame.Y + tempmsgbox.Frame.Height + Resizer.HRatio * 20) - navbarshape.Height)
+                (float)(Frame.Height - (topmessagebox.Frame.Y + topmessagebox.Frame.Height + Resizer.HRatio * 20) - navbarshape.Height)
             );
 
             float pumpareaheight = actionarea.Height * 0.33f;
@@ -660,7 +660,7 @@ namespace InTouch_Generic_2.x.x
 
         public override void Refresh(PTContext Parent)
         {
-            tempmsgbox.Refresh(Parent);
+            topmessagebox.Refresh(Parent);
             base.Refresh(Parent);
         }
         public void StartView()

@@ -346,7 +346,7 @@ namespace InTouch_Generic_2.x.x
 
             public override void GetCell(int Section, int Row, CellDefinition CellParent)
             {
-                double speed = (t_resizer.WRatio * 10);
+                double padding = (t_resizer.WRatio * 10);
                 CellParent.SetBackGround(new ARGB(80, 255, 255, 255));
                 if (Interface.ForceSearching == true)
                 {
@@ -360,7 +360,7 @@ namespace InTouch_Generic_2.x.x
 
                         CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.None;
                         float height = (float)(cellHeight / 6.0 * 1.7);
-                        PTLabel tmp = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (2 * speed)), (float)(cellHeight / 6.0 * 3)), false);
+                        PTLabel tmp = new PTLabel(m_parent, new RectangleF((float)padding, height, (float)(width - (2 * padding)), (float)(cellHeight / 6.0 * 3)), false);
                         tmp.Text = (connected[Row].Value);
                         tmp.Bold = true;
                         tmp.SetTextColor(new ARGB(255, 0, 0, 0));
@@ -373,7 +373,7 @@ namespace InTouch_Generic_2.x.x
                         {
                             CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.None;
                             float height = (float)(cellHeight / 6.0 * 1.7);
-                            PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (2 * speed)), (float)(cellHeight / 6.0 * 3)), false);
+                            PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)padding, height, (float)(width - (2 * padding)), (float)(cellHeight / 6.0 * 3)), false);
                             tmplb.Text = "No Spa found...".Translate();
                             tmplb.Bold = true;
                             tmplb.SetTextColor(new ARGB(255, 0, 0, 0));
@@ -386,7 +386,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.None;
                         float height = (float)(cellHeight / 6.0 * 1.7);
-                        PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (2 * speed)), (float)(cellHeight / 6.0 * 3)), false);
+                        PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)padding, height, (float)(width - (2 * padding)), (float)(cellHeight / 6.0 * 3)), false);
                         tmplb.Text = "Searching spas...".Translate();
                         tmplb.Bold = true;
                         tmplb.SetTextColor(new ARGB(255, 0, 0, 0));
@@ -400,7 +400,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.Delete;
                         float height = (float)(cellHeight / 6.0 * 1.7);
-                        PTLabel tmp = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (speed * 2)), (float)(cellHeight / 6.0 * 3)), false);
+                        PTLabel tmp = new PTLabel(m_parent, new RectangleF((float)padding, height, (float)(width - (padding * 2)), (float)(cellHeight / 6.0 * 3)), false);
                         tmp.Text = (Interface.Favorites[Row].Value);
                         tmp.Bold = true;
                         tmp.SetTextColor(new ARGB(255, 0, 0, 0));
@@ -411,7 +411,7 @@ namespace InTouch_Generic_2.x.x
                     {
                         CellParent.Accessory = PTTableView.PTTblViewDataSource.AccessoryType.None;
                         float height = (float)(cellHeight / 6.0 * 1.7);
-                        PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)speed, height, (float)(width - (speed * 2)), (float)(cellHeight / 6.0 * 3)), false);
+                        PTLabel tmplb = new PTLabel(m_parent, new RectangleF((float)padding, height, (float)(width - (padding * 2)), (float)(cellHeight / 6.0 * 3)), false);
                         tmplb.Text = "No spa in your favorites".Translate();
                         tmplb.Bold = true;
                         tmplb.SetTextColor(new ARGB(255, 0, 0, 0));

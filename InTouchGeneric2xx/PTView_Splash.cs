@@ -192,7 +192,7 @@ namespace InTouch_Generic_2.x.x
             {
             }
 
-            Connector temp = Connector.GetConnectorSingleton();
+            Connector connector = Connector.GetConnectorSingleton();
 
             AddingDevice = new Devices.DeviceAdded((DeviceAdded) =>
                 {
@@ -213,9 +213,9 @@ namespace InTouch_Generic_2.x.x
 
             OnBack = delegate()
             {
-                temp = Connector.GetConnectorSingleton();
+                connector = Connector.GetConnectorSingleton();
 
-                temp.CommonID = PTHardwareInfos.OSType().Substring(0, 3).ToUpper() + PTHardwareInfos.GetUniqueID();
+                connector.CommonID = PTHardwareInfos.OSType().Substring(0, 3).ToUpper() + PTHardwareInfos.GetUniqueID();
 
                 InTouch.Interface.SetInterface();
 
@@ -223,15 +223,15 @@ namespace InTouch_Generic_2.x.x
 
                 if (Const.CompileType == "World")
                 {
-                    temp.ServerConnectionEnabled = true;
+                    connector.ServerConnectionEnabled = true;
                 }
                 else
                 {
-                    temp.ServerConnectionEnabled = false;
+                    connector.ServerConnectionEnabled = false;
                 }
 
-                temp.Discoverabled = true;
-                temp.ActiveDiscoveryEnabled = true;
+                connector.Discoverabled = true;
+                connector.ActiveDiscoveryEnabled = true;
 
                 try
                 {
@@ -241,9 +241,9 @@ namespace InTouch_Generic_2.x.x
                         {
                             IPAddress[] Addresses = Dns.GetHostAddresses(Const.ServerHost);
 
-                            temp.ServerList = new String[Addresses.Length];
+                            connector.ServerList = new String[Addresses.Length];
                             for (int i = 0; i < Addresses.Length; i++)
-                                temp.ServerList[i] = Addresses[i].ToString();
+                                connector.ServerList[i] = Addresses[i].ToString();
                         }
                         catch (Exception)
                         {
@@ -277,9 +277,9 @@ namespace InTouch_Generic_2.x.x
             {
                 this.Visible = true;
 
-                temp.Discoverabled = false;
-                temp.ActiveDiscoveryEnabled = false;
-                temp.ServerConnectionEnabled = false;
+                connector.Discoverabled = false;
+                connector.ActiveDiscoveryEnabled = false;
+                connector.ServerConnectionEnabled = false;
 
                 Devices.DeviceAddedEvent -= this.AddingDevice;
                 this.AddingDevice = null;

@@ -16,26 +16,26 @@ namespace InTouch_Generic_2.x.x
         {
             {
                 ViewParent = viewParent;
-                PTImage TempBack = new PTImage(Parent, Frame, true, false, false);
+                PTImage MessageBack = new PTImage(Parent, Frame, true, false, false);
                 if (PTHardwareInfos.OSType() == "IOS")
                 {
                     if (Convert.ToInt32(PTHardwareInfos.OSVersion().Substring(0, 1)) >= 7 || Convert.ToInt32(PTHardwareInfos.OSVersion().Substring(0, 1)) == 1)
                     {
-                        TempBack.Frame = new System.Drawing.RectangleF(0 - Frame.X, Frame.Y, Frame.Width * 2, Frame.Height);
-                        TempBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), 0);
+                        MessageBack.Frame = new System.Drawing.RectangleF(0 - Frame.X, Frame.Y, Frame.Width * 2, Frame.Height);
+                        MessageBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), 0);
                     }
                     else
                     {
-                        TempBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), (float)(10 * Resizer.WRatio));
+                        MessageBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), (float)(10 * Resizer.WRatio));
                     }
                 }
                 else
                 {
-                    TempBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), (float)(10 * Resizer.WRatio));
+                    MessageBack.DrawRectangle(new ARGB(80, 255, 255, 255), new ARGB(255, 127, 127, 127), (float)(1 * Resizer.WRatio), (float)(10 * Resizer.WRatio));
                 }
-                TempBack.AddToView(Parent);
-                AddObj(TempBack);
-                TempBack.OnClickEvent += new PTImage.OnClick(delegate(PTImage d)
+                MessageBack.AddToView(Parent);
+                AddObj(MessageBack);
+                MessageBack.OnClickEvent += new PTImage.OnClick(delegate(PTImage d)
                 {
 
                     if (CurrentMessage!=null && CurrentMessage.toDo!=null)
@@ -89,9 +89,9 @@ namespace InTouch_Generic_2.x.x
                         case "ERROR":
                             {
 
-                                PTView_ErrorList schep = new PTView_ErrorList(m_parent, CommonID, ViewParent.Frame);
-                                schep.BackView = ViewParent;
-                                schep.AnimFadeIn(100, 0.2, delegate()
+                                PTView_ErrorList page = new PTView_ErrorList(m_parent, CommonID, ViewParent.Frame);
+                                page.BackView = ViewParent;
+                                page.AnimFadeIn(100, 0.2, delegate()
                                 {
                                     PTInvokeOnUIThread(delegate()
                                     {
@@ -103,9 +103,9 @@ namespace InTouch_Generic_2.x.x
                         case "MAINTENANCES":
                             {
 
-                                PTView_MaintenanceList schep = new PTView_MaintenanceList(m_parent, CommonID, ViewParent.Frame);
-                                schep.BackView = ViewParent;
-                                schep.AnimFadeIn(100, 0.2, delegate()
+                                PTView_MaintenanceList page = new PTView_MaintenanceList(m_parent, CommonID, ViewParent.Frame);
+                                page.BackView = ViewParent;
+                                page.AnimFadeIn(100, 0.2, delegate()
                                 {
                                     PTInvokeOnUIThread(delegate()
                                     {
@@ -116,9 +116,9 @@ namespace InTouch_Generic_2.x.x
                         case "SCHEDULESLIST":
                             {
 
-                                PTView_SchedulesMenu schep = new PTView_SchedulesMenu(m_parent, CommonID, ViewParent.Frame);
-                                schep.BackView = ViewParent;
-                                schep.AnimFadeIn(100, 0.2, delegate()
+                                PTView_SchedulesMenu page = new PTView_SchedulesMenu(m_parent, CommonID, ViewParent.Frame);
+                                page.BackView = ViewParent;
+                                page.AnimFadeIn(100, 0.2, delegate()
                                 {
                                     PTInvokeOnUIThread(delegate()
                                     {
@@ -130,9 +130,9 @@ namespace InTouch_Generic_2.x.x
                         case "PUB":
                             {
 
-                                PTView_Publicity schep = new PTView_Publicity(m_parent, CommonID, param, ViewParent.Frame);
-                                schep.BackView = ViewParent;
-                                schep.AnimFadeIn(100, 0.2, delegate()
+                                PTView_Publicity page = new PTView_Publicity(m_parent, CommonID, param, ViewParent.Frame);
+                                page.BackView = ViewParent;
+                                page.AnimFadeIn(100, 0.2, delegate()
                                 {
                                     PTInvokeOnUIThread(delegate()
                                     {
@@ -151,31 +151,31 @@ namespace InTouch_Generic_2.x.x
                 this.PTInvokeOnUIThread(delegate()
                 {
                     G_timer.Interval = 6000;
-                    Interface.Message Tempdata = tinterface.GetNextMessage(refresh);
+                    Interface.Message message = tinterface.GetNextMessage(refresh);
                     refresh = false;
-                    if (lbl_Title.Text == Tempdata.Title && lbl_SubTitle.Text == Tempdata.SubTitle)
+                    if (lbl_Title.Text == message.Title && lbl_SubTitle.Text == message.SubTitle)
                         return;
 
                     PTInvokeOnUIThread(delegate()
                     {
-                        CurrentMessage = Tempdata;
+                        CurrentMessage = message;
 
 
                         if (lbl_Title != null)
-                        { lbl_Title.Text = Tempdata.Title; }
+                        { lbl_Title.Text = message.Title; }
 
                         if (lbl_SubTitle != null)
-                        { lbl_SubTitle.Text = Tempdata.SubTitle; }
+                        { lbl_SubTitle.Text = message.SubTitle; }
 
                         if (LeftIcon != null)
                         {
-                            LeftIcon.SetImage(Tempdata.LeftImageURI);
+                            LeftIcon.SetImage(message.LeftImageURI);
                         }
 
                         if (RightIcon != null)
                         {
 
-                            RightIcon.SetImage(Tempdata.RighImageURI);
+                            RightIcon.SetImage(message.RighImageURI);
                         }
 
                         if (messageview != null)
@@ -183,16 +183,16 @@ namespace InTouch_Generic_2.x.x
                             messageview.AnimFadeIn(100, 0.2, null);
                         }
 
-                        if (Tempdata.toDo == null)
+                        if (message.toDo == null)
                         {
                             UserInteractionEnabled = false;
-                            TempBack.UserInteractionEnabled = false;
+                            MessageBack.UserInteractionEnabled = false;
                         }
 
                         else
                         {
                             UserInteractionEnabled = true;
-                            TempBack.UserInteractionEnabled = true;
+                            MessageBack.UserInteractionEnabled = true;
                         }
                     });
                 });
