@@ -24,7 +24,7 @@ namespace InTouch_Generic_2.x.x
 		private PTImage ChromaCircleBrightness;
 		public bool allowswitch;
 		public static Dictionary<string,int> LastPrimaryZone=new Dictionary<string, int>();
-		public static Dictionary<string, zone[]> zoner=new Dictionary<string, zone[]>();
+		public static Dictionary<string, zone[]> ZonesBySpa=new Dictionary<string, zone[]>();
 		public void refreshview(){
 		}
 		public class zone{
@@ -239,17 +239,17 @@ namespace InTouch_Generic_2.x.x
 		public static RectangleF[] OriginRectangle=new RectangleF[3];
 		public int numberofzones=2;
 		public zone[] Zones = new zone[3];
-		public PTView_InMixSubView(PTContext Parent,String commonID,int LightNumber,Interface cInterface,PTView_SpaDetails baser, RectangleF Frame=new RectangleF()):base(Parent,Frame)
+		public PTView_InMixSubView(PTContext Parent,String commonID,int LightNumber,Interface cInterface,PTView_SpaDetails spaDetails, RectangleF Frame=new RectangleF()):base(Parent,Frame)
 		{
-			baser.bubblesblowers (false);
+			spaDetails.bubblesblowers (false);
 			CommonID = commonID;
 			numberofzones = Interface.InMix_NumberOfZone (commonID);
 			LastAskSync = DateTime.MinValue;
 			if (LastPrimaryZone.ContainsKey (commonID) == false)
 				LastPrimaryZone.Add (commonID, 0);
-			if (zoner.ContainsKey (commonID) == false)
-				zoner.Add (commonID, new zone[3]);
-			Zones = zoner [commonID];
+			if (ZonesBySpa.ContainsKey (commonID) == false)
+				ZonesBySpa.Add (commonID, new zone[3]);
+			Zones = ZonesBySpa [commonID];
 			Resizer = new Resizer (320, 480, (int)Frame.Width, (int)Frame.Height);
 			PTImage back = new PTImage (Parent, Frame, true, false, false);
 			back.BackgroundColor = new ARGB (90,255, 255,255);
@@ -259,7 +259,7 @@ namespace InTouch_Generic_2.x.x
 			ttimer.AutoReset = false;
 			ttimer.Elapsed+= (object sender, System.Timers.ElapsedEventArgs e) => {
 				PTInvokeOnUIThread (new Action (() => {
-					baser.bubblesblowers (true);
+					spaDetails.bubblesblowers (true);
 					AnimFadeOut (0, 0.2, () => {
 						ttimer.Stop ();
 						Dispose ();
@@ -268,7 +268,7 @@ namespace InTouch_Generic_2.x.x
 			};
 			ttimer.Start();
 			back.OnClickEvent += (PTImage source) => {
-				baser.bubblesblowers (true);
+				spaDetails.bubblesblowers (true);
 				AnimFadeOut (0, 0.2, () => {
 					ttimer.Stop ();
 					Dispose ();

@@ -16,7 +16,7 @@ namespace InTouch_Generic_2.x.x
         private System.Timers.Timer progress_timer = new System.Timers.Timer(500);
         private bool up;
         private bool down;
-        double currentd = 60;
+        double setpoint = 60;
         int holding = 0;
         private DateTime lastpress = DateTime.MinValue;
         private PTLabel lbl_temp;
@@ -139,7 +139,7 @@ namespace InTouch_Generic_2.x.x
 
             send_timer.Elapsed += delegate(object d, ElapsedEventArgs e)
                                       {
-                                          Interface.SetSetPoint(CommonID, currentd);
+                                          Interface.SetSetPoint(CommonID, setpoint);
                                           this.Refresh(m_parent);
                                       };
 
@@ -147,7 +147,7 @@ namespace InTouch_Generic_2.x.x
             OnNewDatas = delegate(string mCommonID) {
 				if(CommonID==mCommonID){
 					if(Interface.GetTempUnit(CommonID)!=CurrentUnit){
-						currentd = Interface.GetSetPoint(CommonID);
+						setpoint = Interface.GetSetPoint(CommonID);
 						CurrentUnit = Interface.GetTempUnit(CommonID);
 						MaxTemp = Interface.MaxTemperature(CommonID);
 						MinTemp = Interface.MinTemperature(CommonID);
@@ -157,7 +157,7 @@ namespace InTouch_Generic_2.x.x
 					tempvalid = Interface.TempValid(CommonID);
 
 					if(progress_timer.Enabled==false && send_timer.Enabled==false){
-						currentd = Interface.GetSetPoint(CommonID);
+						setpoint = Interface.GetSetPoint(CommonID);
 					}
 
 					Refresh(m_parent);
@@ -174,7 +174,7 @@ namespace InTouch_Generic_2.x.x
             double add = 1;
             if (CurrentUnit == "C") add = .5;
 
-            if (currentd == MustPauseAt)
+            if (setpoint == MustPauseAt)
             {
                 if (DateTime.UtcNow.Subtract(lastpress).TotalSeconds < 5 || holding < 2)
                 {
@@ -184,8 +184,8 @@ namespace InTouch_Generic_2.x.x
             }
             lastpress = DateTime.UtcNow;
 
-            currentd += add;
-            if (currentd > MaxTemp) currentd = MaxTemp;
+            setpoint += add;
+            if (setpoint > MaxTemp) setpoint = MaxTemp;
             if (holding < 4) progress_timer.Interval = 500;
             else progress_timer.Interval = 200;
             send_timer.Stop();
@@ -198,8 +198,8 @@ namespace InTouch_Generic_2.x.x
             holding++;
             double rem = 1;
             if (CurrentUnit == "C") rem = .5;
-            currentd -= rem;
-            if (currentd < MinTemp) currentd = MinTemp;
+            setpoint -= rem;
+            if (setpoint < MinTemp) setpoint = MinTemp;
             if (holding < 4) progress_timer.Interval = 500;
             else progress_timer.Interval = 200;
             send_timer.Stop();
@@ -219,39 +219,39 @@ namespace InTouch_Generic_2.x.x
                                                 lbl_temp.SetTextColor(new ARGB(255, 0, 0, 255));
                                                 if (Interface.GetPackRegion(m_CommonID) != "UL")
                                                 {
-                                                    lbl_temp.Text = currentd.ToString(format) + "º" + CurrentUnit;
+                                                    lbl_temp.Text = setpoint.ToString(format) + "º" + CurrentUnit;
                                                 }
                                                 else
                                                  {
                                                      if (CurrentUnit == "C")
                                                      {
-                                                         if (currentd == 41)
+                                                         if (setpoint == 41)
                                                          {
                                                             lbl_temp.SetTextColor(new ARGB(255, 180, 0, 0));
                                                              lbl_temp.Text = "Or1" + "º" + CurrentUnit;
                                                          }
-                                                         else if (currentd == 40.5)
+                                                         else if (setpoint == 40.5)
                                                          {
                                                              lbl_temp.SetTextColor(new ARGB(255, 180, 0, 0));
                                                              lbl_temp.Text = "Or.5" + "º" + CurrentUnit;
                                                          }
                                                          else
-                                                             lbl_temp.Text = currentd.ToString(format) + "º" + CurrentUnit;
+                                                             lbl_temp.Text = setpoint.ToString(format) + "º" + CurrentUnit;
                                                      }
                                                      else
                                                      {
-                                                         if (currentd == 105)
+                                                         if (setpoint == 105)
                                                          {
                                                              lbl_temp.SetTextColor(new ARGB(255, 180, 0, 0));
                                                              lbl_temp.Text = "Or5" + "º" + CurrentUnit;
                                                          }
-                                                         else if (currentd == 106)
+                                                         else if (setpoint == 106)
                                                          {
                                                              lbl_temp.SetTextColor(new ARGB(255, 180, 0, 0));
                                                              lbl_temp.Text = "Or6" + "º" + CurrentUnit;
                                                          }
                                                          else
-                                                             lbl_temp.Text = currentd.ToString(format) + "º" + CurrentUnit;
+                                                             lbl_temp.Text = setpoint.ToString(format) + "º" + CurrentUnit;
                                                      }
                                                  }
                                                 lbl_subtemp.Text = Extension.Translate("Set temperature");
@@ -318,7 +318,7 @@ namespace InTouch_Generic_2.x.x
             progress_timer.Dispose();
             }
             if (send_timer.Enabled)
-                Interface.SetSetPoint(m_CommonID, currentd);
+                Interface.SetSetPoint(m_CommonID, setpoint);
             send_timer.Dispose();
 
             base.Dispose();
