@@ -79,7 +79,7 @@ namespace InTouch_Generic_2.x.x
             Tbl.SetDataSource(Table);
             AddObj(Tbl);
 
-            PTNavBar bar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+            PTNavBar bar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
 
             RectangleF helpFrame = new RectangleF(Tbl.Frame.X, (float)(Tbl.Frame.Y + Tbl.Frame.Height + Resizer.HRatio * 10), Tbl.Frame.Width, (float)(Tbl.Frame.Height - Resizer.HRatio * 10));
             PTImage helpBackground = new PTImage(Parent, helpFrame, false, false, false);

@@ -277,7 +277,7 @@ namespace InTouch_Generic_2.x.x
             lbl_days.SetTextAlignement(PTLabel.TextAlignement.CENTER);
             lbl_days.AddToView(Parent);
 
-            PTNavBar bottombar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+            PTNavBar bottombar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
             PTNavBar.Item[] itemsBottombar = new PTNavBar.Item[4] { new PTNavBar.Item("Back".Translate(), "icons/icn_back.png", 0),
                                                                     new PTNavBar.Item("Edit".Translate(), "icons/icn_edit.png", 1),
                                                                     new PTNavBar.Item("Done".Translate(), "icons/icn_done.png", 2),
@@ -493,7 +493,7 @@ namespace InTouch_Generic_2.x.x
                 lbl_message.SetTextAlignement(PTLabel.TextAlignement.JUSTIFIED);
 
 
-                PTNavBar bottombar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+                PTNavBar bottombar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
                 PTNavBar.Item[] itemsBottombar = new PTNavBar.Item[2] { new PTNavBar.Item("Cancel".Translate(), "icons/icn_close.png", 0),
                                                                         new PTNavBar.Item("Save".Translate(), "icons/icn_save.png", 1),
                                                                          };

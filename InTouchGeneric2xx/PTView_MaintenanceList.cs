@@ -107,7 +107,7 @@ namespace InTouch_Generic_2.x.x
             // End Init Table
 
             //Add NavBar
-            var navbar = new Zaltatia.UIKit.PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)Zaltatia.UIKit.PTNavBar.HeightOfStandardTabBar(Zaltatia.UIKit.Resizer.ScreenDPI)));
+            var navbar = new Zaltatia.UIKit.PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(Zaltatia.UIKit.PTNavBar.HeightOfStandardTabBar(Zaltatia.UIKit.Resizer.ScreenDPI)));
             navbar.SetItems(new PTNavBar.Item[1] { new PTNavBar.Item("Close".Translate(), "icons/icn_close.png", 0) });
             base.AddObj(navbar);
             navbar.AddToView(Parent);

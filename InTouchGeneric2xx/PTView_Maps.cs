@@ -78,7 +78,7 @@ namespace InTouch_Generic_2.x.x
 
             this.AddObj(Gecko_Templates.SetBackground(Parent, this, Resizer, 60));
 
-            PTNavBar topBar = new PTNavBar(Parent, this.Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+            PTNavBar topBar = new PTNavBar(Parent, this.Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
             topBar.SetItems(new PTNavBar.Item[1]{
                 new PTNavBar.Item(Dictionary.Extension.Translate("Close"), "icons/icn_close.png", 0)
                       });
@@ -516,7 +516,7 @@ namespace InTouch_Generic_2.x.x
                 return 0;
             else
             {
-                double deltavar = (Math.Sin(((double)lat1 / 180) * Math.PI) * Math.Sin(((double)lat2 / 180) * Math.PI)) + (Math.Cos(((double)lat1 / 180) * Math.PI) * Math.Cos(((double)lat2 / 180) * Math.PI) * Math.Cos(((double)lon1 / 180) * Math.PI - ((double)lon2 / 180) * Math.PI));
+                double deltavar = (Math.Sin((lat1 / 180) * Math.PI) * Math.Sin((lat2 / 180) * Math.PI)) + (Math.Cos((lat1 / 180) * Math.PI) * Math.Cos((lat2 / 180) * Math.PI) * Math.Cos((lon1 / 180) * Math.PI - (lon2 / 180) * Math.PI));
                 return ((1.1112 * 100) * (Math.Acos(deltavar) * 180 / Math.PI)) * 1000;
             }
         }

@@ -51,7 +51,7 @@ namespace InTouch_Generic_2.x.x
 
 
 			AddObj (Gecko_Templates.SetBackground(Parent, this, Resizer,80));
-			var nav = new PTNavBar (Parent, Resizer.ScreenForceBottomFullWidth ((float)PTNavBar.HeightOfStandardTabBar (Resizer.ScreenDPI)));
+			var nav = new PTNavBar (Parent, Resizer.ScreenForceBottomFullWidth (PTNavBar.HeightOfStandardTabBar (Resizer.ScreenDPI)));
 			nav.SetItems (new PTNavBar.Item ("Close".Translate (), "icons/icn_close.png", 0));
 			var title = Gecko_Templates.SetTitle(Parent,this,Resizer,"Signal quality".Translate());
 			var sub_title = Gecko_Templates.SetSubTitle (Parent,this,Resizer,"Current network : ".Translate ());

@@ -170,7 +170,7 @@ namespace InTouch_Generic_2.x.x
 
 			PTNavBar tb_menu = new PTNavBar (
 				Parent, 
-				Resizer.ScreenForceBottomFullWidth((float)(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI))));
+				Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
 
 			PTNavBar.Item[] items = {
 				new PTNavBar.Item ("Close".Translate(), "icons/icn_close.png", 0),

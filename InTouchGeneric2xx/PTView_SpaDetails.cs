@@ -104,7 +104,7 @@ namespace InTouch_Generic_2.x.x
 
             AddObj(Gecko_Templates.SetLogoInTouch2(Parent, this, Resizer, Frame));
 
-            PTNavBar navbar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+            PTNavBar navbar = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
             navbar.SetItems(new PTNavBar.Item[]{
                                 new PTNavBar.Item(Dictionary.Extension.Translate("Favorites"),"icons/icn_start.png",0),
                                 new PTNavBar.Item(Dictionary.Extension.Translate("Experiences"),"icons/icn_experience.png",1),
@@ -435,7 +435,7 @@ namespace InTouch_Generic_2.x.x
             topmessagebox = new PTView_TopMessageBox(m_parent, this, m_CommonID, Resizer, new RectangleF((float)(Resizer.WRatio * 10f), (float)(Resizer.HRatio * 65f), (float)(Frame.Width - Resizer.WRatio * 20), (float)(Resizer.WRatio * 50)));
             AddObj(topmessagebox);
 
-            RectangleF navbarshape = Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI));
+            RectangleF navbarshape = Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI));
             RectangleF actionarea = new RectangleF(
                 0,
                 (float)(topmessagebox.Frame.Y + topmessagebox.Frame.Height + Resizer.HRatio * 10),

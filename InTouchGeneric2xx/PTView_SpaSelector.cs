@@ -175,7 +175,7 @@ namespace InTouch_Generic_2.x.x
                                                                                 }
                                                                             };
                                               };
-            PTNavBar tb = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth((float)PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
+            PTNavBar tb = new PTNavBar(Parent, Resizer.ScreenForceBottomFullWidth(PTNavBar.HeightOfStandardTabBar(Resizer.ScreenDPI)));
             PTNavBar.Item[] tbItems = new PTNavBar.Item[2];
             tbItems[0] = new PTNavBar.Item("Add a new spa".Translate(), "icons/icn_addspa.png", 0);
             tbItems[1] = new PTNavBar.Item("Edit".Translate(), "icons/icn_edit.png", 1);
