@@ -55,8 +55,7 @@ namespace InTouch_Generic_2.x.x
 			nav.SetItems (new PTNavBar.Item ("Close".Translate (), "icons/icn_close.png", 0));
 			var title = Gecko_Templates.SetTitle(Parent,this,Resizer,"Signal quality".Translate());
 			var sub_title = Gecko_Templates.SetSubTitle (Parent,this,Resizer,"Current network : ".Translate ());
-			var f = sub_title.Frame.Height;
-			sub_title.Frame = new RectangleF (sub_title.Frame.X, sub_title.Frame.Y, sub_title.Frame.Width, f);
+			sub_title.Frame = new RectangleF (sub_title.Frame.X, sub_title.Frame.Y, sub_title.Frame.Width, sub_title.Frame.Height);
 			sub_title.GetAutosize (true);
 			var SSIDlbl = new PTLabel (Parent, new RectangleF (sub_title.Frame.X + sub_title.Frame.Width, sub_title.Frame.Y, (float)(this.Frame.Width - Resizer.WRatio * 20 - sub_title.Frame.Width), sub_title.Frame.Height),false);
 			SSIDlbl.Bold = true;
