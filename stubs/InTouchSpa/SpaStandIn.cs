@@ -315,7 +315,7 @@ namespace InTouchSpa
 		}
 
 		static readonly string[] Records = { "", "rinse", "clean", "change", "check", "ozone", "vision" };
-		static readonly int[] Delays = { 0, 30, 60, 120, 750, 750, 750 };	// the app's defaults (MaintenanceSaving in InTouchControler.cs)
+		static readonly int[] Delays = { 0, 30, 60, 120, 750, 750, 750 };	// the app's defaults (MaintenanceSaving in InTouch_Command.cs)
 
 		// The 10 records of the memory: for each KIND=DAYS[:DELAY], kind, year-2000, month, day, delay (LE); the others blank.
 		static string Memory(List<string> done)
