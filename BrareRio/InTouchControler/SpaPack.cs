@@ -148,7 +148,7 @@ namespace InTouchControler
 
 
 
-	public class WelroVio
+	public class SpaPackStruct
 	{
 		public bool logfound;
 		public bool conffound;
@@ -157,7 +157,7 @@ namespace InTouchControler
 
 		public static bool AlreadyDownloadLatestXML;
 
-		public WelroVio (string packtype, int confrev, int librev, ref byte outpacknumber)
+		public SpaPackStruct (string packtype, int confrev, int librev, ref byte outpacknumber)
 		{
 
 			try {
@@ -404,7 +404,7 @@ namespace InTouchControler
 				a.Close ();
 			} catch (Exception ae) {
 				logfound = conffound = false;
-				System.Console.WriteLine ("InTouchControler.SpaPackControler.WelroViocs. Error : " + ae.Message.ToString ());
+				System.Console.WriteLine ("InTouchControler.SpaPackControler.SpaPackStruct. Error : " + ae.Message.ToString ());
 			}
 
 		}
@@ -506,7 +506,7 @@ namespace InTouchControler
 		public delegate void ReceivedUpdateFromPack ();
 		public event ReceivedUpdateFromPack ReceivedUpdateFromPackEvent;
 		public SpaPack_Controler.Errors Error;
-		public WelroVio XML;
+		public SpaPackStruct XML;
 		public int Populated;
 		public string PackType = "";
 		public int ConfRev = -1;
@@ -525,7 +525,7 @@ namespace InTouchControler
 			PackType = packtype;
 			ConfRev = confrev;
 			LogRev = logrev;
-			XML = new WelroVio (packtype, confrev, logrev, ref PackTypeNumber);	
+			XML = new SpaPackStruct (packtype, confrev, logrev, ref PackTypeNumber);	
 			Heater = new SpaPack_Controler.Heater (this);
 		}
 
@@ -862,7 +862,7 @@ namespace InTouchControler
 				if(DeviceList.Count == 0){
 					Populated = 0;
 					//Reload XML
-					XML = new WelroVio (PackType, ConfRev, LogRev, ref PackTypeNumber);
+					XML = new SpaPackStruct (PackType, ConfRev, LogRev, ref PackTypeNumber);
 				}
 					
 				

@@ -53,7 +53,7 @@ namespace SoldaVan
                 else if(FilesEmpty) return 0;//Not compatible
                 else if(PackControler != null)
                 {
-                    PackControler.XML = new InTouchControler.WelroVio(PackControler.PackType, PackControler.ConfRev, PackControler.LogRev,ref PackControler.PackTypeNumber);
+                    PackControler.XML = new InTouchControler.SpaPackStruct(PackControler.PackType, PackControler.ConfRev, PackControler.LogRev,ref PackControler.PackTypeNumber);
                     return 1;//test for compatible
                 }
                 else return 1;//test for compatible
