@@ -192,23 +192,23 @@ namespace InTouchControler
 
 
 				if (a == null) {
-					bool exitloop = true;
+					bool tryagain = true;
 					int ab = 0;
-					while (exitloop) {
+					while (tryagain) {
 						try {
 							if (ab++ > 10)
-								exitloop = false;
+								tryagain = false;
 							if (System.IO.File.Exists (directory + "/SpaPackStruct.xml")) {
 								temp = System.IO.File.ReadAllText (directory + "/SpaPackStruct.xml");
 								a = System.Xml.XmlReader.Create (new System.IO.StringReader (temp));
-								exitloop = false;
+								tryagain = false;
 
 							} else {
 								directory = Environment.GetFolderPath (Environment.SpecialFolder.Personal);
 								if (System.IO.File.Exists (directory + "/SpaPackStruct.xml")) {
 									temp = System.IO.File.ReadAllText (directory + "/SpaPackStruct.xml");
 									a = System.Xml.XmlReader.Create (new System.IO.StringReader (temp));
-									exitloop = false;
+									tryagain = false;
 
 
 								}
@@ -216,7 +216,7 @@ namespace InTouchControler
 								if (System.IO.File.Exists ("SpaPackStruct.xml")) {
 									temp = System.IO.File.ReadAllText ("SpaPackStruct.xml");
 									a = System.Xml.XmlReader.Create (new System.IO.StringReader (temp));
-									exitloop = false;
+									tryagain = false;
 								}
 							}
 
