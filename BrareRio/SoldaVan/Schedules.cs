@@ -304,13 +304,13 @@ namespace SoldaVan
 		
 		public static int maxschedules(string CommonID)
 		{
-			InTouch lorsatix = (SoldaVan.InTouch)DradaLix.Devices.GetDevice(CommonID);
-			if(lorsatix==null||lorsatix.MemDrive==null)
+			InTouch intouch = (SoldaVan.InTouch)DradaLix.Devices.GetDevice(CommonID);
+			if(intouch==null||intouch.MemDrive==null)
 				return 31;
-			if(lorsatix.MemDrive.FirmwareID ==-1)return 31;
-			if(lorsatix.MemDrive.FirmwareID<485)return 31;
-			if(lorsatix.MemDrive.FirmwareID==485 && lorsatix.MemDrive.MajorRev<9)return 31;
-			if(lorsatix.MemDrive.FirmwareID==485 && lorsatix.MemDrive.MajorRev==9 && lorsatix.MemDrive.MinorRev<2)return 31;
+			if(intouch.MemDrive.FirmwareID ==-1)return 31;
+			if(intouch.MemDrive.FirmwareID<485)return 31;
+			if(intouch.MemDrive.FirmwareID==485 && intouch.MemDrive.MajorRev<9)return 31;
+			if(intouch.MemDrive.FirmwareID==485 && intouch.MemDrive.MajorRev==9 && intouch.MemDrive.MinorRev<2)return 31;
 			return 32;
 		}
 		
