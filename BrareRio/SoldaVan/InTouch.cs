@@ -582,9 +582,9 @@ namespace SoldaVan
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             bool economysent = false;
             bool filtrationsent = false;
-            Schedules curved = Scheduling.SchedulesInMemory[index];
+            Schedules schedule = Scheduling.SchedulesInMemory[index];
             List<Schedules.SchedulesUnits> tempschedules = new List<Schedules.SchedulesUnits>();
-            curved.Economy.ForEach(r =>
+            schedule.Economy.ForEach(r =>
             {
                 if (Schedules.SchedulesUnits.ScheduleInProgress(r, false, false) && !economysent)
                 {
@@ -616,7 +616,7 @@ namespace SoldaVan
                 tempschedules.Add(r);
             });
             if (!economysent && PackControler.XML.AttributesList["REMOTEECONACTION"].GetEnumValueFromArray(PackControler.CurrentStatusArray) != "IDLE") PackControler.SetArrayValue(PackControler.XML.AttributesList["REMOTEECONACTION"], "STOP", false);
-            curved.Filtration.ForEach(r =>
+            schedule.Filtration.ForEach(r =>
             {
                 if (Schedules.SchedulesUnits.ScheduleInProgress(r, purgeonly, true) && !filtrationsent)
                 {
@@ -693,7 +693,7 @@ namespace SoldaVan
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int(bit_update)));
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int("00000000".ToCharArray())));
             retour += Translators.BytesToString.Integer2String((int)Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
-            retour += Translators.BytesToString.CHR(Convert.ToByte(curved.Index));
+            retour += Translators.BytesToString.CHR(Convert.ToByte(schedule.Index));
             int len = retour.Length;
             SSCHESENT = true;
             len = retour.Length;
