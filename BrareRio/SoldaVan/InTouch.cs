@@ -694,9 +694,7 @@ namespace SoldaVan
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int("00000000".ToCharArray())));
             retour += Translators.BytesToString.Integer2String((int)Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
             retour += Translators.BytesToString.CHR(Convert.ToByte(schedule.Index));
-            int len = retour.Length;
             SSCHESENT = true;
-            len = retour.Length;
             SendToClient(new InTouch_Command("SSCHE", 0, retour, "SCHES"));
             Scheduling.Index = index;
             if (ScheduleWillUpdateEvent != null) ScheduleWillUpdateEvent();
@@ -822,8 +820,7 @@ namespace SoldaVan
 		}
 		public void SetWIFINetwork(NetworkVisible Network)
 		{
-			NetworkVisible t_Network = Network;
-            SendToClient(new InTouch_Command("SETTS", 0, "," + t_Network.SSID.Replace(",", Translators.BytesToString.CHR(1)) + "," + t_Network.WEPKEY + "," + t_Network.WAP2KEY + "," + t_Network.WAPKEY, "SETTA"));
+            SendToClient(new InTouch_Command("SETTS", 0, "," + Network.SSID.Replace(",", Translators.BytesToString.CHR(1)) + "," + Network.WEPKEY + "," + Network.WAP2KEY + "," + Network.WAPKEY, "SETTA"));
 		}
         public bool Treat_FIRMV(string t_node)
         {
