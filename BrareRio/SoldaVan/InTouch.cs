@@ -309,7 +309,7 @@ namespace SoldaVan
 				if (index < 0 || index >= STATM_ARRAY.Length / 32 || t_node.Length < 6 + 32) return true;
 				l_STATA = DateTime.UtcNow;
 				string l_status_update = t_node.Substring(6);
-				STATM_received |= Convert.ToInt64(System.Math.Pow(2.0,(double)index));
+				STATM_received |= Convert.ToInt64(System.Math.Pow(2.0,index));
 				STATM_ARRAY = STATM_ARRAY.Substring(0, 32*index) + l_status_update.Substring(0, 32) + STATM_ARRAY.Substring(32*(index+1));
 				if(MemDrive != null && (MemDrive.FirmwareID < 485 || (MemDrive.FirmwareID == 485 && MemDrive.MajorRev < 10) || (MemDrive.FirmwareID == 485 && MemDrive.MajorRev == 10 && MemDrive.MinorRev < 12)))
 				{
@@ -468,7 +468,7 @@ namespace SoldaVan
                 if (index < 0 || index >= SCHLMBuffer.Length / 32) return true;
                 l_Command.RemoveAll(d => d != null && d.ExpectedReply == "SCHL");
                 string l_status_update = t_node.Substring(6);
-                SCHLMCounter |= Convert.ToInt64(System.Math.Pow(2.0, (double)index));
+                SCHLMCounter |= Convert.ToInt64(System.Math.Pow(2.0, index));
                 SCHLMBuffer = SCHLMBuffer.Substring(0, 32 * index) + l_status_update.Substring(0, 32) + SCHLMBuffer.Substring(32 * (index + 1));
                 if (SCHLMCounter == 0xFFFFFFFF)
                 {
@@ -692,7 +692,7 @@ namespace SoldaVan
             bit_update[7 - PackControler.XML.AttributesList["ECONOMYACCESS"].bitpos] = '1';
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int(bit_update)));
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int("00000000".ToCharArray())));
-            retour += Translators.BytesToString.Integer2String((int)Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
+            retour += Translators.BytesToString.Integer2String(Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
             retour += Translators.BytesToString.CHR(Convert.ToByte(schedule.Index));
             SSCHESENT = true;
             SendToClient(new InTouch_Command("SSCHE", 0, retour, "SCHES"));
