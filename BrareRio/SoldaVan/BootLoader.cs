@@ -91,7 +91,7 @@ namespace SoldaVan
 		public event OutsideDataTreatment OutsideDataTreatmentEvent;
 		public delegate void OutsideDataTreatment(Socket_Timeout socket,ref string data);
 
-        private List<Socket_Timeout> t_lst = new List<Socket_Timeout>();
+        private List<Socket_Timeout> sockets = new List<Socket_Timeout>();
         /// <summary>
         /// Initializes a new instance of the <see cref="SoldaVan.BootLoader"/> class.
         /// </summary>
@@ -102,23 +102,23 @@ namespace SoldaVan
             try
             {
                 FileStream MyFileStream = null;
-                string tps = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
-                if (!File.Exists(tps + "/" + Firmware_Filename))
+                string directory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+                if (!File.Exists(directory + "/" + Firmware_Filename))
                 {
                     //trying the public
-                    tps = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                    if (File.Exists(tps + "/" + Firmware_Filename))
+                    directory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                    if (File.Exists(directory + "/" + Firmware_Filename))
                     {
-                        MyFileStream = File.OpenRead(tps + "/" + Firmware_Filename);
+                        MyFileStream = File.OpenRead(directory + "/" + Firmware_Filename);
                     }
                     else
                     {
-                        tps = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                        if (File.Exists(tps + "/" + Firmware_Filename))
+                        directory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                        if (File.Exists(directory + "/" + Firmware_Filename))
                         {
-                            MyFileStream = File.OpenRead(tps + "/" + Firmware_Filename);
+                            MyFileStream = File.OpenRead(directory + "/" + Firmware_Filename);
                         }
-                        tps = "";
+                        directory = "";
                         if (File.Exists(Firmware_Filename))
                         {
                             MyFileStream = File.OpenRead(Firmware_Filename);
@@ -126,7 +126,7 @@ namespace SoldaVan
                     }
                 }
                 else
-                    MyFileStream = File.OpenRead(tps + "/" + Firmware_Filename);
+                    MyFileStream = File.OpenRead(directory + "/" + Firmware_Filename);
 
                 if (MyFileStream == null) return;
                 tl_device = new TcpListener(port);
@@ -150,7 +150,7 @@ namespace SoldaVan
             bool started = false;
             string m_buffer = "";
             int lastvaluesent = -1;
-            t_lst.Add(m_socket);
+            sockets.Add(m_socket);
             if (m_socket != null)
             {
                 success = false;
@@ -216,25 +216,25 @@ namespace SoldaVan
                             }
                             if (commandtoeval.Substring(0,5) == "OVRDA")
                             {
-                                string[] timecommand = commandtoeval.Split('|');
-                                InTouch tempdev = (InTouch)DradaLix.Devices.GetDevice(timecommand[1]);
+                                string[] commandparts = commandtoeval.Split('|');
+                                InTouch tempdev = (InTouch)DradaLix.Devices.GetDevice(commandparts[1]);
                                 if (tempdev != null)
                                 {
-                                    if (tempdev.PackControler.XML.AttributesList.ContainsKey(timecommand[2].ToUpper()))
+                                    if (tempdev.PackControler.XML.AttributesList.ContainsKey(commandparts[2].ToUpper()))
                                     {
-                                        ArrayInfos tempinfo = tempdev.PackControler.XML.AttributesList[timecommand[2].ToUpper()];
+                                        ArrayInfos tempinfo = tempdev.PackControler.XML.AttributesList[commandparts[2].ToUpper()];
                                         try
                                         {
                                             switch (tempinfo.type)
                                             {
                                                 case "Enum":
-                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, timecommand[3]));
+                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, commandparts[3]));
                                                     break;
                                                 case "Bool":
-                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, bool.Parse(timecommand[3])));
+                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, bool.Parse(commandparts[3])));
                                                     break;
                                                 default:
-                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, Int32.Parse(timecommand[3])));
+                                                    tempdev.StringToChange.Add(tempdev.PackControler.SetArrayValueToString(tempinfo, Int32.Parse(commandparts[3])));
                                                     break;
                                             }
                                         }
@@ -252,21 +252,21 @@ namespace SoldaVan
                             }
                             if (commandtoeval.Substring(0, 5) == "DIREC")
                             {
-                                string[] timecommand = commandtoeval.Split('|');
-                                InTouch tempdev = (InTouch)DradaLix.Devices.GetDevice(timecommand[1]);
+                                string[] commandparts = commandtoeval.Split('|');
+                                InTouch tempdev = (InTouch)DradaLix.Devices.GetDevice(commandparts[1]);
                                 if (tempdev != null)
                                 {
-                                    if (tempdev.PackControler.XML.AttributesList.ContainsKey(timecommand[2]))
+                                    if (tempdev.PackControler.XML.AttributesList.ContainsKey(commandparts[2]))
                                     {
                                         try
                                         {
-                                            ArrayInfos tempinfo = tempdev.PackControler.XML.AttributesList[timecommand[2]];
+                                            ArrayInfos tempinfo = tempdev.PackControler.XML.AttributesList[commandparts[2]];
                                             if (tempinfo.type == "Enum")
-                                                tempdev.PackControler.SetArrayValue(tempinfo, timecommand[3], false);
+                                                tempdev.PackControler.SetArrayValue(tempinfo, commandparts[3], false);
                                             else if (tempinfo.type == "Bool")
-                                                tempdev.PackControler.SetArrayValue(tempinfo, bool.Parse(timecommand[3]));
+                                                tempdev.PackControler.SetArrayValue(tempinfo, bool.Parse(commandparts[3]));
                                             else
-                                                tempdev.PackControler.SetArrayValue(tempinfo, Int32.Parse(timecommand[3]), false);
+                                                tempdev.PackControler.SetArrayValue(tempinfo, Int32.Parse(commandparts[3]), false);
                                         }
                                         catch
                                         {

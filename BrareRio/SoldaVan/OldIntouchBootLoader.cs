@@ -122,18 +122,18 @@ namespace SoldaVan
 			}catch (Exception){}
 			if (response.IndexOf("Add_Task_Command_is_success")>0)
 			{
-                string tps= System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location.ToString());
-                if (!System.IO.File.Exists(tps + "/" + Firmware_Filename))
+                string directory= System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location.ToString());
+                if (!System.IO.File.Exists(directory + "/" + Firmware_Filename))
                 {
                     //trying the public
-                    tps = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-                    if (System.IO.File.Exists(tps + "/" + Firmware_Filename))
+                    directory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                    if (System.IO.File.Exists(directory + "/" + Firmware_Filename))
                     {
-                        firmware = System.IO.File.ReadAllBytes(tps + "/" + Firmware_Filename);
+                        firmware = System.IO.File.ReadAllBytes(directory + "/" + Firmware_Filename);
                     }
                 }
                 else
-                    firmware = System.IO.File.ReadAllBytes(tps + "/" + Firmware_Filename);
+                    firmware = System.IO.File.ReadAllBytes(directory + "/" + Firmware_Filename);
                 if (firmware == null)
                 {
                     UpdateInProgress=false;
