@@ -322,8 +322,7 @@ namespace SoldaVan
                                 Console.WriteLine("Bootloader sending : " + page_number);
                                 try
                                 {
-                                    string toal = "<FIRML>" + checkcontent + tosend + "</FIRML>";
-                                    m_socket.Send(toal);
+                                    m_socket.Send("<FIRML>" + checkcontent + tosend + "</FIRML>");
                                 }
                                 catch (Exception)
                                 {
