@@ -56,7 +56,7 @@ namespace InTouchControler.SpaPack_Controler
             "ThermistanceErr|A hardware error was detected. (In a swim spa configuration, it means the error comes from the Master pack)|The electronic controller has detected the on-board ambient temperature sensor is defective. The spa pack will operate normally except it will assume the worst case scenario for the ambient temperature. The Smart Winter Mode cycles will purge every 15 minutes.|The electronic controller is no longer safe to use, and must be replaced. Contact your dealer.|Hardware error was detected (Thermistance)\n" +
             "SlaveThermistanceErr|A hardware error was detected from the Slave pack|The electronic controller has detected the on-board ambient temperature sensor is defective. The spa pack will operate normally except it will assume the worst case scenario for the ambient temperature. The Smart Winter Mode cycles will purge every 15 minutes.|The electronic controller is no longer safe to use, and must be replaced. Contact your dealer.|Hardware error was detected (Thermistance) \n" +
             "SlaveMissingErr|Communication error between the Master and Slave pack.|Communication problem exists between Master and Slave pack.|Verify the connection between the 2 packs. Run a visual inspection of the cable and verify male connector pins to make sure they are not bent. If the error persists, contact your dealer.|Communication error between the Master and Slave pack.\n";
-        List<string> split1 = new List<string>();
+        List<string> dictionaryLines = new List<string>();
         public Errors(SpaPack temp)
         {
             string dictionary = "";
@@ -69,17 +69,17 @@ namespace InTouchControler.SpaPack_Controler
                 dictionary = dictINXE;
             }
 
-            this.split1 = dictionary.Replace("\r\n", "\n").Replace("\n", "\r").Split('\r').ToList();
+            this.dictionaryLines = dictionary.Replace("\r\n", "\n").Replace("\n", "\r").Split('\r').ToList();
             Refresh(temp);
         }
         public void Refresh(SpaPack temp)
         {
             in_error = false;
             ErrorsList.Clear();
-            for (int i = 0; i < split1.Count; i++)
+            for (int i = 0; i < dictionaryLines.Count; i++)
             {
 
-                string[] tempError = split1[i].Split('|');
+                string[] tempError = dictionaryLines[i].Split('|');
                 if (temp.XML.AttributesList.ContainsKey(tempError[0].ToUpper()))
                 {
                     if (temp.XML.AttributesList[tempError[0].ToUpper()].GetBoolFromArray(temp.CurrentStatusArray))
