@@ -81,103 +81,103 @@ namespace SoldaVan
 
         public string SendSettings_SFIRM(bool settimezone)
         {
-            string VLaststr = "";
+            string settings = "";
 
             if (FirmwareID > 485 || (FirmwareID == 485 && MajorRev > 10) || (FirmwareID == 485 && MajorRev == 10 && MinorRev > 1))
             {
-                VLaststr += Translators.BytesToString.CHR(0xbe);
-                VLaststr += Translators.BytesToString.CHR(Registered);
-                VLaststr += Translators.BytesToString.Integer2String(TimeZoneIndex, 2, false);
-                VLaststr += "    ";
+                settings += Translators.BytesToString.CHR(0xbe);
+                settings += Translators.BytesToString.CHR(Registered);
+                settings += Translators.BytesToString.Integer2String(TimeZoneIndex, 2, false);
+                settings += "    ";
 
                 for (int i = 0; i < 10; i++)
                 {
                     switch (i)
                     {
                         case 0:
-                            VLaststr += Translators.BytesToString.CHR(01);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
+                            settings += Translators.BytesToString.CHR(01);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
                             break;
                         case 1:
-                            VLaststr += Translators.BytesToString.CHR(02);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
+                            settings += Translators.BytesToString.CHR(02);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
                             break;
                         case 2:
-                            VLaststr += Translators.BytesToString.CHR(03);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
+                            settings += Translators.BytesToString.CHR(03);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
                             break;
                         case 3:
-                            VLaststr += Translators.BytesToString.CHR(04);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
+                            settings += Translators.BytesToString.CHR(04);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
                             break;
                         case 4:
-                            VLaststr += Translators.BytesToString.CHR(05);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.ozone.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.ozonedelay, 2, true);
+                            settings += Translators.BytesToString.CHR(05);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.ozone.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.ozone.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.ozonedelay, 2, true);
                             break;
                         case 5:
-                            VLaststr += Translators.BytesToString.CHR(06);
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.vision.Year - 2000, 0)));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Month));
-                            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Day));
-                            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.visiondelay, 2, true);
+                            settings += Translators.BytesToString.CHR(06);
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.vision.Year - 2000, 0)));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Month));
+                            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.vision.Day));
+                            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.visiondelay, 2, true);
                             break;
                         default:
                             if (memcopy[i] == null || memcopy[i].Length == 0)
                             {
                                 memcopy[i] = new string((char)0x00, 6);
                             }
-                            VLaststr += memcopy[i];
+                            settings += memcopy[i];
                             break;
                     }
                 }
 
-                return VLaststr;
+                return settings;
             }
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.rinse.Year - 2000, 0)));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Month));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.rinse.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.clean.Year - 2000, 0)));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Month));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.clean.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.change.Year - 2000, 0)));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Month));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.change.Day));
 
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(Math.Max(MaintenanceInfos.check.Year - 2000, 0)));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Month));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(MaintenanceInfos.check.Day));
 
-            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
-            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
-            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
-            VLaststr += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
+            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.rinsedelay, 2, true);
+            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.cleandelay, 2, true);
+            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.changedelay, 2, true);
+            settings += Translators.BytesToString.Integer2String(MaintenanceInfos.checkdelay, 2, true);
 
             if (TimeZoneIndex >= 256)
             {
                 if (TimeZoneIndex >= 10000) TimeZoneIndex -= 10000;
                 if (TimeZoneIndex >= 10000) TimeZoneIndex -= 10000;
             }
-            VLaststr += Translators.BytesToString.CHR(Convert.ToByte(TimeZoneIndex));
+            settings += Translators.BytesToString.CHR(Convert.ToByte(TimeZoneIndex));
 
-            return VLaststr;
+            return settings;
         }
     }
 
