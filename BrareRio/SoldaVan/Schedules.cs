@@ -206,8 +206,7 @@ namespace SoldaVan
 			
 
 			// check for loaded parameters
-			string SCDATA = SCHLOdatas;
-			if(SCDATA.Length<6 || SCDATA.Substring(5,1)!="$")
+			if(SCHLOdatas.Length<6 || SCHLOdatas.Substring(5,1)!="$")
 			{
 				if(this.ForceUpdateEvent!=null)
 					this.ForceUpdateEvent();
@@ -215,7 +214,7 @@ namespace SoldaVan
 			}
 			int c=0;
 			int indexer = 0;
-			if(Convert.ToInt32(Translators.BytesToString.ASC(SCDATA,6))==1)
+			if(Convert.ToInt32(Translators.BytesToString.ASC(SCHLOdatas,6))==1)
 			{
 				indexer = -1;
 			}
@@ -224,13 +223,13 @@ namespace SoldaVan
 			for (int i=6;i<961;i+=(32*6 +3))
 			{
 				
-				if(i+32*6+3>SCDATA.Length)
+				if(i+32*6+3>SCHLOdatas.Length)
 				{
 					badloaded = true;
 					break;
 				}
 				// translate the data
-				this.SchedulesInMemory[c] = Schedules.FromBinary(SCDATA.Substring(i,32*6+3),purgeonly,indexer,typeindex);
+				this.SchedulesInMemory[c] = Schedules.FromBinary(SCHLOdatas.Substring(i,32*6+3),purgeonly,indexer,typeindex);
 				if(this.SchedulesInMemory[c]==null)
 					badloaded = true;
 				c+=1;
