@@ -206,8 +206,7 @@ namespace SoldaVan
 			
 
 			// check for loaded parameters
-			string SCDATA = SCHLOdatas;
-			if(SCDATA.Length<6 || SCDATA.Substring(5,1)!="$")
+			if(SCHLOdatas.Length<6 || SCHLOdatas.Substring(5,1)!="$")
 			{
 				if(this.ForceUpdateEvent!=null)
 					this.ForceUpdateEvent();
@@ -215,7 +214,7 @@ namespace SoldaVan
 			}
 			int c=0;
 			int indexer = 0;
-			if(Convert.ToInt32(Translators.BytesToString.ASC(SCDATA,6))==1)
+			if(Convert.ToInt32(Translators.BytesToString.ASC(SCHLOdatas,6))==1)
 			{
 				indexer = -1;
 			}
@@ -224,13 +223,13 @@ namespace SoldaVan
 			for (int i=6;i<961;i+=(32*6 +3))
 			{
 				
-				if(i+32*6+3>SCDATA.Length)
+				if(i+32*6+3>SCHLOdatas.Length)
 				{
 					badloaded = true;
 					break;
 				}
 				// translate the data
-				this.SchedulesInMemory[c] = Schedules.FromBinary(SCDATA.Substring(i,32*6+3),purgeonly,indexer,typeindex);
+				this.SchedulesInMemory[c] = Schedules.FromBinary(SCHLOdatas.Substring(i,32*6+3),purgeonly,indexer,typeindex);
 				if(this.SchedulesInMemory[c]==null)
 					badloaded = true;
 				c+=1;
@@ -304,13 +303,13 @@ namespace SoldaVan
 		
 		public static int maxschedules(string CommonID)
 		{
-			InTouch lorsatix = (SoldaVan.InTouch)DradaLix.Devices.GetDevice(CommonID);
-			if(lorsatix==null||lorsatix.MemDrive==null)
+			InTouch intouch = (SoldaVan.InTouch)DradaLix.Devices.GetDevice(CommonID);
+			if(intouch==null||intouch.MemDrive==null)
 				return 31;
-			if(lorsatix.MemDrive.FirmwareID ==-1)return 31;
-			if(lorsatix.MemDrive.FirmwareID<485)return 31;
-			if(lorsatix.MemDrive.FirmwareID==485 && lorsatix.MemDrive.MajorRev<9)return 31;
-			if(lorsatix.MemDrive.FirmwareID==485 && lorsatix.MemDrive.MajorRev==9 && lorsatix.MemDrive.MinorRev<2)return 31;
+			if(intouch.MemDrive.FirmwareID ==-1)return 31;
+			if(intouch.MemDrive.FirmwareID<485)return 31;
+			if(intouch.MemDrive.FirmwareID==485 && intouch.MemDrive.MajorRev<9)return 31;
+			if(intouch.MemDrive.FirmwareID==485 && intouch.MemDrive.MajorRev==9 && intouch.MemDrive.MinorRev<2)return 31;
 			return 32;
 		}
 		

@@ -53,7 +53,7 @@ namespace SoldaVan
                 else if(FilesEmpty) return 0;//Not compatible
                 else if(PackControler != null)
                 {
-                    PackControler.XML = new InTouchControler.WelroVio(PackControler.PackType, PackControler.ConfRev, PackControler.LogRev,ref PackControler.PackTypeNumber);
+                    PackControler.XML = new InTouchControler.SpaPackStruct(PackControler.PackType, PackControler.ConfRev, PackControler.LogRev,ref PackControler.PackTypeNumber);
                     return 1;//test for compatible
                 }
                 else return 1;//test for compatible
@@ -309,7 +309,7 @@ namespace SoldaVan
 				if (index < 0 || index >= STATM_ARRAY.Length / 32 || t_node.Length < 6 + 32) return true;
 				l_STATA = DateTime.UtcNow;
 				string l_status_update = t_node.Substring(6);
-				STATM_received |= Convert.ToInt64(System.Math.Pow(2.0,(double)index));
+				STATM_received |= Convert.ToInt64(System.Math.Pow(2.0,index));
 				STATM_ARRAY = STATM_ARRAY.Substring(0, 32*index) + l_status_update.Substring(0, 32) + STATM_ARRAY.Substring(32*(index+1));
 				if(MemDrive != null && (MemDrive.FirmwareID < 485 || (MemDrive.FirmwareID == 485 && MemDrive.MajorRev < 10) || (MemDrive.FirmwareID == 485 && MemDrive.MajorRev == 10 && MemDrive.MinorRev < 12)))
 				{
@@ -468,7 +468,7 @@ namespace SoldaVan
                 if (index < 0 || index >= SCHLMBuffer.Length / 32) return true;
                 l_Command.RemoveAll(d => d != null && d.ExpectedReply == "SCHL");
                 string l_status_update = t_node.Substring(6);
-                SCHLMCounter |= Convert.ToInt64(System.Math.Pow(2.0, (double)index));
+                SCHLMCounter |= Convert.ToInt64(System.Math.Pow(2.0, index));
                 SCHLMBuffer = SCHLMBuffer.Substring(0, 32 * index) + l_status_update.Substring(0, 32) + SCHLMBuffer.Substring(32 * (index + 1));
                 if (SCHLMCounter == 0xFFFFFFFF)
                 {
@@ -582,9 +582,9 @@ namespace SoldaVan
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             bool economysent = false;
             bool filtrationsent = false;
-            Schedules curved = Scheduling.SchedulesInMemory[index];
+            Schedules schedule = Scheduling.SchedulesInMemory[index];
             List<Schedules.SchedulesUnits> tempschedules = new List<Schedules.SchedulesUnits>();
-            curved.Economy.ForEach(r =>
+            schedule.Economy.ForEach(r =>
             {
                 if (Schedules.SchedulesUnits.ScheduleInProgress(r, false, false) && !economysent)
                 {
@@ -616,7 +616,7 @@ namespace SoldaVan
                 tempschedules.Add(r);
             });
             if (!economysent && PackControler.XML.AttributesList["REMOTEECONACTION"].GetEnumValueFromArray(PackControler.CurrentStatusArray) != "IDLE") PackControler.SetArrayValue(PackControler.XML.AttributesList["REMOTEECONACTION"], "STOP", false);
-            curved.Filtration.ForEach(r =>
+            schedule.Filtration.ForEach(r =>
             {
                 if (Schedules.SchedulesUnits.ScheduleInProgress(r, purgeonly, true) && !filtrationsent)
                 {
@@ -692,11 +692,9 @@ namespace SoldaVan
             bit_update[7 - PackControler.XML.AttributesList["ECONOMYACCESS"].bitpos] = '1';
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int(bit_update)));
             retour += Translators.BytesToString.CHR(Convert.ToByte(Translators.BytesToString.Binary2Int("00000000".ToCharArray())));
-            retour += Translators.BytesToString.Integer2String((int)Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
-            retour += Translators.BytesToString.CHR(Convert.ToByte(curved.Index));
-            int len = retour.Length;
+            retour += Translators.BytesToString.Integer2String(Convert.ToByte(PackControler.LogRev), 2, true) + Translators.BytesToString.CHR(PackControler.PackTypeNumber) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.ConfRev)) + Translators.BytesToString.CHR(Convert.ToByte(PackControler.LogRev));
+            retour += Translators.BytesToString.CHR(Convert.ToByte(schedule.Index));
             SSCHESENT = true;
-            len = retour.Length;
             SendToClient(new InTouch_Command("SSCHE", 0, retour, "SCHES"));
             Scheduling.Index = index;
             if (ScheduleWillUpdateEvent != null) ScheduleWillUpdateEvent();
@@ -822,8 +820,7 @@ namespace SoldaVan
 		}
 		public void SetWIFINetwork(NetworkVisible Network)
 		{
-			NetworkVisible t_Network = Network;
-            SendToClient(new InTouch_Command("SETTS", 0, "," + t_Network.SSID.Replace(",", Translators.BytesToString.CHR(1)) + "," + t_Network.WEPKEY + "," + t_Network.WAP2KEY + "," + t_Network.WAPKEY, "SETTA"));
+            SendToClient(new InTouch_Command("SETTS", 0, "," + Network.SSID.Replace(",", Translators.BytesToString.CHR(1)) + "," + Network.WEPKEY + "," + Network.WAP2KEY + "," + Network.WAPKEY, "SETTA"));
 		}
         public bool Treat_FIRMV(string t_node)
         {
